@@ -1,0 +1,48 @@
+using System.Collections.Generic;
+using System.Linq;
+using Common.Models.Data;
+using Common.Models.Results;
+
+namespace Common.Models.Price
+{
+    /// <summary>
+    /// Price made of several prices that must all be paid.
+    /// </summary>
+    public class AndPrice : Price
+    {
+        public AndPrice()
+        {
+            
+        }
+
+        public List<Price> Prices { get; set; }
+
+        public override bool Check(IPlayerData player, object[] options)
+        {
+            // Every sub-price must pass its check.
+            return Prices.All(price => price.Check(player));
+        }
+
+        /// <summary>
+        /// Sub-prices are paid in order and earlier payments are not undone when a later one fails.
+        /// With an empty Prices list, result stays null and result.Result throws.
+        /// </summary>
+        public override ITransactionResult Pay(IPlayerData player, object[] options)
+        {
+            TransactionResult result = null;
+
+            foreach (var price in Prices)
+            {
+                var reward = price.Pay(player);
+                
+                if(reward.Success)
+                    result += (TransactionResult)reward;
+                else
+                    return new TransactionResult(false, reward.Result, "Transaction failed");
+             
+            }
+            
+            return new TransactionResult(true, result.Result, "Pay completed");
+        }
+    }
+}

@@ -1,0 +1,29 @@
+using System.Collections.Generic;
+using Common.Models.Data;
+using Common.Models.Results;
+
+namespace Common.Models.Reward
+{
+    /// <summary>
+    /// Adds Value to the money/{Kind} purse.
+    /// </summary>
+    public class MoneyReward : ResourceReward
+    {
+        public MoneyReward()
+        {
+        }
+
+        public MoneyReward(IDictionary<string, object> data) : base(data)
+        {
+            Kind = (string) data["kind"];
+            Value = (int) data["value"];
+        }
+
+        public override ITransactionResult Award(IPlayerData player, object[] options)
+        {
+            // A missing purse stays null, because null + Value is null.
+            var value = player.Transaction($"money/{Kind}", (int? purse) => purse + Value);
+            return value;
+        }
+    }
+}

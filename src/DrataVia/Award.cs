@@ -1,0 +1,13 @@
+namespace DrataVia {
+
+    /// <summary>
+    /// Holds no state and does nothing when constructed.
+    /// </summary>
+    class Award {
+
+        public Award() {
+            
+        }
+    }
+
+}

@@ -1,0 +1,11 @@
+namespace DrataVia
+{
+    /// <summary>
+    /// Gun category.
+    /// </summary>
+    public enum GunType : int
+    {
+        conventional,
+        missile
+    }
+}

@@ -1,0 +1,11 @@
+using Common;
+using Common.Models.Plain;
+
+namespace DrataVia {
+	public class HideAllShipsCommand : Command {
+		public override void DoCommand() {
+			App.PlayersHolder.DespawnAllShips();
+			OnDoneCommand();
+		}
+	}
+}

@@ -1,0 +1,9 @@
+namespace DrataVia
+{
+    /// <summary>
+    /// Spectator screen adding no behaviour of its own to BaseUI.
+    /// </summary>
+    public class UISpectator : BaseUI
+    {
+    }
+}

@@ -1,0 +1,26 @@
+namespace GooglePlayGames.BasicApi
+{
+    /// <summary>
+    /// Each of these enums starts at 1, so default(T), which is 0, matches none of them.
+    /// </summary>
+    public enum LeaderboardCollection
+    {
+        Public = 1,
+
+        Social = 2
+    };
+    public enum LeaderboardStart
+    {
+        TopScores = 1,
+
+        PlayerCentered = 2
+    };
+    public enum LeaderboardTimeSpan
+    {
+        Daily = 1,
+
+        Weekly = 2,
+
+        AllTime = 3
+    };
+}

@@ -1,0 +1,12 @@
+using Common;
+using UnityEngine;
+
+/// <summary>
+/// Adds nothing to the base behaviour.
+/// </summary>
+public class SiegeBotBehaviour : BotBehaviour
+{
+	public SiegeBotBehaviour()
+	{
+	}
+}

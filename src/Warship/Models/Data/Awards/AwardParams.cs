@@ -1,0 +1,19 @@
+using System.Collections.Generic;
+
+namespace Warship.Models.Data.Awards
+{
+  using Warship.Common.Models.Data;
+  using Warship.Common.Models.Reward;
+  using Warship.Common.Models.Results;
+
+  /// <summary>
+  /// Battle multipliers for casual, commercial and premium players, plus the morale step table.
+  /// </summary>
+  public class AwardParams
+  {
+    public MultiplierAward Casual { get; set; }
+    public MultiplierAward Commercial { get; set; }
+    public MultiplierAward Premium { get; set; }
+    public List<StepAward> Morale { get; set; }
+  }
+}

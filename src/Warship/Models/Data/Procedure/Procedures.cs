@@ -1,0 +1,13 @@
+namespace Warship.Models.Data.Procedure
+{
+  using Warship.Common.Models.Results;
+  using Warship.Common.Models.Data;
+
+  /// <summary>
+  /// Procedure settings; holds the price for restoring morale.
+  /// </summary>
+  public class Procedures
+  {
+    public RestoreMoraleData BuyMorale { get; set; }
+  }
+}

@@ -1,0 +1,9 @@
+namespace Warship.Models.Data.Ship
+{
+  /// <summary>
+  /// Sail upgrade levels.
+  /// </summary>
+  public class SailData : LevelsData<SailLevelData>
+  {
+  }
+}

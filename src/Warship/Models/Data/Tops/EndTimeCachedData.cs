@@ -1,0 +1,6 @@
+namespace Warship.Models.Data.Tops
+{
+    public class EndTimeCachedData
+    {
+    }
+}

@@ -1,0 +1,9 @@
+namespace Warship.Models.Prices
+{
+    public enum ProductType
+    {
+        Consumable,
+        NonConsumable,
+        Subscription
+    }
+}

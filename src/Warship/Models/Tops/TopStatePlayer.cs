@@ -1,0 +1,6 @@
+namespace Warship.Models.Tops
+{
+    public class TopStatePlayer : CachedValue
+    {
+    }
+}

@@ -1,0 +1,13 @@
+namespace Warship.Runtime.Events
+{
+    /// <summary>
+    /// Holds no data.
+    /// </summary>
+    public class WarshipDataEvent
+    {
+        public WarshipDataEvent()
+        {
+
+        }
+    }
+}
