@@ -21,6 +21,10 @@ namespace Common.Client.Battle
     public class BattleController
     {
         public string BattleToken { get; private set; }
+        /// <summary>
+        /// The battle mode played; the match sets it, and the stored result records it.
+        /// </summary>
+        public int Mode { get; set; }
         public IClientEventDispatcher Dispatcher { get; private set; }
         public ActionController Actions { get; private set; }
         private readonly HandlerController _handlers;
@@ -174,7 +178,7 @@ namespace Common.Client.Battle
                 var dummyResult = new BattleStoreResult
                 {
                     Ship = (_playerData as PlayerData).Player.CurrentShip,
-                    Mode = 0,
+                    Mode = this.Mode,
                     Stats = new BattleStatistics(),
                     FinishTime = _playerData.Now
                 };
@@ -193,7 +197,7 @@ namespace Common.Client.Battle
                 Buffs = player.Buffs,
                 Consumables = player.Consumables,
                 Ship = player.Ship.Id,
-                Mode = 0
+                Mode = this.Mode
             };
 
             var stored = new BattleStoreResult

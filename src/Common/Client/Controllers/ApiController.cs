@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using Common.Client.Data;
 using Common.Client.IO;
 using Common.Client.Serializers;
-using Common.Client.Views;
 using Common.Models.Data;
 using Common.Models.Results;
 using Common.Models.Top;

@@ -17,6 +17,7 @@ namespace Common.Client.Data
     public class ActionManager : IActionManager
     {
         private readonly RootActions _rootActions;
+        private readonly RootActions _serverActions = new RootActions(true);
 
         private readonly Queue<ActionRequest> _requestQueue;
         private readonly ApiController _api;
@@ -78,6 +79,20 @@ namespace Common.Client.Data
                         onSync();
                     }
                 }, null);
+        }
+
+        /// <summary>
+        /// Replays an action as the client sent it: the path starts with the root's empty name
+        /// ("" for the root, "/skins" or "/awards/daily" below it) and numbers in args arrive as
+        /// Int64. It runs on a server-side tree, so nothing is queued again.
+        /// </summary>
+        public ITransactionResult Execute(IPlayerData player, string path, string eventName, params object[] args)
+        {
+            var node = _serverActions.GetNode(new DataPath(path.TrimStart('/')));
+            if (node == null)
+                return new TransactionResult(false, "No action path: " + path);
+
+            return node.CallAction(player, eventName, args);
         }
 
         private void OnRaiseEvent(DataPath dataPath, string eventName, object[] args)

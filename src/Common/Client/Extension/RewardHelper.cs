@@ -10,7 +10,6 @@ using Warship.Models.Data;
 using Warship.Models.Data.Awards;
 using Warship.Models.Data.Effects;
 using Warship.Models.Data.Market;
-using Warship.Models.Data.Quest;
 using Warship.Models.Rewards;
 using Warship.Models.State;
 using Warship.Models.State.ShipState;

@@ -2,13 +2,11 @@ using System;
 using Common.Client.Serializers;
 using Common.Models.Condition;
 using Common.Models.Data;
-using Common.Models.Quest.Condition;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using Warship.Models;
 using Warship.Models.Conditions;
 using Warship.Models.Data;
-using Warship.Models.Data.Trigger;
 
 namespace Common.Client.Serializers
 {

@@ -99,6 +99,22 @@ namespace Common.Client.Serializers
 		}
 	}
 
+	/// <summary>
+	/// Reads server replies with the shared settings.
+	/// </summary>
+	public static class JsonStringExtensions
+	{
+		public static object Deserialize(this string data)
+		{
+			return Json.Deserialize(data);
+		}
+
+		public static T Deserialize<T>(this string data)
+		{
+			return Json.Deserialize<T>(data);
+		}
+	}
+
 	public abstract class JsonCreationConverter<T> : JsonConverter
 	{
 		protected abstract T Create(Type objectType, JObject jsonObject);

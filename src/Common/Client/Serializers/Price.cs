@@ -1,9 +1,11 @@
+using System;
 using Common.Client.Serializers;
 using Common.Models.Data;
+using Common.Models.Price;
 using Warship.Models.Data.Market;
-using Warship.Models.Serializition;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
+using Warship.Models.Prices;
 
 namespace Common.Client.Serializers
 {
@@ -27,5 +29,32 @@ namespace Common.Client.Serializers
         public const string Counter = "counter";
         public const string Real = "real";
         public const string Chest = "chest";
+    }
+
+    /// <summary>
+    /// Picks the price class from "type"; unknown types become a DefaultPrice, whose Check passes
+    /// and whose Pay returns null.
+    /// </summary>
+    public class PriceSerializer : JsonCreationConverter<Price>
+    {
+        protected override Price Create(Type objectType, JObject data)
+        {
+            var type = data["type"].ToString();
+            switch (type)
+            {
+                case PriceTypes.And:
+                    return new AndPrice();
+                case PriceTypes.Money:
+                    return new MoneyPrice();
+                case PriceTypes.Counter:
+                    return new CounterPrice();
+                case PriceTypes.Real:
+                    return new RealPrice();
+                case PriceTypes.Chest:
+                    return new ChestPrice();
+                default:
+                    return new DefaultPrice();
+            }
+        }
     }
 }

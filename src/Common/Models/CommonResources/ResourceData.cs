@@ -1,11 +1,8 @@
 namespace Common.Models.CommonResources
 {
-	using Common.Models.CommonResources.QuanityConventions;
 	using Common.Models.Counter;
 	using Common.Models.Data;
 	using Common.Models.Results;
-	using Common.Providers;
-	using Common.Utils;
 
 
 	/// <summary>

@@ -40,7 +40,7 @@ namespace Warship.Models.Actions
 
 	    private ITransactionResult Take(IPlayerData player, bool commercial)
 	    {
-	        var dailyGift = player.Handbook.Read<Awards.DailyGiftData>("awards/daily");
+	        var dailyGift = player.Handbook.Read<Data.Awards.DailyGiftData>("awards/daily");
 	        return dailyGift.Take(player, commercial);
 	    }
 	}

@@ -38,9 +38,9 @@ namespace Warship.Models.Actions
             quests = daily.Currents(player);
             // The current list is captured first, so the out value is filled on both paths.
             if (!daily.CheckUpdate(player))
-                return false;
+                return (TransactionResult)false;
             quests = daily.Update(player);
-            return true;
+            return (TransactionResult)true;
         }
 
         private ITransactionResult Replace(IPlayerData player, object[] args)

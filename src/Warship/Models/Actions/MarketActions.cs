@@ -25,7 +25,7 @@ namespace Warship.Models.Actions
 		    // handbook sections.
 		    if (!AvailableStores.Contains(shopName))
 		    {
-		        return false;
+		        return (TransactionResult)false;
 		    }
 			return BuyShopItem(player, shopName, itemName);
 		}
@@ -36,7 +36,7 @@ namespace Warship.Models.Actions
 		    // server.
 		    if (!AvailableStores.Contains(shopName))
 		    {
-		        return false;
+		        return (TransactionResult)false;
 		    }
 		    
 		    var result = BuyShopItem(player, shopName, itemName);

@@ -92,7 +92,7 @@ namespace Warship.Models.Actions
             // server.
             var buffer = player.Read<List<Message>>("messages");
             if (buffer == null || buffer.Count == 0)
-                return false;
+                return (TransactionResult)false;
             TransactionResult result = true;
             // Every message is applied even if an earlier one fails; the results are merged into
             // one.

@@ -34,11 +34,11 @@ namespace Warship.Models.Actions
             var top = player.Handbook.Read<TopData>("tops/" + topName);
             if (top.Check(player))
             {
-                return false;
+                return (TransactionResult)false;
             }
             // Called for its effect on the player; the return value is ignored.
             top.GetValue(player);
-            return true;
+            return (TransactionResult)true;
         }
 
         private ITransactionResult Enter(IPlayerData player, object[] args)

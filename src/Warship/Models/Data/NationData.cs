@@ -1,4 +1,4 @@
-using Warship.Common.Models.Condition;
+using Common.Models.Condition;
 
 namespace Warship.Models.Data
 {

@@ -1,5 +1,6 @@
 using Common.Models.Data;
 using Common.Models.Price;
+using Common.Models.Results;
 
 namespace Warship.Models.Prices
 {
@@ -14,6 +15,14 @@ namespace Warship.Models.Prices
         public override bool Check(IPlayerData player, object[] options)
         {
             return true;
+        }
+
+        /// <summary>
+        /// The store takes the money, so nothing is taken from the player here.
+        /// </summary>
+        public override ITransactionResult Pay(IPlayerData player, object[] options)
+        {
+            return (TransactionResult)true;
         }
     }
 }

@@ -12,7 +12,7 @@ namespace Warship.Models.Rewards
         public override ITransactionResult Award(IPlayerData player, object[] options)
         {
             // Fills the resource to its maximum by adding the gap.
-            var resource = player.Read<ResourceData>(string.Format("resources/{0}", Resource));
+            var resource = player.Handbook.Read<RecoveryResource>(string.Format("resources/{0}", Resource));
             int restore = resource.Maximum - resource.GetValue(player);
             return resource.Change(player, restore);
         }

@@ -3,8 +3,6 @@ using Common.Models.Data;
 using Common.Models.Reward;
 using Common.Models.Condition;
 using Common.Models.Results;
-using Common.Support;
-using Utils = Common.Models.Utils;
 
 namespace Warship.Models.State {
 	/// <summary>

@@ -10,7 +10,6 @@ using Warship.Runtime.IO;
 using Warship.Models.State.Resources;
 using Warship.Models.State.Market;
 using Warship.Models.Messages;
-using Warship.Models.State.Battleship;
 using Warship.Models.State.ShipState;
 using Warship.Models.Tops;
 using Warship.Models.State.Achievements;

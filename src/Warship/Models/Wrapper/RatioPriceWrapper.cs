@@ -3,7 +3,6 @@ using Warship.Models.Data;
 using Common.Models.Results;
 using Common.Models.Data;
 using System;
-using Common.Models.Math;
 
 namespace Warship.Models.Wrapper {
 	public class RatioPriceWrapper : IPrice {

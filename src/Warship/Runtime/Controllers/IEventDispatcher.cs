@@ -1,5 +1,4 @@
 using System;
-using ExitGames.Client.Photon;
 using Warship.Runtime.Controllers;
 using Warship.Runtime.Data;
 using Warship.Runtime.Data.Ship;
@@ -7,8 +6,6 @@ using Warship.Runtime.Events;
 using Warship.Runtime.Entity;
 using Warship.Runtime.Entity.Plain;
 using Warship.Runtime.Entity.Ship;
-using MathUtils = UnityEngine.Mathf;
-using UnityEngine;
 
 namespace Warship.Runtime.Controllers {
     public interface IEventDispatcher {

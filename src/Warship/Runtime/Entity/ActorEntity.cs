@@ -1,7 +1,6 @@
 using Warship.Runtime.Data;
 using Warship.Runtime.Entity.Ship;
 using Warship.Runtime.Entity.Plain;
-using Warship.Runtime.Incubator;
 using Warship.Runtime.State.Resources;
 
 namespace Warship.Runtime.Entity {

@@ -2,9 +2,9 @@ using System.Collections.Generic;
 
 namespace Warship.Models.Data.Awards
 {
-  using Warship.Common.Models.Data;
-  using Warship.Common.Models.Reward;
-  using Warship.Common.Models.Results;
+  using Common.Models.Data;
+  using Common.Models.Reward;
+  using Common.Models.Results;
 
   /// <summary>
   /// Battle multipliers for casual, commercial and premium players, plus the morale step table.

@@ -2,9 +2,9 @@ namespace Warship.Models.Data.Awards
 {
   using System.Collections.Generic;
   
-  using Warship.Common.Models.Data;
-  using Warship.Common.Models.Results;
-  using Warship.Common.Models.Reward;
+  using Common.Models.Data;
+  using Common.Models.Results;
+  using Common.Models.Reward;
   using Warship.Models.Data.Effects;
   
   /// <summary>

@@ -2,9 +2,9 @@ using Warship.Models.Data.Effects;
 
 namespace Warship.Models.Data.Awards
 {
-  using Warship.Common.Models.Data;
-  using Warship.Common.Models.Reward;
-  using Warship.Common.Models.Results;
+  using Common.Models.Data;
+  using Common.Models.Reward;
+  using Common.Models.Results;
 
   /// <summary>
   /// Rewards for one battle mode, one set for casual and one for premium.

@@ -1,5 +1,4 @@
-using Warship.Common.Data;
-using Warship.Common.Models.Counter;
+using Common.Models.Counter;
 
 namespace Warship.Models.Data.Awards
 {

@@ -1,9 +1,9 @@
 namespace Warship.Models.Data.Chest
 {
-  using Warship.Common.Models.Data;
-  using Warship.Common.Models.Reward;
-  using Warship.Common.Models.Results;
-  using Warship.Common.Models.Price;
+  using Common.Models.Data;
+  using Common.Models.Reward;
+  using Common.Models.Results;
+  using Common.Models.Price;
   using Warship.Models.Rewards;
   
   /// <summary>

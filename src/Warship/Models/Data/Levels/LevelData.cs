@@ -1,6 +1,6 @@
 namespace Warship.Models.Data.Levels
 {
-  using Warship.Common.Models.Reward;
+  using Common.Models.Reward;
 
   /// <summary>
   /// Experience needed for a player level and the reward given for reaching it.

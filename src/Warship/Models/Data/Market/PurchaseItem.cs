@@ -1,10 +1,10 @@
 namespace Warship.Models.Data.Market
 {
-  using Warship.Common.Models.Data;
-  using Warship.Common.Models.Condition;
-  using Warship.Common.Models.Price;
-  using Warship.Common.Models.Reward;
-  using Warship.Common.Models.Results;
+  using Common.Models.Data;
+  using Common.Models.Condition;
+  using Common.Models.Price;
+  using Common.Models.Reward;
+  using Common.Models.Results;
   using Warship.Models.Prices;
 
   /// <summary>

@@ -1,5 +1,5 @@
 using System.Collections.Generic;
-using Warship.Common.Models.Counter;
+using Common.Models.Counter;
 
 namespace Warship.Models.Data.Market
 {

@@ -1,7 +1,7 @@
 namespace Warship.Models.Data.Procedure
 {
-  using Warship.Common.Models.Results;
-  using Warship.Common.Models.Data;
+  using Common.Models.Results;
+  using Common.Models.Data;
 
   /// <summary>
   /// Procedure settings; holds the price for restoring morale.

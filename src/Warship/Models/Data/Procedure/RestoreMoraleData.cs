@@ -1,8 +1,8 @@
 namespace Warship.Models.Data.Procedure
 {
-  using Warship.Common.Models.Results;
-  using Warship.Common.Models.Price;
-  using Warship.Common.Models.Data;
+  using Common.Models.Results;
+  using Common.Models.Price;
+  using Common.Models.Data;
 
   /// <summary>
   /// The price of restoring morale.

@@ -3,8 +3,8 @@ namespace Warship.Models.Data.Quests
     using System.Collections.Generic;
     using System.Linq;
 
-    using Warship.Common.Models.Data;
-    using Warship.Common.Models.Results;
+    using Common.Models.Data;
+    using Common.Models.Results;
     using Warship.Models.State.Quests;
 
     /// <summary>

@@ -1,6 +1,6 @@
 namespace Warship.Models.Data.Quests
 {
-    using Warship.Common.Models.Data;
+    using Common.Models.Data;
     using Warship.Models.State.Quests;
 
     /// <summary>

@@ -2,10 +2,10 @@ namespace Warship.Models.Data.Quests
 {
     using System.Collections.Generic;
     
-    using Warship.Common.Models.Condition;
-    using Warship.Common.Models.Data;
-    using Warship.Common.Models.Reward;
-    using Warship.Common.Models.Results;
+    using Common.Models.Condition;
+    using Common.Models.Data;
+    using Common.Models.Reward;
+    using Common.Models.Results;
     using Warship.Models.Data.Triggers;
     using Warship.Models.State.Quests;
     

@@ -1,7 +1,7 @@
 namespace Warship.Models.Data.Ship
 {
   using System.Collections.Generic;
-  using Warship.Common.Models.Price;
+  using Common.Models.Price;
 
   /// <summary>
   /// One cannon type: price and upgrade tables for range, damage and reload.

@@ -1,4 +1,4 @@
-using Warship.Common.Models.Price;
+using Common.Models.Price;
 
 namespace Warship.Models.Data.Ship
 {

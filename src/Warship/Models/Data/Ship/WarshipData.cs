@@ -1,6 +1,6 @@
 namespace Warship.Models.Data.Ship
 {
-  using Warship.Common.Models.Price;
+  using Common.Models.Price;
   using Warship.Runtime.Data.Ship;
   using Warship.Runtime.Entity.Ship;
 

@@ -1,10 +1,10 @@
-using Warship.Common.Models.Data;
-using Warship.Common.Models.Results;
+using Common.Models.Data;
+using Common.Models.Results;
 
 namespace Warship.Models.Data.Skins
 {
-  using Warship.Common.Models.Price;
-  using Warship.Common.Models.Reward;
+  using Common.Models.Price;
+  using Common.Models.Reward;
 
   /// <summary>
   /// A flag or skin for sale, with sort order, price and reward.

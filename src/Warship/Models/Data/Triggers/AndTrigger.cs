@@ -1,5 +1,5 @@
 using System.Collections.Generic;
-using Warship.Common.Models.Data;
+using Common.Models.Data;
 
 namespace Warship.Models.Data.Triggers
 {

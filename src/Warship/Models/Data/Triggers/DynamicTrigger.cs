@@ -1,7 +1,6 @@
 namespace Warship.Models.Data.Triggers
 {
-  using Warship.Common.Models.Data;
-  using Warship.Common.Models.Utils;
+  using Common.Models.Data;
   using Warship.Models.State.Quests;
   
   /// <summary>

@@ -9,11 +9,10 @@ namespace Warship.Models.State.Awards
         /// </summary>
         public DailyState()
         {
-            Day = new MaxCounterValue(0);
             PerDay = new PeriodCounterValue {Value = 0, Period = 0};
         }
 
-        public MaxCounterValue Day { get; set; }
+        public int Day { get; set; }
         public PeriodCounterValue PerDay { get; set; }
     }
 }

@@ -16,6 +16,6 @@ namespace Warship.Models.State.Market {
 		/// Gets or sets the starter counter.
 		/// </summary>
 		/// <value>The starter counter.</value>
-		public MaxCounterValue StarterCounter { get; set; }
+		public int StarterCounter { get; set; }
 	}
 }

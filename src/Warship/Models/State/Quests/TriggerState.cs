@@ -1,7 +1,6 @@
 using Warship.Models.Data;
 using Common.Models.Data;
 using Common.Models.Counter;
-using Common.Models.Counter.Reset;
 
 
 namespace Warship.Models.State.Quests {

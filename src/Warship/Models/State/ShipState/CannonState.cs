@@ -2,9 +2,6 @@ using Warship.Models.Data.Ship;
 using Common.Models.Data;
 using System;
 using Warship.Models.Data;
-using Common.Support;
-using Common.Models.Math;
-using Warship.Models.State.Battleship;
 using Warship.Runtime.State.Resources;
 
 namespace Warship.Models.State.ShipState {
