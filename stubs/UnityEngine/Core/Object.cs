@@ -97,6 +97,18 @@ namespace UnityEngine
 			return null;
 		}
 
+		// Every live component of the type on active objects.
+		public static T[] FindObjectsOfType<T>() where T : Object
+		{
+			var found = new System.Collections.Generic.List<T>();
+			foreach (GameObject go in Engine.gameObjects)
+				if (go.activeInHierarchy)
+					foreach (Component c in go.components)
+						if (c is T)
+							found.Add((T)(Object)c);
+			return found.ToArray();
+		}
+
 		public static Object Instantiate(Object original)
 		{
 			return Cloner.Instantiate(original, null, false, null, null);

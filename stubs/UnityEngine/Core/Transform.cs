@@ -22,6 +22,19 @@ namespace UnityEngine
 		public int childCount { get { return children.Count; } }
 		public Transform GetChild(int index) { return children[index]; }
 
+		// A child by name, or a descendant by a path of names separated by '/'.
+		public Transform Find(string path)
+		{
+			Transform t = this;
+			foreach (string part in path.Split('/'))
+			{
+				t = t.children.Find(c => c.gameObject.name == part);
+				if (t == null)
+					return null;
+			}
+			return t;
+		}
+
 		public Transform root
 		{
 			get

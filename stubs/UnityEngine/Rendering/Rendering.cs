@@ -54,6 +54,9 @@ namespace UnityEngine
 		public void SetColor(int id, Color value) { values[id] = value; }
 		public void SetFloat(int id, float value) { values[id] = value; }
 		public void SetTexture(int id, Texture value) { values[id] = value; }
+		// Nothing reads the tiling back.
+		public void SetTextureScale(int id, Vector2 value) { }
+		public void SetTextureOffset(int id, Vector2 value) { }
 		public Texture GetTexture(int id) { object t; return values.TryGetValue(id, out t) ? (Texture)t : null; }
 	}
 

@@ -8,6 +8,7 @@ namespace UnityEngine.UI
 	public class Selectable : UIBehaviour
 	{
 		public bool interactable { get; set; } = true;
+		[SerializeField] public Graphic targetGraphic;
 	}
 
 	public class Button : Selectable
