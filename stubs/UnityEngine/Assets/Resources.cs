@@ -147,8 +147,19 @@ namespace UnityEngine
 			string key = type.FullName + ":" + name;
 			Object found;
 			if (!assets.TryGetValue(key, out found) || !Alive(found))
-				assets[key] = found = Placeholders.Asset(type, name);
+				assets[key] = found = Registered(name, type) ?? Placeholders.Asset(type, name);
 			return found;
+		}
+
+		static Object Registered(string name, Type type)
+		{
+			Object asset;
+			if (!Engine.registeredAssets.TryGetValue(name, out asset) || !Alive(asset))
+				return null;
+			if (type.IsInstanceOfType(asset))
+				return asset;
+			GameObject go = asset as GameObject;
+			return go != null && typeof(Component).IsAssignableFrom(type) ? go.GetComponent(type) : null;
 		}
 
 		public void Unload(bool unloadAllLoadedObjects)

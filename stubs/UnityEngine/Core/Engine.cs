@@ -84,6 +84,15 @@ namespace UnityEngine
 			return Placeholders.Prefab(name, components);
 		}
 
+		// Assets whose content the game's code reads (a prefab built by the start, as the bundle would hold it); asset
+		// bundles hand these out by name instead of a blank. Kept across Reset, like the scene builders.
+		public static void RegisterAsset(string name, Object asset)
+		{
+			registeredAssets[name] = asset;
+		}
+
+		internal static readonly Dictionary<string, Object> registeredAssets = new Dictionary<string, Object>();
+
 		// Fills the null serialized engine-object fields of a component with blank placeholders.
 		public static void FillSerializedFields(Component c)
 		{
