@@ -1,4 +1,5 @@
 using System;
+using DrataVia;
 using UnityEngine;
 using UnityEngine.UI;
 

@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 
+using DrataVia;
 using UnityEngine;
 
 public abstract class PhotonObj : BaseObj

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using Common.Models.Reward;
+using DrataVia;
 using UnityEngine;
 using UnityEngine.Events;
 using Warship.Models.Messages;

@@ -3,18 +3,14 @@ using Common.Models.Data;
 using Common.Models.Price;
 using Common.Models.Results;
 using DrataVia;
-using Stores.DataTypes;
 using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.Events;
-using Facebook.Unity;
 using Warship.Models;
 using Warship.Models.Data;
 using Warship.Models.Data.Effects;
-using Warship.Models.Data.Responses;
 using Warship.Models.Data.Skins;
 using Warship.Models.Dummy;
-using Warship.Models.Item;
 using Warship.Models.Prices;
 using Warship.Models.Rewards;
 

@@ -1,3 +1,4 @@
+using DrataVia;
 using UnityEngine;
 using UnityEngine.Serialization;
 using UnityEngine.UI;

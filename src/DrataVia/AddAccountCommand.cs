@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using Common;
 using Common.Client.Controllers;
 using Common.Client.Data;
-using Common.Models.Plain;
 using UnityEngine;
 using UnityEngine.SocialPlatforms;
 

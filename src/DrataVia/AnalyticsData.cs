@@ -1,13 +1,8 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Common.Models.Battle;
-using Common.Models.GameData;
-using Common.Models.Persistent;
 using Common.Models.Price;
 using Common.Models.Results;
-using Persistent;
-using DrataVia.GameMatch;
 using UnityEngine;
 using UnityEngine.Advertisements;
 using UnityEngine.Assertions;

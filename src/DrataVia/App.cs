@@ -460,12 +460,12 @@ namespace DrataVia
 
             net.Init(() => { });
 
-            if (backend.IsNewUser || TutorialProgress.CurrentStep != TutorialEnums.Start)
+            if (backend.IsNewUser || TutorialProgress.CurrentStep != TutorialEnums.Undefined)
             {
                 if (TutorialProgress.CurrentStep != TutorialEnums.Finished)
                 {
                     _tutorialHandler.Initialize();
-                    if (backend.IsNewUser && TutorialProgress.CurrentStep == TutorialEnums.Start)
+                    if (backend.IsNewUser && TutorialProgress.CurrentStep == TutorialEnums.Undefined)
                     {
                         TutorialProgress.CurrentStep = TutorialEnums.step_1;
                     }

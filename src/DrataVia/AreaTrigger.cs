@@ -16,7 +16,7 @@ namespace DrataVia
             if (otherShip != null)
                 if (App.PlayersHolder.SelfShip == otherShip)
                 {
-                    App.EventsManager.Raise(EventLogic.TutorArea, null);
+                    App.EventsManager.Raise(EventLogic.TutorArea);
                     gameObject.SetActive(false);
                 }
         }

@@ -1,7 +1,6 @@
 using Common;
 using Common.Client.Controllers;
 using Common.Client.Data;
-using Common.Models.Plain;
 using UnityEngine;
 using UnityEngine.SocialPlatforms;
 

@@ -28,7 +28,6 @@ using Warship.Runtime.Data;
 using Warship.Runtime.Data.Map;
 using Warship.Runtime.Entity.Plain;
 using Warship.Runtime.Entity.Ship;
-using Warship.Runtime.Internal;
 using System;
 using Common.Models.Top;
 using Warship.Runtime.Utils;
@@ -234,8 +233,8 @@ namespace DrataVia
 
             // Kill rewards come from the first battle mode only; Modes must hold at least one
             // entry.
-            KillRewardNormal = RewardHelper.FindOneReward<MoneyReward>(Modes[0].Awards.Main.Casual);
-            KillRewardPremium = RewardHelper.FindOneReward<MoneyReward>(Modes[0].Awards.Main.Premium);
+            KillRewardNormal = Common.Client.Extension.RewardHelper.FindOneReward<MoneyReward>(Modes[0].Awards.Main.Casual);
+            KillRewardPremium = Common.Client.Extension.RewardHelper.FindOneReward<MoneyReward>(Modes[0].Awards.Main.Premium);
 
             // Must follow the handbook reads and precede the success callback so listeners see a
             // fully loaded backend.

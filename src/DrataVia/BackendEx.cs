@@ -1,7 +1,6 @@
 using System;
 using Common.Client.Extension;
 using Common.Models.Data;
-using Common.Models.IO;
 using Common.Models.Reward;
 using Warship.Models.Data.Awards;
 using Warship.Models.State;

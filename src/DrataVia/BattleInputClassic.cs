@@ -1,5 +1,4 @@
 using System;
-using Ninja.EventBus;
 
 namespace DrataVia
 {

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using Ninja.EventBus;
 using UnityEngine;
 
 namespace DrataVia
@@ -109,7 +108,7 @@ namespace DrataVia
         {
             // Turning is dropped while the tutorial blocks the rotate button, so turn events are
             // gated in one place for every mode.
-            if (App.TutorialHandler.CanClick(UIEnums.UIBattle_rotateBtn_tutor))
+            if (App.TutorialHandler.CanClick(UIEnums.UIBattle_rotateBtn_tutor, 0))
             {
                 Turn.SafeRaise(sender, e);
             }

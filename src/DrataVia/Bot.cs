@@ -83,7 +83,7 @@ namespace DrataVia
         {
             State = state;
             // Both stopped states halt movement; every other state resumes it.
-            if (state == BotState.StoppedNoShooting || state == BotState.StoppedShooting)
+            if (state == BotState.Stopped || state == BotState.StoppedShooting)
                 _move.Stop();
             else
                 _move.Play();

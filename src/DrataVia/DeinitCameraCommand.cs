@@ -1,5 +1,4 @@
 using Common;
-using Common.Models.Plain;
 
 namespace DrataVia {
 	public class DeinitCameraCommand : Command {

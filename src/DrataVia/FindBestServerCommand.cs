@@ -2,7 +2,6 @@ using System.Collections;
 using System.Collections.Generic;
 using Common;
 using Common.Client.Controllers;
-using Common.Models.Plain;
 using Warship.Models.Data;
 
 

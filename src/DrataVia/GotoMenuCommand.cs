@@ -1,5 +1,4 @@
 using Common;
-using Common.Models.Plain;
 
 namespace DrataVia
 {
@@ -10,7 +9,7 @@ namespace DrataVia
         /// </summary>
         public override void DoCommand() {
 			App.GotoMenu();
-			App.EventsManager.Raise(EventLogic.InMenu, null);
+			App.EventsManager.Raise(EventLogic.InMenu);
 			OnDoneCommand();
 		}
     }

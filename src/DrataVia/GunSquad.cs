@@ -64,7 +64,7 @@ namespace DrataVia
             get
             {
                 var delayTime = (guns.Count - 1) * Constants.GetGunShootDelay();
-                return Ship.Dummy.Main.Reload + delayTime;
+                return (float)Ship.Dummy.Main.Reload + delayTime;
             }
         }
 
@@ -77,7 +77,7 @@ namespace DrataVia
         {
             // Measured against the base reload only, so it ranges from 0 to 1 while reloading and
             // exceeds 1 afterwards.
-            get { return (Time.time - reloadStart) / Ship.Dummy.Main.Reload; }
+            get { return (Time.time - reloadStart) / (float)Ship.Dummy.Main.Reload; }
         }
 
         public GunSquad Init(Ship ship, Broadside sector)
@@ -148,7 +148,7 @@ namespace DrataVia
             // Pins the index at the last gun so UpdateSquad stops advancing.
             gunIndex = LastIndex;
             reloadStart = Time.time;
-            reloadTimeEnd = reloadStart + Ship.Dummy.Main.Reload;
+            reloadTimeEnd = reloadStart + (float)Ship.Dummy.Main.Reload;
         }
 
         public void UpdateSquad()

@@ -1,6 +1,4 @@
 using Common;
-using Common.Models.Plain;
-using Photon;
 using UnityEngine;
 using Object = System.Object;
 

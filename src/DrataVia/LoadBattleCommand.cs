@@ -1,5 +1,4 @@
 using Common;
-using Common.Models.Plain;
 using UnityEngine.SceneManagement;
 
 namespace DrataVia {

@@ -72,7 +72,7 @@ namespace DrataVia
         void OnApplicationPause(bool status)
         {
             if (status)
-                App.EventsManager.Raise(EventLogic.ExitFromBattleByGameClose, null);
+                App.EventsManager.Raise(EventLogic.ExitFromBattleByGameClose);
         }
 
         void InitMinimap()

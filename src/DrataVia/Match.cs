@@ -470,7 +470,7 @@ namespace DrataVia {
         {
           PhotonNetwork.room.IsOpen = false;
           PhotonNetwork.room.IsVisible = false;
-          DrataVia.App.EventsManager.Raise(EventLogic.ExitFromStuckRoom, null);
+          DrataVia.App.EventsManager.Raise(EventLogic.ExitFromStuckRoom);
           Debug.Log("Room closed and Invisibility on Dispatcher_OnStart");
         }
       }
@@ -814,6 +814,7 @@ namespace DrataVia {
             }
             
           }
+          _battle.Mode = _selectedMode;
           
         }, 
 

@@ -1,4 +1,3 @@
-using Common.Runtime.Data.Activities;
 using ExitGames.Client.Photon;
 using System;
 using System.Collections;

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using ExitGames.Client.Photon;
 using Warship.Models.Data.Ship;
-using Warship.GUI.Data;
 using Warship.Runtime.Entity;
 using UnityEngine;
 

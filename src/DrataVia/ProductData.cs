@@ -3,7 +3,6 @@ using System;
 using UnityEngine.Purchasing;
 using Common.Models.Reward;
 using Common.Models.Condition;
-using Warship.Models.StoreData;
 using Warship.Models.Data.Market;
 
 namespace DrataVia
@@ -28,7 +27,7 @@ namespace DrataVia
 		{
 			this.item = item;
 			id = item.Price.Product;
-			type = item.Price.ProductType;
+			type = (ProductType)item.Price.ProductType;
 		}
 
 		public decimal localizedPrice

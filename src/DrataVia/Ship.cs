@@ -1,10 +1,8 @@
 using System.Collections.Generic;
-using SailsMobileShip;
 using UnityEngine;
 using Warship.Models.Data.Ship;
 using Warship.Models.Dummy;
 using Warship.Runtime.Data.Ship;
-using Warship.Runtime.Entity.Catalogue;
 using Warship.Runtime.Entity.Plain;
 
 namespace DrataVia
@@ -757,7 +755,7 @@ namespace DrataVia
             // This places the current value linearly between the first and last entries of the
             // stat table: 0 at the first and 1 at the last. For example, damage 30 on a table from
             // 20 to 40 gives 0.5. Equal endpoints divide by zero.
-            return (((main ? Dummy.Main.Damage : Dummy.Support.Damage) - damageData.GetFirst().Value) / (float)(damageData.GetLast().Value - damageData.GetFirst().Value));
+            return (float)(((main ? Dummy.Main.Damage : Dummy.Support.Damage) - damageData.GetFirst().Value) / (float)(damageData.GetLast().Value - damageData.GetFirst().Value));
 		}
 
 		private float CalcRangeProgress( bool main )
@@ -783,7 +781,7 @@ namespace DrataVia
 
 			// For reload, a table that goes down from first to last still maps the first entry to
 			// 0 and the last to 1.
-			return ((main ? Dummy.Main.Reload : Dummy.Support.Reload) - reloadData.GetFirst().Value) / (float)(reloadData.GetLast().Value - reloadData.GetFirst().Value);
+			return (float)(((main ? Dummy.Main.Reload : Dummy.Support.Reload) - reloadData.GetFirst().Value) / (float)(reloadData.GetLast().Value - reloadData.GetFirst().Value));
 		}
 
 		#endregion Progress

@@ -3,7 +3,6 @@ namespace DrataVia
 	using System;
 	using System.Collections.Generic;
 	using Common.Models.Data;
-	using Common.Protobuf;
 	using UnityEngine;
 
 

@@ -28,13 +28,13 @@ namespace DrataVia
 
 		/// <summary>
 		/// One sector per Broadside value. Each gun is routed to the sector matching its Sector, so
-		/// Sector must be below Broadside.Max.
+		/// Sector must be below Broadside.MaxSide.
 		/// </summary>
 		public void Init(Ship ship, Transform gunsAnchors)
 		{
 			Ship = ship;
 
-			for (int i = 0; i < (int)Broadside.Max; i++)
+			for (int i = 0; i < (int)Broadside.MaxSide; i++)
 			{
 				_sectors.Add(Boot.Spawn<SupportWeaponSector>(transform).Init(Ship, (Broadside)(byte)i));
 			}
@@ -48,7 +48,7 @@ namespace DrataVia
 				var info = GunInfoTools.ParseGunInfo(gunAnchor.name);
 
 				// Only anchors whose name parses to the support gun type get a gun.
-				if (info.type != GunType.support) continue;
+				if (info.type != GunType.Small) continue;
 
 				var gunPrefab = GunInfoTools.SpawnShipGun(info, gunAnchor);
 				guns.Add(gunPrefab);

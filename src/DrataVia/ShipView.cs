@@ -268,7 +268,7 @@ namespace DrataVia
             Texture texture;
             // Falls back to the default texture when no skin is chosen or the view data has no
             // skins.
-            if (skin == SailsSkinType.None || viewData.LackSkins)
+            if (skin == SailsSkinType.Default || viewData.LackSkins)
             {
                 texture = defaultSailsSkin;
             }

@@ -166,7 +166,7 @@ namespace DrataVia
                     {
                         if (CurrentSector == null)
                             CurrentSector = sectors.Find(s => s.Type == Sector);
-                        App.UI.Battle.AddCooldown(CurrentSector.Type, Time.time, Time.time + CurrentSector.GetMaximumReloadTime(fire: true));
+                        App.UI.Battle.AddCooldown(CurrentSector.Type, Time.time, Time.time + CurrentSector.GetMaximumReloadTime(withDischargeTime: true));
                     }
 
                     for (int i = 0; i < squads.Count; i++)

@@ -1,6 +1,5 @@
 using System;
 using Common;
-using Common.Models.Plain;
 using UnityEngine;
 
 namespace DrataVia

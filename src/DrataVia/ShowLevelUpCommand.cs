@@ -36,7 +36,7 @@ namespace DrataVia
 				App.UI.NewLevel.Closed -= h;
 
 				// The NewLevel event is raised only after the window has been closed.
-				App.EventsManager.Raise(EventLogic.NewLevel, null);
+				App.EventsManager.Raise(EventLogic.NewLevel);
 
 				OnDoneCommand ();
 			};

@@ -1,6 +1,5 @@
 using System;
 using Common;
-using Quests;
 using UnityEngine;
 
 namespace DrataVia

@@ -1,6 +1,5 @@
 using System;
 using Common;
-using Photon.Messages;
 
 namespace DrataVia
 {

@@ -1,4 +1,3 @@
-using Ninja.EventBus;
 using UnityEngine;
 
 namespace DrataVia

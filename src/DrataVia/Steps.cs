@@ -1,6 +1,5 @@
 using System;
 
-using Boot;
 
 using UnityEngine;
 
@@ -559,7 +558,7 @@ namespace DrataVia
                             (byte)ship.Player.Id,
                             Warship.Runtime.Entity.Plain.PartType.Hull,
                             10,
-                            Warship.Runtime.Entity.Plain.CannonballType.Firebal);
+                            Warship.Runtime.Entity.Plain.CannonballType.Bomb);
                     break;
                 }
             }

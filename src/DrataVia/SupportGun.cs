@@ -1,7 +1,5 @@
 using UnityEngine;
 using Warship.Runtime.Entity.Plain;
-using Warship.Runtime.Gameplay;
-using Warship.Runtime.Physic.Const;
 
 namespace DrataVia
 {
@@ -40,7 +38,7 @@ namespace DrataVia
             int distance = Mathf.CeilToInt((targetPointWithDisp - fromPoint).magnitude);
 
             Ship.NetShootGunBall(fromPoint, targetPointWithDisp, Mathf.Min(distance, Ship.Dummy.Support.MaxRange), CannonballType.Support, Sector);
-            _reloadEnd = Time.time + Ship.Dummy.Support.Reload;
+            _reloadEnd = Time.time + (float)Ship.Dummy.Support.Reload;
         }
     }
 

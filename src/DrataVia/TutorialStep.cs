@@ -1,6 +1,5 @@
 using System.Collections;
 
-using Boot;
 
 using UnityEngine;
 
@@ -58,7 +57,7 @@ namespace DrataVia
 
                 App.UI.TutorialWindow.SetIgnoreLockInput(_Data._dontLockInput);
                 App.UI.TutorialWindow.SetMentorAlign(_Data._mentorAlign);
-                App.UI.TutorialWindow.SetDescription(Localization.Get(_Data._localeKey));
+                App.UI.TutorialWindow.SetDescription(Boot.Localization.Get(_Data._localeKey));
                 App.UI.TutorialWindow.SetPosition(_Data._offsetDialog);
 
                 if (_Data._showArrow)
@@ -66,7 +65,7 @@ namespace DrataVia
                     App.UI.TutorialWindow.RotateArrow(_Data._rotateArrow);
 
                     // Устанвливаем указатель на кнопку
-                    if (_Data._activeButton != UIEnums.None)
+                    if (_Data._activeButton != UIEnums.Undefined)
                     {
                         // Waits one frame so the button has been laid out before its position is
                         // read. The guard covers data or UI torn down in that frame.

@@ -1,6 +1,4 @@
 using System;
-using Ninja.EventBus;
-using Warship.Utils;
 
 namespace DrataVia
 {

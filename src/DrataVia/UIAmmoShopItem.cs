@@ -5,7 +5,6 @@ using UnityEngine.UI;
 using Warship.Models;
 using Common.Models.Price;
 using Common.Models.Reward;
-using Warship.Orders;
 
 namespace DrataVia
 {

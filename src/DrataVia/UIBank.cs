@@ -1,9 +1,6 @@
 using UnityEngine;
 using DrataVia;
-using MobilePlatform;
-using Warship.Runtime.Core.FlowControl;
 using UnityEngine.UI;
-using Warship.Runtime.Core.Persist;
 
 namespace DrataVia
 {

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using Common.DesignPatterns;
 using UnityEngine;
 using UnityEngine.UI;
 using Warship.Runtime.Entity.Plain;

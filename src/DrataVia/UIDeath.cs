@@ -1,9 +1,7 @@
 using Common.Models.Reward;
 using UnityEngine.UI;
-using Warship.Models.Reward;
 using UnityEngine.Events;
 using UnityEngine;
-using ShipHelper;
 
 namespace DrataVia
 {
@@ -87,7 +85,7 @@ namespace DrataVia
 
             App.UI.ResetState();
 
-            App.EventsManager.Raise(EventLogic.DefeatBattleResult, null);
+            App.EventsManager.Raise(EventLogic.DefeatBattleResult);
         }
 
 

@@ -119,7 +119,7 @@ namespace DrataVia
         /// Bonus is a percentage: price 200 with bonus 15 gives 230, rounded to the nearest whole
         /// number.
         /// </summary>
-        public static int CalculateBonus(int Price, int Bonus)
+        public static int CalculateBonus(this int Price, int Bonus)
         {
             var resultBonus = Price * (1.0f + (((float)Bonus) * 0.01f));
             return (int)System.Math.Round(resultBonus);

@@ -63,11 +63,11 @@ namespace DrataVia
         {
             // Categories other than these three leave the previous rank sprite in place;
             // classOfShip needs at least three entries.
-            if (shipData.category == ShipData.ShipCategory.Unknown_0)
+            if (shipData.category == (int)Warship.Runtime.Data.Ship.ShipCategory.Light)
                 rankIcon.sprite = classOfShip[0];
-            if (shipData.category == ShipData.ShipCategory.WarShip_1)
+            if (shipData.category == (int)Warship.Runtime.Data.Ship.ShipCategory.Medium)
                 rankIcon.sprite = classOfShip[1];
-            if (shipData.category == ShipData.ShipCategory.PoliceShip_2)
+            if (shipData.category == (int)Warship.Runtime.Data.Ship.ShipCategory.Heavy)
                 rankIcon.sprite = classOfShip[2];
         }
         //is repeat based on events
@@ -92,7 +92,7 @@ namespace DrataVia
         {
             // Each enable binds again with a new counter value and adds both handlers again;
             // nothing shown removes them.
-            App.UIManager.Bind(thisShipFrame, UIEnums.UIHarborItem_ThisShipFrame, delegate
+            App.UIManager.Bind(thisShipFrame, UIEnums.UIHarborItem_ThisShipFrame, delegate ()
             {
                 ChangeCurrentHarborShip();
             }, null, ++_cointer);

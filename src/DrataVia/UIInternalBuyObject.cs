@@ -1,10 +1,8 @@
 using System;
 using DrataVia;
 using Common.Models.Price;
-using Common.Utils;
 using UnityEngine;
 using Warship.Models.Data.Market;
-using Warship.Resourses.ViewData;
 
 namespace DrataVia
 {

@@ -27,7 +27,7 @@ namespace DrataVia
             {
                 // Moves to battle before raising StartBattle, so listeners run after the switch
                 // has begun.
-                App.GoToBattle();
+                App.GoToBattle(1);
 
                 App.EventsManager.Raise(EventLogic.StartBattle);
             });

@@ -42,7 +42,7 @@ namespace DrataVia
         private Dictionary<ComplexKey<UIEnums, int>, BindData<UIEnums>> _buttons = new Dictionary<ComplexKey<UIEnums, int>, BindData<UIEnums>>(new ComplexKeyComparer<UIEnums, int>());
 
         public void Bind
-        (Button button, UIEnums atom, UnityEngine.Events.UnityAction action, Func<bool> predicate, int id = 0, bool waitHandle = true)
+        (Button button, UIEnums atom, UnityEngine.Events.UnityAction action, Func<bool> predicate = null, int id = 0, bool waitHandle = true)
         {
             var _atom = new ComplexKey<UIEnums,int>(atom, id);
             // A duplicate key is only logged here and the new button gets no listener, while the
@@ -72,7 +72,7 @@ namespace DrataVia
             }
         }
 
-        public  void Bind(Button button, UIEnums atom, Action<ComplexKey<UIEnums,int>> action, Func<bool> predicate, int id = 0, bool waitHandle = true)
+        public  void Bind(Button button, UIEnums atom, Action<ComplexKey<UIEnums,int>> action, Func<bool> predicate = null, int id = 0, bool waitHandle = true)
         {
             var _atom = new ComplexKey<UIEnums,int>(atom, id);
 

@@ -3,11 +3,8 @@ using UnityEngine;
 using UnityEngine.UI;
 using DrataVia;
 using Common.Models.Top;
-using Common.Models.Player;
 using System;
-using Common.Models.Rewards;
 using Warship.Models.Data.Levels;
-using Common.Models.Users;
 
 namespace DrataVia
 {

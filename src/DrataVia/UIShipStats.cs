@@ -1,4 +1,3 @@
-using Boot;
 using System;
 using UnityEngine;
 using UnityEngine.UI;

@@ -1,5 +1,5 @@
-using Boot;
 using System;
+using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
 using Common.Models.Results;

@@ -1,12 +1,9 @@
-using Boot;
-using Routine;
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
 using Warship.Models.Data.Ship;
 using Warship.Models.State;
-using Warship.Serials.v4.Data.Effects;
 
 namespace DrataVia
 {

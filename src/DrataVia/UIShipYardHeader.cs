@@ -1,4 +1,3 @@
-using Routine;
 using UnityEngine;
 using UnityEngine.UI;
 using Warship.Models.State;

@@ -1,4 +1,3 @@
-using Warship.Runtime.Matching;
 using UnityEngine;
 using UnityEngine.UI;
 

@@ -45,12 +45,15 @@ namespace Common.Client.Data
         }
 
         /// <summary>
-        /// This constructor leaves api, auth, Handbook and commands unset, so only reads of the
-        /// given document work.
+        /// This constructor leaves api, auth and commands unset: the profile is changed without
+        /// raising the client's events.
         /// </summary>
-        public PlayerData(JObject data)
+        public PlayerData(JObject data, ICommonData commonData, ITops tops)
         {
             this._player = data;
+            this.Handbook = commonData;
+            this.Random = new Random();
+            this.Tops = tops;
         }
 
         /// <summary>
@@ -62,7 +65,7 @@ namespace Common.Client.Data
             get
             {
                 if (this._playerRoot != null) return this._playerRoot;
-                this._playerRoot = Json.ToObject<Player>(this._player, this._api.CallError);
+                this._playerRoot = Json.ToObject<Player>(this._player, e => this._api?.CallError(e));
                 this._playerRoot.Id = this.Read<string>("_id");
                 return this._playerRoot;
             }
@@ -121,8 +124,6 @@ namespace Common.Client.Data
             if (db == null) return false;
             this._player = db;
             this._playerRoot = null;
-            // Handbook is null when built from the JObject constructor, which makes this call
-            // throw.
             this._levels = this.Handbook.Read<LevelsData>("levels");
             this._level = this.GetLevel();
             this.OnUpdate(string.Empty);
@@ -195,7 +196,7 @@ namespace Common.Client.Data
         /// </summary>
         public ITransactionResult Update<T>(string path, T newValue)
         {
-            DrataVia.App.EventsManager.Raise(EventLogic.PlayerStatsUpdate);
+            if (this._api != null) DrataVia.App.EventsManager.Raise(EventLogic.PlayerStatsUpdate);
 
             if (newValue == null)
             {
