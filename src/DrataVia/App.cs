@@ -425,6 +425,7 @@ namespace DrataVia
 
         private void OnBackendInitialized(object sender, EventArgs e)
         {
+            backend.Initialized -= OnBackendInitialized;
             var eventName = "starting_OnBackendInitialized";
 
             Analytics?.DebugEvent(eventName);

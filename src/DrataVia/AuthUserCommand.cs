@@ -92,7 +92,8 @@ namespace DrataVia {
 				return;
 			}
 
-			// A failed Google sign-in goes to the device-ID path through LoginByDeviceId.
+			// A failed Google sign-in is tried once more, then goes to the device-ID path through
+			// LoginByDeviceId.
 			Social.localUser.Authenticate((success, error) => {
 				if (!success) {
 					Debug.LogErrorFormat("########### Backend: Google Auth Failed : " + error);
@@ -101,7 +102,7 @@ namespace DrataVia {
 					App.Analytics?.ForceSend();
 					googleFails++;
 
-					if (googleFails == 0 && onFailure != null) {
+					if (googleFails == 1 && onFailure != null) {
 						onFailure();
 					} else {
 						LoginByDeviceId();

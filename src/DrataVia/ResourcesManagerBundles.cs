@@ -86,6 +86,7 @@ namespace DrataVia
 			// Loads synchronously from StreamingAssets, so the callback runs before Initialize
 			// returns.
 			_bundle = AssetBundle.LoadFromFile(uri);
+			Progress(1f);
 			callback();
 		}
 	}
