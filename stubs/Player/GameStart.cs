@@ -2,7 +2,6 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
-using System.Reflection;
 using DrataVia;
 using GameServer;
 using UnityEngine;
@@ -59,6 +58,10 @@ namespace UnityPlayer
 		{
 			var start = new GameStart(options ?? new StartOptions());
 			Engine.Reset();
+			PhotonNetwork.Reset();
+			PhotonNetwork.RoomLogicFactory = GameServer.Battle.BattleRoom.Factory(start.Server);
+			MenuPrefabs.Register();
+			BattlePrefabs.Register();
 			Engine.ResourcesFolder = Path.Combine(Path.GetDirectoryName(typeof(GameStart).Assembly.Location), "Resources");
 			Application.persistentDataPath = Path.Combine(start.DataFolder, ClientFolder);
 			Application.streamingAssetsPath = Path.Combine(start.DataFolder, ClientFolder, "StreamingAssets");
@@ -81,9 +84,9 @@ namespace UnityPlayer
 				bar.transform.SetParent(splash.transform, false);
 				bar.fillAmount = 0;
 				var splashBar = splash.AddComponent<UIBootstrapper>();
-				SetField(splashBar, "_progressBar", bar);
-				SetField(loader, "_splash", splashBar);
-				SetField(loader, "_nextScene", GameScene);
+				Assets.Set(splashBar, "_progressBar", bar);
+				Assets.Set(loader, "_splash", splashBar);
+				Assets.Set(loader, "_nextScene", GameScene);
 			});
 			Engine.RegisterScene(GameScene, () =>
 			{
@@ -95,15 +98,15 @@ namespace UnityPlayer
 				ui.SetActive(false);
 				ui.transform.SetParent(boot.transform, false);
 				var root = ui.AddComponent<UIRoot>();
-				SetField(app, "uiRoot", root);
+				Assets.Set(app, "uiRoot", root);
 				// The splash shows one of its images.
 				var splash = new GameObject("splash", typeof(RectTransform));
 				splash.transform.SetParent(ui.transform, false);
 				var uiSplash = splash.AddComponent<UISplash>();
-				SetField(uiSplash, "images", new List<Sprite> { new Sprite { name = "splash" } });
-				SetField(root, "splash", uiSplash);
-				SetField(app, "localization", Resources.Load<TextAsset>("localization"));
-				SetField(app, "androidSettings", settings);
+				Assets.Set(uiSplash, "images", new List<Sprite> { new Sprite { name = "splash" } });
+				Assets.Set(root, "splash", uiSplash);
+				Assets.Set(app, "localization", Resources.Load<TextAsset>("localization"));
+				Assets.Set(app, "androidSettings", settings);
 				app.mixer = new AudioMixer();
 			});
 			Engine.RegisterScene(MenuMap, () => new GameObject(MenuMap).AddComponent<MapMenu>());
@@ -112,17 +115,6 @@ namespace UnityPlayer
 				string name = map.ToString();
 				Engine.RegisterScene(name, () => new GameObject(name).AddComponent<MapBattle>());
 			}
-		}
-
-		/// <summary>Sets a serialized field, as Unity's deserialiser does.</summary>
-		static void SetField(object target, string name, object value)
-		{
-			FieldInfo field = null;
-			for (Type t = target.GetType(); field == null && t != null; t = t.BaseType)
-				field = t.GetField(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
-			if (field == null)
-				throw new MissingFieldException(target.GetType().Name, name);
-			field.SetValue(target, value);
 		}
 
 		/// <summary>Quits the game as the user would (PlayerPrefs are saved) and stops the server.</summary>

@@ -1,4 +1,6 @@
 // Stand-in for the Unity engine: art and prefabs are not shipped, so missing assets and wiring become blank placeholders.
+// A placeholder GameObject (blank prefab, blank field child, their copies) asked for a concrete engine component it lacks gets a blank
+// one; the game's own components are not made up (the code tests their presence: Boot hides what has a BaseUI).
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -45,6 +47,7 @@ namespace UnityEngine
 			try
 			{
 				GameObject go = new GameObject(name, components);
+				go.placeholder = true;
 				foreach (Component c in go.components.ToArray())
 					Fill(c, Depth);
 				return go;
@@ -53,6 +56,17 @@ namespace UnityEngine
 			{
 				Engine.creatingAsset = was;
 			}
+		}
+
+		// The blank component a placeholder gets when asked for a concrete engine type it lacks; null for other objects and types.
+		internal static Component Missing(GameObject go, Type type)
+		{
+			if (!go.placeholder || go.destroyed || type.IsAbstract || type.Assembly != typeof(Component).Assembly || !typeof(Component).IsAssignableFrom(type))
+				return null;
+			Component c = go.Add(type, false);
+			Fill(c, Depth);
+			Engine.Refresh(go);
+			return c;
 		}
 
 		internal static void FillAsset(Object asset)
@@ -121,6 +135,7 @@ namespace UnityEngine
 				return null;
 			GameObject child = new GameObject(fieldName, typeof(RectTransform).IsAssignableFrom(t) || owner.transform is RectTransform ? new[] { typeof(RectTransform) } : new Type[0]);
 			child.selfActive = false;
+			child.placeholder = true;
 			child.transform.SetParent(owner.transform, false);
 			Component c = t == typeof(GameObject) ? null : child.AddComponent(t);
 			foreach (Component cc in child.components.ToArray())

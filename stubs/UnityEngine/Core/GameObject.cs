@@ -13,6 +13,8 @@ namespace UnityEngine
 		internal Transform tr;
 		internal bool selfActive = true;
 		internal bool isAsset;
+		// A placeholder: the engine made it as a blank (see Placeholders); its missing components are made on request.
+		internal bool placeholder;
 		internal Scene ownScene;
 
 		public string tag = "Untagged";
@@ -79,6 +81,11 @@ namespace UnityEngine
 
 		public Component AddComponent(Type type)
 		{
+			return Add(type, true);
+		}
+
+		internal Component Add(Type type, bool wake)
+		{
 			if (type == typeof(RectTransform) || type == typeof(Transform))
 			{
 				if (type == typeof(RectTransform) && !(tr is RectTransform))
@@ -97,7 +104,8 @@ namespace UnityEngine
 			components.Add(c);
 			if (c is MonoBehaviour)
 				Engine.behaviours.Add((MonoBehaviour)c);
-			Engine.Refresh(this);
+			if (wake)
+				Engine.Refresh(this);
 			return c;
 		}
 
@@ -107,6 +115,11 @@ namespace UnityEngine
 		}
 
 		public Component GetComponent(Type type)
+		{
+			return Find(type) ?? Placeholders.Missing(this, type);
+		}
+
+		internal Component Find(Type type)
 		{
 			foreach (Component c in components)
 				if (type.IsInstanceOfType(c) && !c.destroyed)
@@ -123,7 +136,9 @@ namespace UnityEngine
 		{
 			var list = new List<T>();
 			Collect(list, includeInactive);
-			return list.Count > 0 ? list[0] : default(T);
+			if (list.Count > 0)
+				return list[0];
+			return includeInactive || ActiveChain() ? (T)(object)Placeholders.Missing(this, typeof(T)) : default(T);
 		}
 
 		public T[] GetComponentsInChildren<T>(bool includeInactive = false)

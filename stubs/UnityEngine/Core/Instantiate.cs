@@ -88,6 +88,7 @@ namespace UnityEngine
 			map[src] = go;
 			map[src.transform] = go.transform;
 			go.selfActive = src.selfActive;
+			go.placeholder = src.placeholder;
 			go.tag = src.tag;
 			go.layer = src.layer;
 			CopyFields(src.transform, go.transform, map);

@@ -12,7 +12,7 @@ namespace UnityEngine
 			{
 				for (Transform t = transform; t != null; t = t.parent)
 				{
-					Rigidbody body = t.gameObject.GetComponent<Rigidbody>();
+					Rigidbody body = (Rigidbody)t.gameObject.Find(typeof(Rigidbody));
 					if (body != null)
 						return body;
 				}

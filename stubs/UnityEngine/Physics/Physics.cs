@@ -116,7 +116,7 @@ namespace UnityEngine
 			foreach (GameObject go in Engine.gameObjects.ToArray())
 				if (go.activeInHierarchy)
 				{
-					Rigidbody body = go.GetComponent<Rigidbody>();
+					Rigidbody body = (Rigidbody)go.Find(typeof(Rigidbody));
 					if (body != null)
 						body.Step(dt);
 				}

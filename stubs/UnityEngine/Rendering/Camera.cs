@@ -14,7 +14,7 @@ namespace UnityEngine
 				foreach (GameObject go in Engine.gameObjects)
 					if (go.tag == "MainCamera" && go.activeInHierarchy)
 					{
-						Camera c = go.GetComponent<Camera>();
+						Camera c = (Camera)go.Find(typeof(Camera));
 						if (c != null && c.enabled)
 							return c;
 					}
