@@ -154,7 +154,7 @@ public class CorsairTakeGold : MonoBehaviour
 
     private void OnDestroy()
     {
-        backButton.onClick.RemoveAllListeners();
-        takeItButton.onClick.RemoveAllListeners();
+        App.UIManager.UnBind(UIEnums.CorsairTakeGold_CleanPopUp);
+        App.UIManager.UnBind(UIEnums.CorsairTakeGold_TakeItFunc);
     }
 }

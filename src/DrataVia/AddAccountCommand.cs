@@ -80,7 +80,7 @@ namespace DrataVia {
 			Debug.Log($"ggg {_googleAuth.GetType()}");
 			_googleAuth.CheckExist(token, result => {
 				if (result) {
-					_googleAuth.ConnectGuest(token, false, _lastAuth.AccessToken, _playerData, null);
+					_googleAuth.ConnectGuest(token, false, _lastAuth.AccessToken, _playerData, _ => OnDoneCommand());
 				}
 			}, err => {
 				Debug.LogError("CheckToken ERROR " + err);

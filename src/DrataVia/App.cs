@@ -574,7 +574,7 @@ namespace DrataVia
                 if (GoBattle)
                 {
                     GoBattle = false;
-                    WaitTime(WndNum * 0.5f, BattleRandom);
+                    WaitTime(WndNum * 0.5f, () => GoToBattle(1));
                 }
 
                 EventHandlerExtensions.SafeRaise(Instance.MapMenuLoaded, Instance, EventArgs.Empty);

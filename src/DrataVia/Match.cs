@@ -232,8 +232,8 @@ namespace DrataVia {
     }
 
     public void ApplyReward() {
-      ITransactionResult result = App.Backend.ApplyBattleResult();
       _battle.Finish(false);
+      ITransactionResult result = App.Backend.ApplyBattleResult();
     }
 
     /// <summary>
@@ -371,6 +371,7 @@ namespace DrataVia {
       _battle.Dispatcher.OnStats += this.Dispatcher_OnStatsChange;
       
       Settings = RoomProps.FromHashtable(PhotonNetwork.room.CustomProperties);
+      _battle.Mode = (int)Settings.mode;
       RoomName = PhotonNetwork.room.Name;
       App.BattleInput.Reset();
       

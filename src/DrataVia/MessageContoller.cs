@@ -24,6 +24,7 @@ namespace DrataVia
 		
 		public void Init()
 		{
+			_cnt = 0;
 			_messages = App.Backend.PlayerData.Player.Messages;
 			if(_messages.Count == 0)
 			{				

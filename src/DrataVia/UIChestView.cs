@@ -193,9 +193,7 @@ namespace DrataVia
             }
             else
             {
-                // Reached on every tick once the cooldown has run out, so the bind is repeated
-                // each second until the screen is hidden.
-                App.UIManager.Bind(_openButton, UIEnums.UIChestView_RewardForCommercial, TakeRewardForCommercial);
+                // The Open button's own OpenChestAction takes the ad reward for bronze.
                 _openButton.gameObject.SetActive(true);
                 _openUnactiveButton.SetActive(false);
             }
@@ -391,7 +389,7 @@ namespace DrataVia
 
             if (fastOpen)
             {
-                if (_type == ChestsType.bronze)
+                if (type == ChestsType.bronze)
                 {
                     // A fast bronze open is granted through the ad reward path before the
                     // animation starts.
@@ -555,6 +553,8 @@ namespace DrataVia
 
         private void Spin()
         {
+            // Read before the open: a ship just won drops out of the variants once owned.
+            var variants = rouletteData.GetVariants(App.Backend.PlayerData);
             var result = App.Backend.Actions.Chests.OpenChest(App.Backend.PlayerData, kind);
             var dict = result.Result;
             var info = result.Info;
@@ -580,7 +580,7 @@ namespace DrataVia
                 if (item.Key.Contains("chest")) { continue; }
 
                 _rewardImage.sprite = _resorceViewData[item.Key].icon;
-                IRewardView reward = rouletteData.GetVariants(App.Backend.PlayerData)[confirmedValue].Reward as IRewardView;
+                IRewardView reward = variants[confirmedValue].Reward as IRewardView;
                 AnalyticsData.ChestOpen(kind, string.Format("{0}/{1}", reward.GetFullType(), reward.GetValue()));
                 if (reward.GetType() == "money")
                 {

@@ -101,13 +101,11 @@ namespace DrataVia
         {
             OnShowCheck();
 
-            // The day counter is used directly as a reward index here, so it must lie inside the
-            // rewards table.
             var day = App.Backend.DailyGifts.DaysCounter.GetValue(App.Backend.PlayerData);
 
             // Doubling is offered only when a rewarded ad is ready and today's reward is not a
-            // ship.
-            takeItX2.gameObject.SetActive(App.Ads.IsReadyRewarded && 
+            // ship; past the rewards table, as in OnTake, there is none.
+            takeItX2.gameObject.SetActive(App.Ads.IsReadyRewarded && day < App.Backend.Awards.Daily.Rewards.Count &&
                 App.Backend.Awards.Daily.Rewards[day].Type != "ship");
             
             var req = App.Backend.DailyGifts.RequirementCounter.GetValue(App.Backend.PlayerData);

@@ -871,7 +871,7 @@ namespace DrataVia {
                             // cost would drop below zero, so it is clamped to 0.
                             currentCost = Math.Max(0, currentCost);
 
-                            price.Value = currentCost;
+                            price = new MoneyPrice { Type = price.Type, Kind = price.Kind, Value = currentCost };
                         }
 
                         break;
@@ -906,7 +906,7 @@ namespace DrataVia {
                             int currentCost = (int)Math.Ceiling(price.Value * restTime);
                             currentCost = Math.Max(0, currentCost);
 
-                            price.Value = currentCost;
+                            price = new MoneyPrice { Type = price.Type, Kind = price.Kind, Value = currentCost };
                         }
 
                     break;
@@ -939,7 +939,7 @@ namespace DrataVia {
                             int currentCost = (int)Math.Ceiling(price.Value * restTime);
                             currentCost = Math.Max(0, currentCost);
 
-                            price.Value = currentCost;
+                            price = new MoneyPrice { Type = price.Type, Kind = price.Kind, Value = currentCost };
                         }
 
                         break;

@@ -62,6 +62,10 @@ namespace UnityPlayer
 			PhotonNetwork.RoomLogicFactory = GameServer.Battle.BattleRoom.Factory(start.Server);
 			MenuPrefabs.Register();
 			BattlePrefabs.Register();
+			StorePrefabs.Register();
+			EconomyPrefabs.Register();
+			WorkshopPrefabs.Register();
+			MetaPrefabs.Register();
 			Engine.ResourcesFolder = Path.Combine(Path.GetDirectoryName(typeof(GameStart).Assembly.Location), "Resources");
 			Application.persistentDataPath = Path.Combine(start.DataFolder, ClientFolder);
 			Application.streamingAssetsPath = Path.Combine(start.DataFolder, ClientFolder, "StreamingAssets");
@@ -105,6 +109,7 @@ namespace UnityPlayer
 				var uiSplash = splash.AddComponent<UISplash>();
 				Assets.Set(uiSplash, "images", new List<Sprite> { new Sprite { name = "splash" } });
 				Assets.Set(root, "splash", uiSplash);
+				Assets.Set(root, "_dialogWindow", MetaPrefabs.DialogWindow(ui.transform));
 				Assets.Set(app, "localization", Resources.Load<TextAsset>("localization"));
 				Assets.Set(app, "androidSettings", settings);
 				app.mixer = new AudioMixer();
@@ -113,7 +118,7 @@ namespace UnityPlayer
 			for (var map = (MapsBattle)0; map < MapsBattle.Count; map++)
 			{
 				string name = map.ToString();
-				Engine.RegisterScene(name, () => new GameObject(name).AddComponent<MapBattle>());
+				Engine.RegisterScene(name, () => BattleScenes.Build(name));
 			}
 		}
 

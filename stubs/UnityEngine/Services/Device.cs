@@ -9,10 +9,15 @@ namespace UnityEngine
 		Escape = 27,
 	}
 
-	// No keyboard, mouse or touch screen is attached.
+	// No keyboard, mouse or touch screen is attached; a test can release a key as the device would report it.
 	public static class Input
 	{
-		public static bool GetKeyUp(KeyCode key) => false;
+		static readonly Dictionary<KeyCode, int> released = new Dictionary<KeyCode, int>();
+
+		/// <summary>Stand-in only: GetKeyUp reports the key during the next frame.</summary>
+		public static void ReleaseKey(KeyCode key) { released[key] = Time.frameCount; }
+
+		public static bool GetKeyUp(KeyCode key) => released.TryGetValue(key, out int frame) && frame == Time.frameCount;
 	}
 
 	public static class Screen

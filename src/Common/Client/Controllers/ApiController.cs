@@ -114,7 +114,7 @@ namespace Common.Client.Controllers
             });
         }
 
-        public void PostCommand(CommandRequest command, Action<TransactionResult> onResult = null)
+        public void PostCommand(CommandRequest command, Action<TransactionResult> onResult = null, Action<string> onError = null)
         {
             var request = Json.Serialize(command);
             _connection.SendPost(_commandUrl, request, _auth.HeaderKey, _auth.HeaderValue, (successData) =>
@@ -122,7 +122,7 @@ namespace Common.Client.Controllers
                 var result = successData.Deserialize<TransactionResult>();
                 onResult?.Invoke(result);
                 OnSync.Invoke(result);
-            }, CallError);
+            }, CallError(onError));
         }
 
         public void ViewProfile(string profileToken, Action<ProfileResponse> onLoadProfile)

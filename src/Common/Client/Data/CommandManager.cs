@@ -61,7 +61,7 @@ namespace Common.Client.Data
                                 onFail(itemName);
                             }
                         }
-                    });
+                    }, error => onFail?.Invoke(itemName));
             });
         }
     }

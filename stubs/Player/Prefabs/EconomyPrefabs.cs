@@ -1,0 +1,54 @@
+// Stand-in for the Unity player: the economy screens' prefabs (shipyard, bank, chests), with no more in them than the game's code reads of them.
+using System.Collections.Generic;
+using DrataVia;
+using UnityEngine;
+
+namespace UnityPlayer
+{
+	/// <summary>The prefabs of the shipyard, bank and chest screens whose content the code reads; the rest stay blanks.</summary>
+	static class EconomyPrefabs
+	{
+		public static void Register()
+		{
+			// UIShipYard.OnSpawn gathers its UIShipYardItem slots (4 rows of 6, ShipYardContent[row * 6 + rank - 1]); each slot
+			// reads classOfShip[0..2] and kindOfMoney[0..1].
+			var shipYard = Shared<UIShipYard>();
+			for (int i = 0; i < 24; i++)
+			{
+				var slot = Assets.Child<UIShipYardItem>(shipYard, "slot" + i);
+				Assets.Set(slot, "classOfShip", new List<Sprite>(Assets.Sprites(3)));
+				Assets.Set(slot, "kindOfMoney", new List<Sprite>(Assets.Sprites(2)));
+			}
+
+			// UIShipYardStats.BuyShipFunc: successBuy is a pop-up carrying UIPopUpBuyShipSuccess.
+			Assets.Set(Shared<UIShipYardStats>(), "successBuy", Assets.Part<UIPopUpBuyShipSuccess>("successBuy").gameObject);
+
+			// UIBank: the items tab's panel holds items sold for in-game currency, each reading its order by _codeName.
+			var items = Shared<UIBank>().panelItems.transform;
+			Assets.Set(Assets.Child<UIConsumableShopItem>(items, "repair_hull"), "_codeName", "repair_hull");
+			Assets.Set(Assets.Child<UIAmmoShopItem>(items, "bombs"), "_codeName", "bombs");
+
+			// UIBank: the chests tab's panel holds a card per chest kind, each opening the chest view for its _type.
+			var chests = Shared<UIBank>().panelChests.transform;
+			Assets.Set(Assets.Child<UIChestFreeItem>(chests, "bronze"), "_type", ChestsType.bronze);
+			Assets.Set(Assets.Child<UIChestBuyItem>(chests, "silver"), "_type", ChestsType.silver);
+			Assets.Set(Assets.Child<UIChestBuyItem>(chests, "gold"), "_type", ChestsType.gold);
+			Assets.Set(Assets.Child<UIChestProgressItem>(chests, "vip"), "_type", ChestsType.vip);
+
+			// UIMainMenu.OpenCorsairPatentPanel instantiates takeITGoldCorsairPrfb (CorsairTakeGold), which destroys thisPanel,
+			// its own root, and fills mainFrame (a RectTransform it resizes) with a corsairDailyBox (CorsairDailyBox) per patent day.
+			var takeGold = Engine.CreatePrefab("takeITGoldCorsairPrfb", typeof(RectTransform), typeof(CorsairTakeGold)).GetComponent<CorsairTakeGold>();
+			takeGold.thisPanel = takeGold.gameObject;
+			takeGold.corsairDailyBox = Assets.Part<CorsairDailyBox>("corsairDailyBox").gameObject;
+			Shared<UIMainMenu>().takeITGoldCorsairPrfb = takeGold.gameObject;
+		}
+
+		/// <summary>The prefab of T another area registered already, else a new blank one registered now, so both add to one prefab.</summary>
+		static T Shared<T>() where T : Component
+		{
+			var prefab = AssetBundle.LoadFromFile(typeof(T).Name).LoadAsset<T>(typeof(T).Name);
+			Engine.RegisterAsset(typeof(T).Name, prefab.gameObject);
+			return prefab;
+		}
+	}
+}

@@ -1,0 +1,220 @@
+using System.Linq;
+using DrataVia;
+using Game.Tests.Harness;
+using UnityEngine;
+using UnityEngine.UI;
+using Warship.Runtime.Entity.Plain;
+using Xunit;
+
+namespace Game.Tests.Battle
+{
+    /// <summary>
+    /// A battle as the player plays it, from the main menu's battle button against the room stand-in and its bot, on ship 16
+    /// (seven guns a side) against the bot's ship 0 (hull 1000). The camera's aim point stays at the map's centre (its ray
+    /// meets nothing), so ships are placed around the centre where a shot needs them.
+    /// </summary>
+    public class BattleTests
+    {
+        /// <summary>
+        /// Signs in a player past the tutorial with this many battles (more than 4 join random rooms), taps the battle button
+        /// and runs until the battle has started.
+        /// </summary>
+        static TestGame StartBattle(int battles = 5)
+        {
+            var folder = TestGame.NewDataFolder();
+            TestGame.MakePlayer(folder, p =>
+            {
+                p["statistics"]["battles"] = battles;
+                p["ships"]["16"] = p["ships"]["1"].DeepClone();
+                p["currentShip"] = 16;
+            });
+            var game = TestGame.Run(folder);
+            game.RunUntil(() => App.UI.State == UIRoot.UIState.Main, "main menu");
+            game.RunSeconds(1);
+            game.Click(UIEnums.UIMainHeader_StartBattle);
+            game.RunUntil(() => App.Match.Started, "battle start", 60);
+            return game;
+        }
+
+        static Ship Bot
+        {
+            get { return App.PlayersHolder.AllShips.Single(s => s.Player.IsBot); }
+        }
+
+        /// <summary>Puts a ship at x, z facing east, held there (StopShip) when it is the bot's.</summary>
+        static void Place(Ship ship, float x, float z)
+        {
+            if (ship.Player.IsBot)
+                ship.StopShip();
+            ship.transform.SetPositionAndRotation(new Vector3(x, 0, z), Quaternion.Euler(0, 90, 0));
+        }
+
+        /// <summary>The bot (held) at the centre, the own ship 80 north of it, so the bot is on the own ship's right broadside.</summary>
+        static void FaceBotAcross(TestGame game)
+        {
+            Place(Bot, 0, 0);
+            Place(App.PlayersHolder.SelfShip, 0, 80);
+            game.RunSeconds(0.1f);
+        }
+
+        /// <summary>What Player.OnUpdate does on a frame with the Fire button down.</summary>
+        static void Fire(CannonballType ammo)
+        {
+            App.PlayersHolder.SelfShip.Weapon.UpdateWeapon(App.ShipCamera.Point, ammo, true);
+        }
+
+        [Fact]
+        public void BattleButtonJoinsRoomAndStartsAgainstBot() => Isolated.Run<BattleTests>(nameof(BattleButtonJoinsRoomAndStartsAgainstBotBody));
+
+        /// <summary>A player with few battles gets a room of its own, of mode 2 (CreateRoomTutorial); the match records that mode.</summary>
+        public static void BattleButtonJoinsRoomAndStartsAgainstBotBody()
+        {
+            using (var game = StartBattle(3))
+            {
+                Assert.True(game.Shown<UIBattle>(), "battle screen");
+                Assert.Equal(2, (int)PhotonNetwork.room.CustomProperties["mode"]);
+                Assert.Equal(2, App.Match.Battle.Mode);
+                Assert.False(PhotonNetwork.room.CustomProperties.ContainsKey("tutorial"));
+                var self = App.PlayersHolder.SelfShip;
+                Assert.Equal(16, self.Dummy.Id);
+                Assert.Equal(new Vector3(-200, 0, 0), self.transform.position);
+                Assert.Equal(100, Bot.PlayerId);
+                Assert.Equal("1", TestGame.Field<Text>(game.Panel<UIMatch>(), "textEnemyTeam").text);
+                Assert.Equal(7, self.Weapon.Sectors.Single(s => s.Type == Broadside.Right).Squads.Sum(s => s.GunCount));
+                game.NoExceptions();
+            }
+        }
+
+        [Fact]
+        public void BroadsideHitsAndShipTakesRoomsHealth() => Isolated.Run<BattleTests>(nameof(BroadsideHitsAndShipTakesRoomsHealthBody));
+
+        /// <summary>
+        /// The right broadside, seven guns of 100 at 80 (within the guns' effective range): the bot's hull is what the room's
+        /// Health events say, the shooter sees a damage number per hit and the room's total on the match panel.
+        /// </summary>
+        public static void BroadsideHitsAndShipTakesRoomsHealthBody()
+        {
+            using (var game = StartBattle())
+            {
+                Bot.Player.SetState(BotState.Stopped);
+                FaceBotAcross(game);
+                Fire(CannonballType.Normal);
+                game.RunUntil(() => Bot.HullHealth == 300, "seven hits of 100", 5);
+
+                Assert.Contains(Object.FindObjectsOfType<UIDamageHitText>(), t => TestGame.Field<Text>(t, "dmgText").text == "100");
+                Assert.Equal("700", TestGame.Field<Text>(game.Panel<UIMatch>(), "damage").text);
+                game.NoExceptions();
+            }
+        }
+
+        [Fact]
+        public void LeavingBattleAppliesItsResultAtOnce() => Isolated.Run<BattleTests>(nameof(LeavingBattleAppliesItsResultAtOnceBody));
+
+        /// <summary>The player leaves from the battle menu after dealing 700: the room records a loss with that damage, and the
+        /// result is applied on leaving, here and on the server.</summary>
+        public static void LeavingBattleAppliesItsResultAtOnceBody()
+        {
+            using (var game = StartBattle())
+            {
+                Bot.Player.SetState(BotState.Stopped);
+                FaceBotAcross(game);
+                Fire(CannonballType.Normal);
+                game.RunUntil(() => Bot.HullHealth == 300, "seven hits of 100", 5);
+                game.Click(UIEnums.UIMatch_Menu);
+                game.RunSeconds(1);
+                game.Click(UIEnums.UISettingsBattle_leave);
+                game.RunUntil(() => App.UI.State == UIRoot.UIState.Main, "main menu", 10);
+                var client = App.Backend.PlayerData;
+                game.RunUntil(() => (int)game.StoredPlayer()["statistics"]["battles"] == 6 && game.StoredPlayer()["battleResults"].Count() == 0, "stored result applied", 10);
+
+                var stored = game.StoredPlayer();
+                Assert.Equal(700, (int)stored["statistics"]["damage"]);
+                foreach (var path in new[] { "money", "experience", "statistics", "battleResults" })
+                    Assert.Equal(client.Read<Newtonsoft.Json.Linq.JToken>(path).ToString(), stored[path].ToString());
+                game.NoExceptions();
+            }
+        }
+
+        [Fact]
+        public void SpeedBuffButtonConsumesAndRoomBuffsShip() => Isolated.Run<BattleTests>(nameof(SpeedBuffButtonConsumesAndRoomBuffsShipBody));
+
+        /// <summary>The ability button asks the room; the count and the cooldown show once the room's OnConsume comes back.</summary>
+        public static void SpeedBuffButtonConsumesAndRoomBuffsShipBody()
+        {
+            using (var game = StartBattle())
+            {
+                var button = App.UI.Battle.SpeedBuff;
+                var self = App.PlayersHolder.SelfShip;
+                Assert.Equal("3", TestGame.Field<Text>(button, "text").text);
+
+                button.Button.onClick.Invoke();
+                game.RunUntil(() => TestGame.Field<float>(self, "speedBuffFactor") > 1, "speed buff", 2);
+
+                Assert.Equal(1.02f, TestGame.Field<float>(self, "speedBuffFactor"));
+                Assert.Equal(2, App.PlayersHolder.SelfPlayer.ActorEntity.Consumables.SpeedBuff);
+                Assert.False(button.Button.interactable, "cooling down");
+                game.RunSeconds(41);
+                Assert.Equal(1f, TestGame.Field<float>(self, "speedBuffFactor"));
+                Assert.Equal("2", TestGame.Field<Text>(button, "text").text);
+                game.NoExceptions();
+            }
+        }
+
+        [Fact]
+        public void BotFiresBroadsideAtPlayer() => Isolated.Run<BattleTests>(nameof(BotFiresBroadsideAtPlayerBody));
+
+        /// <summary>The bot (its client is the master) fires its left broadside, three guns of 20, and reports the hits.</summary>
+        public static void BotFiresBroadsideAtPlayerBody()
+        {
+            using (var game = StartBattle())
+            {
+                FaceBotAcross(game);
+                var self = App.PlayersHolder.SelfShip;
+                game.RunUntil(() => self.HullHealth == 4940, "three hits of 20", 5);
+
+                Assert.Equal("4940/5000", TestGame.Field<Text>(App.UI.HullSails, "textHull").text);
+                Assert.Equal(1000, Bot.HullHealth);
+                game.NoExceptions();
+            }
+        }
+
+        [Fact]
+        public void SinkingBotWinsAndCollectedRewardIsStored() => Isolated.Run<BattleTests>(nameof(SinkingBotWinsAndCollectedRewardIsStoredBody));
+
+        /// <summary>
+        /// Bombs chosen on the ammo panel, one broadside of seven bombs (150 each) sinks the bot's 1000: the room finishes
+        /// the battle, the reward screen shows the victory, and its collect button applies the result here and on the server.
+        /// </summary>
+        public static void SinkingBotWinsAndCollectedRewardIsStoredBody()
+        {
+            using (var game = StartBattle())
+            {
+                Bot.Player.SetState(BotState.Stopped);
+                FaceBotAcross(game);
+                var ammo = TestGame.Field<UIAmmoTypePanel>(App.UI.Battle, "_ammoPanel");
+                TestGame.Field<Button>(ammo, "_activeSlotButton").onClick.Invoke();
+                TestGame.Field<Button>(TestGame.Field<UIAmmoTypeSlot>(ammo, "_bombSlot"), "_button").onClick.Invoke();
+                var weapon = App.PlayersHolder.SelfShip.Weapon;
+                game.RunUntil(() => weapon.BallType == CannonballType.Bomb && weapon.State == WeaponState.Ready, "guns reloaded with bombs", 10);
+                Fire(CannonballType.Bomb);
+                game.RunUntil(() => game.Shown<UIReward>(), "reward screen", 10);
+
+                var reward = game.Panel<UIReward>();
+                Assert.True(TestGame.Field<GameObject>(reward, "titleVictory").activeSelf, "victory");
+                Assert.Equal("1050", TestGame.Field<Text>(reward, "damage").text);
+                Assert.Equal("1", TestGame.Field<Text>(reward, "kills").text);
+                game.Click(UIEnums.UIReward_collectNormal);
+                game.RunUntil(() => App.UI.State == UIRoot.UIState.Main, "main menu", 10);
+                var client = App.Backend.PlayerData;
+                game.RunUntil(() => (int)game.StoredPlayer()["statistics"]["wins"] == 1 && game.StoredPlayer()["battleResults"].Count() == 0, "stored result", 10);
+
+                var stored = game.StoredPlayer();
+                Assert.Equal(3, client.Player.Ammo.Bomb);
+                Assert.Equal(1, client.Player.Statistics.Kills);
+                foreach (var path in new[] { "money", "experience", "statistics", "ammo", "consumables", "battleResults" })
+                    Assert.Equal(client.Read<Newtonsoft.Json.Linq.JToken>(path).ToString(), stored[path].ToString());
+                game.NoExceptions();
+            }
+        }
+    }
+}
