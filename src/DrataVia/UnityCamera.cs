@@ -24,15 +24,17 @@ namespace DrataVia
 		}
 
 		/// <summary>
-		/// Moves the field of view to the value over the given seconds, replacing a move in progress.
+		/// Moves the field of view to the value over the given seconds, replacing a move in progress. The move
+		/// runs on Boot, since the camera may sit in a slot that is switched off (ShipCamera places it first).
 		/// </summary>
 		public void SetFovSmoothly(float fieldOfView, float time)
 		{
+			var host = Boot.Transform.GetComponent<Boot>();
 			if (fov != null)
 			{
-				StopCoroutine(fov);
+				host.StopCoroutine(fov);
 			}
-			fov = StartCoroutine(MoveFov(fieldOfView, time));
+			fov = host.StartCoroutine(MoveFov(fieldOfView, time));
 		}
 
 		IEnumerator MoveFov(float to, float time)

@@ -1,6 +1,7 @@
 using System.Linq;
 using DrataVia;
 using Game.Tests.Harness;
+using Newtonsoft.Json.Linq;
 using UnityEngine;
 using UnityEngine.UI;
 using Warship.Runtime.Entity.Plain;
@@ -26,6 +27,8 @@ namespace Game.Tests.Battle
             {
                 p["statistics"]["battles"] = battles;
                 p["ships"]["16"] = p["ships"]["1"].DeepClone();
+                p["ships"]["16"]["main"]["installed"] = "ft42";
+                p["ships"]["16"]["main"]["available"] = new JArray("ft42");
                 p["currentShip"] = 16;
             });
             var game = TestGame.Run(folder);

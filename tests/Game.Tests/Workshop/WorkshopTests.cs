@@ -87,12 +87,12 @@ namespace Game.Tests.Workshop
                 game.RunSeconds(1);
                 Assert.Equal("100", Text(game, "damagePrice"));
                 game.Click(UIEnums.UIWorkshop_UpDmg);
-                var stored = Stored(game, p => (int)p["ships"]["1"]["main"]["ft42"]["damage"]["level"] == 1, "damage upgrade stored");
+                var stored = Stored(game, p => (int)p["ships"]["1"]["main"]["ft36"]["damage"]["level"] == 1, "damage upgrade stored");
 
                 Assert.Equal(9900, (int)stored["money"]["silver"]);
                 Assert.Equal(App.Backend.PlayerData.Read<int>("randoms/rnd20"), (int)stored["randoms"]["rnd20"]);
                 Assert.Equal("1", Text(game, "damageLevel"));
-                Assert.Contains(game.Log, line => line.Contains("AnalyticsData CannonUpgradeResult: result = True, ship = Sloop, weapon = ft42, stat_name = damage, stat_lvl = 1"));
+                Assert.Contains(game.Log, line => line.Contains("AnalyticsData CannonUpgradeResult: result = True, ship = Sloop, weapon = ft36, stat_name = damage, stat_lvl = 1"));
                 game.NoExceptions();
             }
         }
@@ -102,11 +102,7 @@ namespace Game.Tests.Workshop
 
         public static void PremiumCannonsBoughtAndInstalledBody()
         {
-            using (var game = Workshop(p =>
-            {
-                p["ships"]["1"]["main"]["installed"] = "ft36";
-                p["ships"]["1"]["main"]["available"] = new JArray("ft36");
-            }))
+            using (var game = Workshop(p => { }))
             {
                 game.Click(UIEnums.UIWorkshop_UpgradeCannons);
                 game.RunSeconds(1);
