@@ -63,7 +63,7 @@ namespace DrataVia
         {
             get
             {
-                return _currentStep.StartBattle;
+                return _currentStep != null && _currentStep.StartBattle;
             }
         }
 

@@ -66,6 +66,7 @@ namespace UnityPlayer
 			EconomyPrefabs.Register();
 			WorkshopPrefabs.Register();
 			MetaPrefabs.Register();
+			TutorialPrefabs.Register();
 			Engine.ResourcesFolder = Path.Combine(Path.GetDirectoryName(typeof(GameStart).Assembly.Location), "Resources");
 			Application.persistentDataPath = Path.Combine(start.DataFolder, ClientFolder);
 			Application.streamingAssetsPath = Path.Combine(start.DataFolder, ClientFolder, "StreamingAssets");
