@@ -33,7 +33,7 @@ public static class ListEx
 {
 	public static T RandomElement<T>(this IList<T> list)
 	{
-		return list[UnityEngine.Random.Range(0, list.Count)];
+		return list[list.RollIndex()];
 	}
 
 	public static T GetFirst<T>(this IList<T> list)

@@ -19,16 +19,7 @@ public static class Utils
 	/// </summary>
 	public static float WrapAngle(float angle)
 	{
-		angle %= 360f;
-		if (angle > 180f)
-		{
-			return angle - 360f;
-		}
-		if (angle <= -180f)
-		{
-			return angle + 360f;
-		}
-		return angle;
+		return Mathf.DeltaAngle(0f, angle);
 	}
 
 	/// <summary>

@@ -815,7 +815,6 @@ namespace DrataVia {
             }
             
           }
-          _battle.Mode = _selectedMode;
           
         }, 
 

@@ -9,11 +9,8 @@ namespace DrataVia
 
 	public class NetworkRateController : INetworkRateController
 	{
-		readonly ITickable _tickable;
-
 		public NetworkRateController(ITickable tickable)
 		{
-			_tickable = tickable;
 		}
 	}
 }

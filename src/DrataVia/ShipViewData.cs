@@ -38,13 +38,7 @@ namespace DrataVia
 		/// <summary>
 		/// Returns null so the caller clears its reference in one assignment.
 		/// </summary>
-		public ShipView Despawn(ShipView view)
-		{
-			Boot.Despawn(view.gameObject);
-			return null;
-		}
-
-		public ShipMenuView Despawn(ShipMenuView view)
+		public T Despawn<T>(T view) where T : Component
 		{
 			Boot.Despawn(view.gameObject);
 			return null;

@@ -4,13 +4,14 @@ using System.Linq;
 using Common.Client.Data;
 using Common.Models.Data;
 using Common.Models.Top;
+using Newtonsoft.Json.Linq;
 using Warship.Models.Tops;
 
 namespace GameServer
 {
 	/// <summary>
 	/// A player is on a board once the board's snapshot (tops/&lt;name&gt;) of this period is in the profile; the
-	/// score is the board's counter (e.g. statistics/damage) less the snapshot, as TopData.GetValue counts it.
+	/// score is the board's counter (e.g. statistics/damage) less the snapshot (TopData.GetValue).
 	/// </summary>
 	sealed class Tops : ITops
 	{
@@ -40,10 +41,9 @@ namespace GameServer
 			var state = new TopState { Name = topName, MinScore = data.MinScore, EndTime = TopData.NextEnd(data.FirstEnd, data.Period) };
 			var entries = players.Accounts.Select(account =>
 			{
-				var player = new PlayerData(players.Profiles[account.Id], handbook.Data, this);
-				var cached = player.Read<CachedValue>(data.Path);
-				var score = cached == null || cached.EndTime < player.Now ? 0 : player.Read<int>(data.Cache) - cached.Value;
-				return new PlayerTopState { ProfileToken = account.ProfileToken, PlayerId = account.Id, Name = player.Read<string>("name"), Score = score };
+				// TopData.GetValue takes a new snapshot where there is none of this period: on a copy, so the board only reads.
+				var player = new PlayerData((JObject)players.Profiles[account.Id].DeepClone(), handbook.Data, this);
+				return new PlayerTopState { ProfileToken = account.ProfileToken, PlayerId = account.Id, Name = player.Read<string>("name"), Score = data.GetValue(player) };
 			});
 			foreach (var entry in entries.Where(e => e.Score >= Math.Max(1, data.MinScore)).OrderByDescending(e => e.Score).Take(data.Size))
 				state.Players[entry.PlayerId] = entry;

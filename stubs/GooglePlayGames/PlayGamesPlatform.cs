@@ -73,10 +73,6 @@ namespace GooglePlayGames
 				this.platform = platform;
 			}
 
-			public string id { get { return platform.account ?? string.Empty; } }
-			public string userName { get { return platform.account ?? string.Empty; } }
-			public bool authenticated { get { return platform.IsAuthenticated(); } }
-
 			public void Authenticate(Action<bool> callback)
 			{
 				Authenticate((success, error) => callback?.Invoke(success));

@@ -3,11 +3,9 @@ using System.Collections.Generic;
 using ExitGames.Client.Photon;
 using UnityEngine;
 
+// Named by the game's callbacks for failures that never happen here.
 public enum DisconnectCause
 {
-	ExceptionOnConnect = 1023,
-	DisconnectByClientTimeout = 1040,
-	DisconnectByServerTimeout = 1041
 }
 
 public enum EventCaching : byte
@@ -20,7 +18,6 @@ public class RaiseEventOptions
 	// Actor 0 is the room's server logic.
 	public int[] TargetActors;
 	public EventCaching CachingOption;
-	public ReceiverGroup Receivers;
 }
 
 public class NetworkingPeer
@@ -46,8 +43,7 @@ public static class PhotonNetwork
 	static Room currentRoom;
 	static readonly List<Room> rooms = new List<Room>();
 	static readonly Queue<Pending> queue = new Queue<Pending>();
-	static readonly Dictionary<int, PhotonView> views = new Dictionary<int, PhotonView>();
-	static int lastViewNumber;
+	static readonly HashSet<PhotonView> views = new HashSet<PhotonView>();
 	internal static PhotonHandler handler;
 
 	public static NetworkingPeer networkingPeer;
@@ -75,7 +71,6 @@ public static class PhotonNetwork
 		rooms.Clear();
 		queue.Clear();
 		views.Clear();
-		lastViewNumber = 0;
 		networkingPeer = new NetworkingPeer();
 		autoJoinLobby = true;
 		autoCleanUpPlayerObjects = true;
@@ -250,7 +245,7 @@ public static class PhotonNetwork
 		currentRoom = null;
 		player.ID = -1;
 		if (autoCleanUpPlayerObjects)
-			foreach (PhotonView view in new List<PhotonView>(views.Values))
+			foreach (PhotonView view in new List<PhotonView>(views))
 				Destroy(view.gameObject);
 		SendCallback("OnLeftRoom");
 	}
@@ -283,14 +278,12 @@ public static class PhotonNetwork
 			go = Object.Instantiate(prefab, position, rotation);
 		}
 		PhotonView view = go.GetComponent<PhotonView>() ?? go.AddComponent<PhotonView>();
-		Unregister(view);
-		view.viewID = player.ID * 1000 + ++lastViewNumber;
 		view.ownerId = player.ID;
 		view.instantiationData = data;
-		views[view.viewID] = view;
+		views.Add(view);
 		if (!go.activeSelf)
 			go.SetActive(true);
-		go.SendMessage("OnPhotonInstantiate", new PhotonMessageInfo(player, ServerTimestamp, view), SendMessageOptions.DontRequireReceiver);
+		go.SendMessage("OnPhotonInstantiate", new PhotonMessageInfo(), SendMessageOptions.DontRequireReceiver);
 		return go;
 	}
 
@@ -307,13 +300,11 @@ public static class PhotonNetwork
 
 	internal static void Unregister(PhotonView view)
 	{
-		PhotonView registered;
-		if (views.TryGetValue(view.viewID, out registered) && registered == view)
-			views.Remove(view.viewID);
+		views.Remove(view);
 	}
 
-	// Actor 0 is the room's server logic; this client gets the event back when it is among the
-	// targets (or the receivers are All, or MasterClient while it is master).
+	// Goes to the target actors: actor 0 is the room's server logic, and this client gets the event
+	// back when it is among them.
 	public static bool RaiseEvent(byte eventCode, object eventContent, bool sendReliable, RaiseEventOptions options)
 	{
 		if (!inRoom)
@@ -323,17 +314,9 @@ public static class PhotonNetwork
 		}
 		Room target = currentRoom;
 		int senderId = player.ID;
-		options = options ?? new RaiseEventOptions();
-		bool toSelf;
-		if (options.TargetActors != null)
-		{
-			if (target.logic != null && System.Array.IndexOf(options.TargetActors, 0) >= 0)
-				Enqueue(delegate { target.logic.EventReceived(senderId, eventCode, eventContent); });
-			toSelf = System.Array.IndexOf(options.TargetActors, senderId) >= 0;
-		}
-		else
-			toSelf = options.Receivers == ReceiverGroup.All || (options.Receivers == ReceiverGroup.MasterClient && isMasterClient);
-		if (toSelf)
+		if (target.logic != null && System.Array.IndexOf(options.TargetActors, 0) >= 0)
+			Enqueue(delegate { target.logic.EventReceived(senderId, eventCode, eventContent); });
+		if (System.Array.IndexOf(options.TargetActors, senderId) >= 0)
 			Enqueue(delegate
 			{
 				if (currentRoom == target)
@@ -399,20 +382,9 @@ class PhotonHandler : MonoBehaviour
 	}
 }
 
-// The callbacks this stand-in sends by name (PUN finds them by name on any MonoBehaviour).
+// The callbacks are found by name on any MonoBehaviour (SendCallback), so the interface names none.
 public interface IPunCallbacks
 {
-	void OnConnectedToPhoton();
-	void OnConnectedToMaster();
-	void OnJoinedLobby();
-	void OnDisconnectedFromPhoton();
-	void OnPhotonRandomJoinFailed(object[] codeAndMsg);
-	void OnPhotonCreateRoomFailed(object[] codeAndMsg);
-	void OnCreatedRoom();
-	void OnJoinedRoom();
-	void OnLeftRoom();
-	void OnPhotonPlayerPropertiesChanged(object[] playerAndUpdatedProps);
-	void OnPhotonInstantiate(PhotonMessageInfo info);
 }
 
 public class SupportLogging : MonoBehaviour

@@ -15,8 +15,8 @@ namespace UnityPlayer
 			var map = new GameObject(name).AddComponent<MapBattle>();
 
 			// MapBattle.FindSpawns: a child of teamSpawns per team, its SpawnPoints taken by Player.SpawnShip by spawn index.
-			// As the handbook's map spawn points (maps.json): team 0 at x -200 facing east, team 1 at x 200 facing west,
-			// slot i 40 further along z (the room's spawn positions).
+			// At the handbook's map spawn points (maps.json): team 0 at x -200, team 1 at x 200, facing each other (east,
+			// west); slot i 40 further along z (the room's spawn positions).
 			var spawns = Node(map.transform, "teamSpawns");
 			for (int team = 0; team < 2; team++)
 			{

@@ -60,8 +60,8 @@ namespace UnityPlayer
 			Engine.Reset();
 			PhotonNetwork.Reset();
 			PhotonNetwork.RoomLogicFactory = GameServer.Battle.BattleRoom.Factory(start.Server);
-			MenuPrefabs.Register();
-			BattlePrefabs.Register();
+			MenuPrefabs.Register(start.Server.Handbook);
+			BattlePrefabs.Register(start.Server.Handbook);
 			StorePrefabs.Register();
 			EconomyPrefabs.Register();
 			WorkshopPrefabs.Register();

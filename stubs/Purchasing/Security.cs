@@ -14,13 +14,6 @@ namespace UnityEngine.Purchasing.Security
 		public string purchaseToken { get; }
 	}
 
-	public class IAPSecurityException : Exception
-	{
-		public IAPSecurityException(string message) : base(message)
-		{
-		}
-	}
-
 	public class CrossPlatformValidator
 	{
 		public CrossPlatformValidator(byte[] googlePublicKey, byte[] appleRootCert, string appBundleId)
@@ -29,7 +22,7 @@ namespace UnityEngine.Purchasing.Security
 
 		public IPurchaseReceipt[] Validate(string unityIAPReceipt)
 		{
-			throw new IAPSecurityException("No store key: the receipt cannot be verified");
+			throw new InvalidOperationException("No store key: the receipt cannot be verified");
 		}
 	}
 

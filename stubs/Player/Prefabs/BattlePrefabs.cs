@@ -1,10 +1,10 @@
 // Stand-in for the Unity player: the battle's prefabs, with no more in them than the game's code reads of them.
 using System.Collections.Generic;
-using System.IO;
+using Common.Client.Data;
 using DrataVia;
-using Newtonsoft.Json.Linq;
 using UnityEngine;
 using UnityEngine.UI;
+using Warship.Models.Data.Ship;
 using Warship.Runtime.Entity.Plain;
 
 namespace UnityPlayer
@@ -12,7 +12,7 @@ namespace UnityPlayer
 	/// <summary>The prefabs of the battle (its panels are made at the start too) whose content the code reads; the rest stay blanks.</summary>
 	static class BattlePrefabs
 	{
-		public static void Register()
+		public static void Register(CommonData handbook)
 		{
 			// UISettingsBattle.OnSpawn: the control choice (_btnControl[0..2]).
 			MenuPrefabs.ControlChoice(Assets.Prefab<UISettingsBattle>());
@@ -72,9 +72,9 @@ namespace UnityPlayer
 			// Each ship's battle view (named after its template): Ship.CommonInit reads the capsule's shape (a disabled
 			// CapsuleCollider), InitColoring the "hull" renderer of each LOD; ShipWeaponMain.Init spawns a heavy gun on each
 			// anchor under guns, named as GunInfoTools parses them, as many per sector as the handbook's cannonCount.
-			foreach (var data in JArray.Parse(File.ReadAllText(ShipsFile())))
+			foreach (var data in handbook.Read<List<WarshipData>>("ships"))
 			{
-				var view = Assets.Prefab<ShipView>((string)data["template"]);
+				var view = Assets.Prefab<ShipView>(data.Template);
 				var capsule = Part<CapsuleCollider>(view.transform, "capsule");
 				capsule.enabled = false;
 				capsule.center = new Vector3(0, 2, 0);
@@ -82,9 +82,10 @@ namespace UnityPlayer
 				capsule.height = 8;
 				Part<MeshRenderer>(Part<Transform>(view.lods, "lod0"), "hull");
 				int index = 0;
-				foreach (var sector in new[] { "front", "right", "back", "left" })
+				var sectors = data.FiringSectors;
+				foreach (var (sector, fire) in new[] { ("front", sectors.Front), ("right", sectors.Right), ("back", sectors.Back), ("left", sectors.Left) })
 				{
-					int count = (int)data["firingSectors"][sector]["cannonCount"];
+					int count = fire.CannonCount;
 					for (int i = 0; i < count; i++)
 						Part<Transform>(view.guns, "x_" + ++index + "_x_24_" + sector + "_heavy").localPosition = GunAt(sector, i - (count - 1) / 2f);
 				}
@@ -107,11 +108,6 @@ namespace UnityPlayer
 			var part = Engine.CreatePrefab(name, typeof(T)).GetComponent<T>();
 			part.transform.SetParent(parent, false);
 			return part;
-		}
-
-		static string ShipsFile()
-		{
-			return Path.Combine(Path.GetDirectoryName(typeof(GameServer.Server).Assembly.Location), "data", "handbook", "ships.json");
 		}
 	}
 }

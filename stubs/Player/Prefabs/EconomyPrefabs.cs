@@ -12,7 +12,7 @@ namespace UnityPlayer
 		{
 			// UIShipYard.OnSpawn gathers its UIShipYardItem slots (4 rows of 6, ShipYardContent[row * 6 + rank - 1]); each slot
 			// reads classOfShip[0..2] and kindOfMoney[0..1].
-			var shipYard = Shared<UIShipYard>();
+			var shipYard = Assets.Prefab<UIShipYard>();
 			for (int i = 0; i < 24; i++)
 			{
 				var slot = Assets.Child<UIShipYardItem>(shipYard, "slot" + i);
@@ -21,15 +21,15 @@ namespace UnityPlayer
 			}
 
 			// UIShipYardStats.BuyShipFunc: successBuy is a pop-up carrying UIPopUpBuyShipSuccess.
-			Assets.Set(Shared<UIShipYardStats>(), "successBuy", Assets.Part<UIPopUpBuyShipSuccess>("successBuy").gameObject);
+			Assets.Set(Assets.Prefab<UIShipYardStats>(), "successBuy", Assets.Part<UIPopUpBuyShipSuccess>("successBuy").gameObject);
 
 			// UIBank: the items tab's panel holds items sold for in-game currency, each reading its order by _codeName.
-			var items = Shared<UIBank>().panelItems.transform;
+			var items = Assets.Prefab<UIBank>().panelItems.transform;
 			Assets.Set(Assets.Child<UIConsumableShopItem>(items, "repair_hull"), "_codeName", "repair_hull");
 			Assets.Set(Assets.Child<UIAmmoShopItem>(items, "bombs"), "_codeName", "bombs");
 
 			// UIBank: the chests tab's panel holds a card per chest kind, each opening the chest view for its _type.
-			var chests = Shared<UIBank>().panelChests.transform;
+			var chests = Assets.Prefab<UIBank>().panelChests.transform;
 			Assets.Set(Assets.Child<UIChestFreeItem>(chests, "bronze"), "_type", ChestsType.bronze);
 			Assets.Set(Assets.Child<UIChestBuyItem>(chests, "silver"), "_type", ChestsType.silver);
 			Assets.Set(Assets.Child<UIChestBuyItem>(chests, "gold"), "_type", ChestsType.gold);
@@ -37,18 +37,10 @@ namespace UnityPlayer
 
 			// UIMainMenu.OpenCorsairPatentPanel instantiates takeITGoldCorsairPrfb (CorsairTakeGold), which destroys thisPanel,
 			// its own root, and fills mainFrame (a RectTransform it resizes) with a corsairDailyBox (CorsairDailyBox) per patent day.
-			var takeGold = Engine.CreatePrefab("takeITGoldCorsairPrfb", typeof(RectTransform), typeof(CorsairTakeGold)).GetComponent<CorsairTakeGold>();
+			var takeGold = Assets.Part<CorsairTakeGold>("takeITGoldCorsairPrfb");
 			takeGold.thisPanel = takeGold.gameObject;
 			takeGold.corsairDailyBox = Assets.Part<CorsairDailyBox>("corsairDailyBox").gameObject;
-			Shared<UIMainMenu>().takeITGoldCorsairPrfb = takeGold.gameObject;
-		}
-
-		/// <summary>The prefab of T another area registered already, else a new blank one registered now, so both add to one prefab.</summary>
-		static T Shared<T>() where T : Component
-		{
-			var prefab = AssetBundle.LoadFromFile(typeof(T).Name).LoadAsset<T>(typeof(T).Name);
-			Engine.RegisterAsset(typeof(T).Name, prefab.gameObject);
-			return prefab;
+			Assets.Prefab<UIMainMenu>().takeITGoldCorsairPrfb = takeGold.gameObject;
 		}
 	}
 }

@@ -1,15 +1,17 @@
 // Stand-in for the Unity player: the menu's prefabs, with no more in them than the game's code reads of them.
 using System.Collections.Generic;
+using Common.Client.Data;
 using DrataVia;
 using UnityEngine;
 using UnityEngine.UI;
+using Warship.Models.Data.Ship;
 
 namespace UnityPlayer
 {
 	/// <summary>The prefabs of the start and the menu whose content the code reads; the rest stay blanks.</summary>
 	static class MenuPrefabs
 	{
-		public static void Register()
+		public static void Register(CommonData handbook)
 		{
 			// UINationChoisePanel.Init: a flag button for each nation the shipyard binds (_flagButtons[i]).
 			var nations = Assets.Get<UINationChoisePanel>(Assets.Prefab<UIShipYard>(), "_nationsPanel");
@@ -62,8 +64,8 @@ namespace UnityPlayer
 			Assets.Add<Tapper>(Assets.Get<UIMenuMaterialsButton>(Assets.Prefab<UIMainMenu>(), "_materialsButton"));
 
 			// ShipMenuView.Awake: each ship's menu view ("<template>_Menu") reads its sails renderers under lods (sailsRenderers[0]).
-			foreach (var template in Assets.ShipTemplates())
-				Assets.Child<SkinnedMeshRenderer>(Assets.Prefab<ShipMenuView>(template + "_Menu").lods, "sails");
+			foreach (var ship in handbook.Read<List<WarshipData>>("ships"))
+				Assets.Child<SkinnedMeshRenderer>(Assets.Prefab<ShipMenuView>(ship.Template + "_Menu").lods, "sails");
 		}
 
 		/// <summary>The settings panels' control choice: a button and a selection mark per TypeControl (_btnControl[0..2], _selections).</summary>

@@ -14,7 +14,7 @@ namespace UnityPlayer
 		{
 			// UISettingsMenu.OnSpawn: a language flag (UILangFlag on a Toggle) per language under boxFlags, shown when the
 			// localization has it; a flag switched on sets the language.
-			var flags = Assets.Get<Toggler>(Shared<UISettingsMenu>(), "boxFlags");
+			var flags = Assets.Get<Toggler>(Assets.Prefab<UISettingsMenu>(), "boxFlags");
 			foreach (LocLang language in Enum.GetValues(typeof(LocLang)))
 			{
 				if (language == LocLang.unknown)
@@ -52,14 +52,6 @@ namespace UnityPlayer
 			var window = dialog.AddComponent<UIDialogWindow>();
 			Assets.Set(window, "_resources", resources);
 			return window;
-		}
-
-		/// <summary>The prefab of T another area registered already, else a new blank one registered now, so both add to one prefab.</summary>
-		static T Shared<T>() where T : Component
-		{
-			var prefab = AssetBundle.LoadFromFile(typeof(T).Name).LoadAsset<T>(typeof(T).Name);
-			Engine.RegisterAsset(typeof(T).Name, prefab.gameObject);
-			return prefab;
 		}
 	}
 }

@@ -12,10 +12,8 @@ namespace UnityPlayer
 		public static void Register()
 		{
 			// UIBattle.SelectControl: the shown control's MoveHelper, whose speed slider (_slider, 0..3 as BattleInputCommon
-			// clamps the speed) raises EventLogic.Speed (TutorialStep2). The controls are those of the UIBattle prefab that
-			// BattlePrefabs registered, which the bundles hand out.
-			var battle = AssetBundle.LoadFromFile(nameof(UIBattle)).LoadAsset<UIBattle>(nameof(UIBattle));
-			foreach (var control in Assets.Get<Transform[]>(battle, "_controls"))
+			// clamps the speed) raises EventLogic.Speed (TutorialStep2). The controls are those BattlePrefabs put in the prefab.
+			foreach (var control in Assets.Get<Transform[]>(Assets.Prefab<UIBattle>(), "_controls"))
 				Assets.Get<Slider>(Assets.Add<MoveHelper>(control), "_slider").maxValue = 3;
 
 			// The tutorial maps (Map_Battle_Tutorial, Map_Battle_Tutorial1x1): the area TutorialStep3 sends the player to, an

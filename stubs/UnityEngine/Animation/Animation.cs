@@ -1,13 +1,8 @@
-// Stand-in for the Unity engine: Animator and Animation without clips: parameters are stored and read back.
+// Stand-in for the Unity engine: Animator and Animation without clips: parameters are stored.
 using System.Collections.Generic;
 
 namespace UnityEngine
 {
-	public sealed class AnimationClip : Object
-	{
-		public float length { get { return 0f; } }
-	}
-
 	public class Animator : Behaviour
 	{
 		readonly Dictionary<int, bool> parameters = new Dictionary<int, bool>();
@@ -25,25 +20,16 @@ namespace UnityEngine
 		public void SetTrigger(int id) { parameters[id] = true; }
 		public void SetBool(string name, bool value) { parameters[StringToHash(name)] = value; }
 
-		// A trigger reads as set until a state would consume it; no states run here.
-		public bool GetBool(string name)
-		{
-			bool v;
-			return parameters.TryGetValue(StringToHash(name), out v) && v;
-		}
-
 		public void Play(int stateNameHash) { }
 		public void Update(float deltaTime) { }
 		public void StopPlayback() { }
 	}
 
-	// No clips are shipped: an animation has length 0 and is never playing.
+	// No clips are shipped: an animation is never playing.
 	public sealed class Animation : Behaviour
 	{
-		public AnimationClip clip;
-
 		public bool isPlaying { get { return false; } }
-		public bool Play() { return true; }
+		public void Play() { }
 		public void Stop() { }
 	}
 }

@@ -23,7 +23,7 @@ namespace UnityEngine
 				return null;
 			if (typeof(Component).IsAssignableFrom(type))
 				return Prefab(name, new[] { type }).GetComponent(type);
-			Object o = typeof(ScriptableObject).IsAssignableFrom(type) ? ScriptableObject.CreateInstance(type) : (Object)Activator.CreateInstance(type, true);
+			Object o = (Object)Activator.CreateInstance(type, true);
 			o.name = name;
 			if (o is ScriptableObject)
 				FillObject(o, null, depth);
@@ -48,8 +48,7 @@ namespace UnityEngine
 			{
 				GameObject go = new GameObject(name, components);
 				go.placeholder = true;
-				foreach (Component c in go.components.ToArray())
-					Fill(c, Depth);
+				Fill(go, Depth);
 				return go;
 			}
 			finally
@@ -72,6 +71,12 @@ namespace UnityEngine
 		internal static void FillAsset(Object asset)
 		{
 			FillObject(asset, null, Depth);
+		}
+
+		internal static void Fill(GameObject go, int depth)
+		{
+			foreach (Component c in go.components.ToArray())
+				Fill(c, depth);
 		}
 
 		internal static void Fill(Component c, int depth)
@@ -138,8 +143,7 @@ namespace UnityEngine
 			child.placeholder = true;
 			child.transform.SetParent(owner.transform, false);
 			Component c = t == typeof(GameObject) ? null : child.AddComponent(t);
-			foreach (Component cc in child.components.ToArray())
-				Fill(cc, depth - 1);
+			Fill(child, depth - 1);
 			child.selfActive = true;
 			Engine.Refresh(child);
 			return c != null ? (Object)c : child;

@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine: Resources (read from Engine.ResourcesFolder), AssetBundle (blank assets), TextAsset, ScriptableObject.
+// Stand-in for the Unity engine: Resources (read from Engine.ResourcesFolder), AssetBundle (registered or blank assets), TextAsset, ScriptableObject.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -19,15 +19,6 @@ namespace UnityEngine
 
 	public class ScriptableObject : Object
 	{
-		public static ScriptableObject CreateInstance(Type type)
-		{
-			return (ScriptableObject)Activator.CreateInstance(type, true);
-		}
-
-		public static T CreateInstance<T>() where T : ScriptableObject
-		{
-			return (T)CreateInstance(typeof(T));
-		}
 	}
 
 	public static class Resources
@@ -57,7 +48,7 @@ namespace UnityEngine
 					found = new TextAsset { name = name, data = File.ReadAllBytes(file) };
 				else
 				{
-					found = ScriptableObject.CreateInstance(type);
+					found = (Object)Activator.CreateInstance(type, true);
 					using (JsonDocument doc = JsonDocument.Parse(File.ReadAllText(file)))
 						ReadFields(found, doc.RootElement);
 					found.name = name;
@@ -94,7 +85,7 @@ namespace UnityEngine
 			foreach (FieldInfo f in Cloner.SerializedFields(target.GetType()))
 			{
 				JsonElement value;
-				if ((f.IsPublic || f.IsDefined(typeof(SerializeField))) && json.TryGetProperty(f.Name, out value))
+				if (json.TryGetProperty(f.Name, out value))
 					f.SetValue(target, Read(value, f.FieldType));
 			}
 		}
@@ -131,7 +122,7 @@ namespace UnityEngine
 	{
 		readonly Dictionary<string, Object> assets = new Dictionary<string, Object>();
 
-		// The art is not shipped: any bundle file gives a bundle of blank assets.
+		// The art is not shipped: any bundle file gives a bundle of the assets the start registered, and blanks.
 		public static AssetBundle LoadFromFile(string path)
 		{
 			return new AssetBundle { name = Path.GetFileNameWithoutExtension(path) };

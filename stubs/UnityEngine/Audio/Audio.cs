@@ -38,11 +38,6 @@ namespace UnityEngine.Audio
 			return true;
 		}
 
-		public bool GetFloat(string name, out float value)
-		{
-			return values.TryGetValue(name, out value);
-		}
-
 		// The mixer's groups are not shipped: each path asked for names one group, made on first request.
 		public AudioMixerGroup[] FindMatchingGroups(string subPath)
 		{

@@ -20,12 +20,10 @@ namespace UnityEngine
 		}
 
 		public bool CompareTag(string tag) { return go.CompareTag(tag); }
-		public Component GetComponent(Type type) { return go.GetComponent(type); }
 		public T GetComponent<T>() { return go.GetComponent<T>(); }
 		public T GetComponentInChildren<T>(bool includeInactive = false) { return go.GetComponentInChildren<T>(includeInactive); }
 		public T[] GetComponentsInChildren<T>(bool includeInactive = false) { return go.GetComponentsInChildren<T>(includeInactive); }
-		public void GetComponentsInChildren<T>(List<T> results) { go.GetComponentsInChildren(results); }
-		public void GetComponentsInChildren<T>(bool includeInactive, List<T> results) { go.GetComponentsInChildren(includeInactive, results); }
+		public void GetComponentsInChildren<T>(List<T> results) { go.GetComponentsInChildren(false, results); }
 		public T GetComponentInParent<T>() { return go.GetComponentInParent<T>(); }
 		public void SendMessage(string methodName, SendMessageOptions options) { go.SendMessage(methodName, null, options); }
 		public void SendMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver) { go.SendMessage(methodName, value, options); }
@@ -104,7 +102,7 @@ namespace UnityEngine
 			}
 			catch (Exception e)
 			{
-				Engine.LogException(e, this);
+				Debug.LogException(e, this);
 			}
 			return true;
 		}
@@ -121,12 +119,7 @@ namespace UnityEngine
 
 		public Coroutine StartCoroutine(string methodName)
 		{
-			return StartCoroutine(methodName, null);
-		}
-
-		public Coroutine StartCoroutine(string methodName, object value)
-		{
-			MethodInfo m = FindMessage(methodName, value == null ? 0 : 1) ?? FindMessage(methodName, 0) ?? FindMessage(methodName, 1);
+			MethodInfo m = FindMessage(methodName, 0);
 			if (m == null || !typeof(IEnumerator).IsAssignableFrom(m.ReturnType))
 			{
 				Debug.LogError("Coroutine '" + methodName + "' couldn't be started!");
@@ -135,11 +128,11 @@ namespace UnityEngine
 			IEnumerator routine;
 			try
 			{
-				routine = (IEnumerator)m.Invoke(this, BindingFlags.DoNotWrapExceptions, null, m.GetParameters().Length == 1 ? new[] { value } : null, null);
+				routine = (IEnumerator)m.Invoke(this, BindingFlags.DoNotWrapExceptions, null, null, null);
 			}
 			catch (Exception e)
 			{
-				Engine.LogException(e, this);
+				Debug.LogException(e, this);
 				return null;
 			}
 			return StartCoroutineImpl(routine, methodName);

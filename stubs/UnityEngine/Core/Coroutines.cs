@@ -81,7 +81,7 @@ namespace UnityEngine
 				}
 				catch (Exception e)
 				{
-					Engine.LogException(e, owner);
+					Debug.LogException(e, owner);
 					Stop();
 					return;
 				}

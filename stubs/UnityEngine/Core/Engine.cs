@@ -22,11 +22,11 @@ namespace UnityEngine
 		internal static readonly List<Object> pendingDestroy = new List<Object>();
 		static readonly List<MonoBehaviour> pendingStart = new List<MonoBehaviour>();
 
-		internal static double time, unscaledTime, fixedTime, nextFixedTime;
+		internal static double time, fixedTime, nextFixedTime;
 		internal static int frameCount;
 		internal static bool inFixed, inFrame, creatingAsset;
 
-		// The scaled clock in seconds, as Time.time reads it.
+		// The clock in seconds, as Time.time reads it: the fixed step's time inside FixedUpdate.
 		internal static double Now { get { return inFixed ? fixedTime : time; } }
 
 		// The frame a coroutine yields in; host code between frames belongs to the frame before.
@@ -37,8 +37,6 @@ namespace UnityEngine
 		public static bool QuitRequested;
 		// Folder that Resources.Load reads from.
 		public static string ResourcesFolder;
-		public static readonly List<Exception> LoggedExceptions = new List<Exception>();
-		public static int ExceptionCount { get { return LoggedExceptions.Count; } }
 
 		// Destroys every object (without callbacks), sets time back to 0 and clears the pending work.
 		public static void Reset()
@@ -58,12 +56,10 @@ namespace UnityEngine
 			Resources.cache.Clear();
 			SceneManager.Reset();
 			PlayerPrefs.ResetForEngine();
-			time = unscaledTime = fixedTime = nextFixedTime = 0;
+			time = fixedTime = nextFixedTime = 0;
 			frameCount = 0;
-			Time.timeScale = 1f;
 			Time.fixedDeltaTime = 0.02f;
 			QuitRequested = false;
-			LoggedExceptions.Clear();
 		}
 
 		public static void RegisterScene(string name, Action build)
@@ -112,10 +108,10 @@ namespace UnityEngine
 
 		public static bool RunUntil(Func<bool> condition, float maxSeconds)
 		{
-			double end = unscaledTime + maxSeconds;
+			double end = time + maxSeconds;
 			while (!condition())
 			{
-				if (unscaledTime >= end || QuitRequested)
+				if (time >= end || QuitRequested)
 					return false;
 				Frame();
 			}
@@ -151,8 +147,7 @@ namespace UnityEngine
 			}
 			inFrame = false;
 			frameCount++;
-			unscaledTime += FrameTime;
-			time += FrameTime * Time.timeScale;
+			time += FrameTime;
 		}
 
 		static void RunStarts()
@@ -283,12 +278,6 @@ namespace UnityEngine
 		internal static Scene SceneForNewObjects()
 		{
 			return SceneManager.building.IsValid() ? SceneManager.building : SceneManager.active;
-		}
-
-		internal static void LogException(Exception e, Object context)
-		{
-			LoggedExceptions.Add(e);
-			Debug.LogException(e, context);
 		}
 
 		internal static void Quit()

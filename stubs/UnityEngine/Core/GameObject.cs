@@ -20,8 +20,6 @@ namespace UnityEngine
 		public string tag = "Untagged";
 		public int layer;
 
-		public GameObject() : this("New Game Object") { }
-
 		public GameObject(string name) : this(name, new Type[0]) { }
 
 		public GameObject(string name, params Type[] components)
@@ -92,20 +90,23 @@ namespace UnityEngine
 					tr.Replace(new RectTransform());
 				return tr;
 			}
-			foreach (object a in type.GetCustomAttributes(typeof(RequireComponent), true))
-			{
-				RequireComponent req = (RequireComponent)a;
-				foreach (Type r in new[] { req.m_Type0, req.m_Type1, req.m_Type2 })
-					if (r != null && GetComponent(r) == null)
-						AddComponent(r);
-			}
+			foreach (RequireComponent req in type.GetCustomAttributes(typeof(RequireComponent), true))
+				if (GetComponent(req.m_Type0) == null)
+					AddComponent(req.m_Type0);
+			Component c = Attach(type);
+			if (wake)
+				Engine.Refresh(this);
+			return c;
+		}
+
+		// A new component of the type on this object, known to the engine; no callbacks yet.
+		internal Component Attach(Type type)
+		{
 			Component c = (Component)Activator.CreateInstance(type, true);
 			c.go = this;
 			components.Add(c);
 			if (c is MonoBehaviour)
 				Engine.behaviours.Add((MonoBehaviour)c);
-			if (wake)
-				Engine.Refresh(this);
 			return c;
 		}
 
@@ -148,11 +149,6 @@ namespace UnityEngine
 			return list.ToArray();
 		}
 
-		public void GetComponentsInChildren<T>(List<T> results)
-		{
-			GetComponentsInChildren(false, results);
-		}
-
 		public void GetComponentsInChildren<T>(bool includeInactive, List<T> results)
 		{
 			results.Clear();
@@ -181,11 +177,6 @@ namespace UnityEngine
 					list.Add((T)(object)c);
 			foreach (Transform child in tr.children)
 				child.go.Collect(list, includeInactive);
-		}
-
-		public void SendMessage(string methodName, SendMessageOptions options)
-		{
-			SendMessage(methodName, null, options);
 		}
 
 		public void SendMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)

@@ -96,12 +96,7 @@ namespace UnityEngine
 			{
 				if (c is Transform || c.destroyed)
 					continue;
-				Component copy = (Component)Activator.CreateInstance(c.GetType(), true);
-				copy.go = go;
-				go.components.Add(copy);
-				if (copy is MonoBehaviour)
-					Engine.behaviours.Add((MonoBehaviour)copy);
-				map[c] = copy;
+				map[c] = go.Attach(c.GetType());
 			}
 			foreach (Transform child in src.transform.children)
 			{
@@ -117,7 +112,7 @@ namespace UnityEngine
 			Type t = from.GetType();
 			foreach (FieldInfo f in SerializedFields(t))
 			{
-				if (typeof(Transform).IsAssignableFrom(t) && (f.Name == "parentTr" || f.Name == "children"))
+				if (f.DeclaringType == typeof(Transform) && f.Name == "parentTr")
 					continue;
 				object value;
 				if (Copy(f.GetValue(from), map, 0, out value))

@@ -89,12 +89,8 @@ namespace UnityEngine
 		// The first live component of the type on an active object.
 		public static T FindObjectOfType<T>() where T : Object
 		{
-			foreach (GameObject go in Engine.gameObjects)
-				if (go.activeInHierarchy)
-					foreach (Component c in go.components)
-						if (c is T)
-							return (T)(Object)c;
-			return null;
+			T[] found = FindObjectsOfType<T>();
+			return found.Length > 0 ? found[0] : null;
 		}
 
 		// Every live component of the type on active objects.
@@ -107,31 +103,6 @@ namespace UnityEngine
 						if (c is T)
 							found.Add((T)(Object)c);
 			return found.ToArray();
-		}
-
-		public static Object Instantiate(Object original)
-		{
-			return Cloner.Instantiate(original, null, false, null, null);
-		}
-
-		public static Object Instantiate(Object original, Transform parent)
-		{
-			return Cloner.Instantiate(original, parent, false, null, null);
-		}
-
-		public static Object Instantiate(Object original, Transform parent, bool instantiateInWorldSpace)
-		{
-			return Cloner.Instantiate(original, parent, instantiateInWorldSpace, null, null);
-		}
-
-		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
-		{
-			return Cloner.Instantiate(original, null, false, position, rotation);
-		}
-
-		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation, Transform parent)
-		{
-			return Cloner.Instantiate(original, parent, false, position, rotation);
 		}
 
 		public static T Instantiate<T>(T original) where T : Object
@@ -152,11 +123,6 @@ namespace UnityEngine
 		public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object
 		{
 			return (T)Cloner.Instantiate(original, null, false, position, rotation);
-		}
-
-		public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object
-		{
-			return (T)Cloner.Instantiate(original, parent, false, position, rotation);
 		}
 	}
 }

@@ -7,12 +7,11 @@ namespace UnityEngine
 
 	public static class Time
 	{
-		public static float timeScale = 1f;
 		public static float fixedDeltaTime = 0.02f;
 
-		public static float time { get { return (float)(Engine.inFixed ? Engine.fixedTime : Engine.time); } }
-		public static float deltaTime { get { return Engine.inFixed ? fixedDeltaTime : Engine.FrameTime * timeScale; } }
-		public static float realtimeSinceStartup { get { return (float)Engine.unscaledTime; } }
+		public static float time { get { return (float)Engine.Now; } }
+		public static float deltaTime { get { return Engine.inFixed ? fixedDeltaTime : Engine.FrameTime; } }
+		public static float realtimeSinceStartup { get { return (float)Engine.time; } }
 		public static int frameCount { get { return Engine.frameCount; } }
 	}
 

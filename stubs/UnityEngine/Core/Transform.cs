@@ -3,8 +3,6 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-	public enum Space { World, Self }
-
 	public class Transform : Component
 	{
 		internal Transform parentTr;
@@ -58,18 +56,14 @@ namespace UnityEngine
 			set { localRot = parentTr == null ? value : Quaternion.Inverse(parentTr.rotation) * value; }
 		}
 
-		public Vector3 eulerAngles { get { return rotation.eulerAngles; } set { rotation = Quaternion.Euler(value); } }
+		public Vector3 eulerAngles { get { return rotation.eulerAngles; } }
 
 		internal Vector3 lossyScale
 		{
 			get { return parentTr == null ? scale : Vector3.Scale(parentTr.lossyScale, scale); }
 		}
 
-		public Vector3 forward
-		{
-			get { return rotation * Vector3.forward; }
-			set { rotation = Quaternion.LookRotation(value); }
-		}
+		public Vector3 forward { get { return rotation * Vector3.forward; } }
 
 		public Vector3 right { get { return rotation * Vector3.right; } }
 
@@ -79,12 +73,9 @@ namespace UnityEngine
 			this.rotation = rotation;
 		}
 
-		public void Rotate(Vector3 eulers, Space relativeTo = Space.Self)
+		public void Rotate(Vector3 eulers)
 		{
-			if (relativeTo == Space.Self)
-				localRot = localRot * Quaternion.Euler(eulers);
-			else
-				rotation = Quaternion.Euler(eulers) * rotation;
+			localRot = localRot * Quaternion.Euler(eulers);
 		}
 
 		public void Rotate(float xAngle, float yAngle, float zAngle)
@@ -101,13 +92,7 @@ namespace UnityEngine
 		public Vector3 InverseTransformPoint(Vector3 p)
 		{
 			Vector3 inParent = parentTr == null ? p : parentTr.InverseTransformPoint(p);
-			Vector3 v = Quaternion.Inverse(localRot) * (inParent - localPos);
-			return new Vector3(Div(v.x, scale.x), Div(v.y, scale.y), Div(v.z, scale.z));
-		}
-
-		static float Div(float a, float b)
-		{
-			return b == 0f ? 0f : a / b;
+			return Vector3.Divide(Quaternion.Inverse(localRot) * (inParent - localPos), scale);
 		}
 
 		public Transform parent
@@ -142,8 +127,7 @@ namespace UnityEngine
 			{
 				position = wp;
 				rotation = wr;
-				Vector3 ps = p == null ? Vector3.one : p.lossyScale;
-				scale = new Vector3(Div(ws.x, ps.x), Div(ws.y, ps.y), Div(ws.z, ps.z));
+				scale = Vector3.Divide(ws, p == null ? Vector3.one : p.lossyScale);
 			}
 			Engine.Refresh(go);
 		}
@@ -185,9 +169,6 @@ namespace UnityEngine
 
 	public sealed class RectTransform : Transform
 	{
-		public Vector2 anchorMin = new Vector2(0.5f, 0.5f);
-		public Vector2 anchorMax = new Vector2(0.5f, 0.5f);
-		public Vector2 pivot = new Vector2(0.5f, 0.5f);
 		public Vector2 sizeDelta = new Vector2(100f, 100f);
 
 		public Vector2 anchoredPosition
@@ -196,20 +177,10 @@ namespace UnityEngine
 			set { localPosition = new Vector3(value.x, value.y, localPosition.z); }
 		}
 
-		// The size follows the parent's rect where the anchors are apart, as in Unity.
+		// Anchors and pivot keep Unity's default, the middle: the rect is sizeDelta around the pivot.
 		public Rect rect
 		{
-			get
-			{
-				RectTransform p = parent as RectTransform;
-				Vector2 size = sizeDelta;
-				if (p != null)
-				{
-					Rect pr = p.rect;
-					size += new Vector2(pr.width * (anchorMax.x - anchorMin.x), pr.height * (anchorMax.y - anchorMin.y));
-				}
-				return new Rect(-pivot.x * size.x, -pivot.y * size.y, size.x, size.y);
-			}
+			get { return new Rect(-0.5f * sizeDelta.x, -0.5f * sizeDelta.y, sizeDelta.x, sizeDelta.y); }
 		}
 	}
 }

@@ -18,6 +18,5 @@ namespace UnityEngine
 		public static int NameToLayer(string layerName) => layers.TryGetValue(layerName, out int l) ? l : -1;
 
 		public static implicit operator int(LayerMask mask) => mask.value;
-		public static implicit operator LayerMask(int v) => new LayerMask { value = v };
 	}
 }

@@ -8,14 +8,11 @@ using System.Threading;
 
 namespace UnityEngine.Networking
 {
-	public class UploadHandler
+	public sealed class UploadHandlerRaw
 	{
-		public byte[] data { get; protected set; }
+		internal readonly byte[] data;
 		public string contentType { get; set; }
-	}
 
-	public sealed class UploadHandlerRaw : UploadHandler
-	{
 		public UploadHandlerRaw(byte[] data) { this.data = data; }
 	}
 
@@ -27,11 +24,6 @@ namespace UnityEngine.Networking
 
 	public sealed class DownloadHandlerBuffer : DownloadHandler { }
 
-	// Already done when returned: a coroutine that yields it resumes on the next frame.
-	public class UnityWebRequestAsyncOperation : AsyncOperation
-	{
-	}
-
 	public class UnityWebRequest : IDisposable
 	{
 		static readonly HttpClient client = new HttpClient { Timeout = Timeout.InfiniteTimeSpan };
@@ -42,7 +34,7 @@ namespace UnityEngine.Networking
 		public string url { get; set; }
 		public string method { get; set; }
 		public int timeout { get; set; }
-		public UploadHandler uploadHandler { get; set; }
+		public UploadHandlerRaw uploadHandler { get; set; }
 		public DownloadHandler downloadHandler { get; set; }
 		public bool isNetworkError { get; private set; }
 		public bool isHttpError { get; private set; }
@@ -59,15 +51,14 @@ namespace UnityEngine.Networking
 
 		public void SetRequestHeader(string name, string value) { headers[name] = value; }
 
-		public UnityWebRequestAsyncOperation SendWebRequest()
+		// Already done when returned: a coroutine that yields it resumes on the next frame.
+		public AsyncOperation SendWebRequest()
 		{
 			if (sent)
 				throw new InvalidOperationException("UnityWebRequest has already been sent; its field cannot be changed");
 			sent = true;
 			Exchange();
-			var op = new UnityWebRequestAsyncOperation();
-			op.isDone = true;
-			return op;
+			return new AsyncOperation { isDone = true };
 		}
 
 		void Exchange()

@@ -42,18 +42,16 @@ namespace UnityEngine
 
 	public class BoxCollider : Collider
 	{
-		public Vector3 center;
 		public Vector3 size = Vector3.one;
 
-		internal override Bounds LocalBox { get { return new Bounds(center, size); } }
+		internal override Bounds LocalBox { get { return new Bounds(Vector3.zero, size); } }
 	}
 
 	public class SphereCollider : Collider
 	{
-		public Vector3 center;
 		public float radius = 0.5f;
 
-		internal override Bounds LocalBox { get { return new Bounds(center, Vector3.one * (2f * radius)); } }
+		internal override Bounds LocalBox { get { return new Bounds(Vector3.zero, Vector3.one * (2f * radius)); } }
 	}
 
 	public class CapsuleCollider : Collider

@@ -4,16 +4,12 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-	public enum ForceMode { Force = 0, Acceleration = 5, Impulse = 1, VelocityChange = 2 }
-	public enum RigidbodyInterpolation { None, Interpolate, Extrapolate }
-	public enum QueryTriggerInteraction { UseGlobal, Ignore, Collide }
+	public enum ForceMode { Force = 0, Acceleration = 5 }
+	public enum RigidbodyInterpolation { None, Interpolate }
+	public enum QueryTriggerInteraction { UseGlobal, Ignore }
 
 	[Flags]
-	public enum RigidbodyConstraints
-	{
-		None = 0, FreezePositionX = 2, FreezePositionY = 4, FreezePositionZ = 8,
-		FreezeRotationX = 16, FreezeRotationY = 32, FreezeRotationZ = 64,
-	}
+	public enum RigidbodyConstraints { FreezePositionY = 4, FreezeRotationX = 16, FreezeRotationZ = 64 }
 
 	public class Rigidbody : Component
 	{
@@ -28,34 +24,18 @@ namespace UnityEngine
 
 		public void AddForce(Vector3 f, ForceMode mode = ForceMode.Force)
 		{
-			Add(ref force, ref velocity, f, mode, new Vector3(mass, mass, mass));
-		}
-
-		public void AddTorque(Vector3 t, ForceMode mode = ForceMode.Force)
-		{
-			Add(ref torque, ref angularVelocity, t, mode, inertiaTensor);
+			force += PerInertia(f, mode, new Vector3(mass, mass, mass));
 		}
 
 		public void AddTorque(float x, float y, float z, ForceMode mode = ForceMode.Force)
 		{
-			AddTorque(new Vector3(x, y, z), mode);
+			torque += PerInertia(new Vector3(x, y, z), mode, inertiaTensor);
 		}
 
-		// Forces and accelerations wait for the step; impulses and velocity changes act at once.
-		static void Add(ref Vector3 pending, ref Vector3 speed, Vector3 v, ForceMode mode, Vector3 inertia)
+		// Both wait for the step: a force divided by the inertia, an acceleration as it is.
+		static Vector3 PerInertia(Vector3 v, ForceMode mode, Vector3 inertia)
 		{
-			Vector3 perMass = new Vector3(Div(v.x, inertia.x), Div(v.y, inertia.y), Div(v.z, inertia.z));
-			if (mode == ForceMode.Force)
-				pending += perMass;
-			else if (mode == ForceMode.Acceleration)
-				pending += v;
-			else
-				speed += mode == ForceMode.Impulse ? perMass : v;
-		}
-
-		static float Div(float a, float b)
-		{
-			return b == 0f ? 0f : a / b;
+			return mode == ForceMode.Force ? Vector3.Divide(v, inertia) : v;
 		}
 
 		internal void Step(float dt)
@@ -89,7 +69,6 @@ namespace UnityEngine
 		public Vector3 point;
 		public float distance;
 		public Collider collider;
-		public Transform transform { get { return collider != null ? collider.transform : null; } }
 		public Rigidbody rigidbody { get { return collider != null ? collider.attachedRigidbody : null; } }
 	}
 
@@ -99,31 +78,20 @@ namespace UnityEngine
 		public const int DefaultRaycastLayers = ~4;
 		static readonly HashSet<long> touching = new HashSet<long>();
 
-		static List<Collider> Colliders()
+		static Collider[] Colliders()
 		{
-			var list = new List<Collider>();
-			foreach (GameObject go in Engine.gameObjects)
-				if (go.activeInHierarchy)
-					foreach (Component c in go.components)
-						if (c is Collider && ((Collider)c).enabled)
-							list.Add((Collider)c);
-			return list;
+			return Array.FindAll(Object.FindObjectsOfType<Collider>(), c => c.enabled);
 		}
 
 		// One fixed step: move the rigidbodies, then report triggers whose world boxes began to overlap.
 		internal static void Step(float dt)
 		{
-			foreach (GameObject go in Engine.gameObjects.ToArray())
-				if (go.activeInHierarchy)
-				{
-					Rigidbody body = (Rigidbody)go.Find(typeof(Rigidbody));
-					if (body != null)
-						body.Step(dt);
-				}
-			List<Collider> all = Colliders();
+			foreach (Rigidbody body in Object.FindObjectsOfType<Rigidbody>())
+				body.Step(dt);
+			Collider[] all = Colliders();
 			var now = new HashSet<long>();
-			for (int i = 0; i < all.Count; i++)
-				for (int j = i + 1; j < all.Count; j++)
+			for (int i = 0; i < all.Length; i++)
+				for (int j = i + 1; j < all.Length; j++)
 				{
 					Collider a = all[i], b = all[j];
 					Rigidbody ra = a.attachedRigidbody, rb = b.attachedRigidbody;
@@ -143,16 +111,12 @@ namespace UnityEngine
 
 		static void Report(Collider self, Collider other)
 		{
-			if (!self || !other || !self.gameObject.activeInHierarchy)
+			if (!self || !other)
 				return;
-			var targets = new List<GameObject> { self.gameObject };
 			Rigidbody body = self.attachedRigidbody;
+			self.gameObject.SendMessage("OnTriggerEnter", other, SendMessageOptions.DontRequireReceiver);
 			if (body != null && body.gameObject != self.gameObject)
-				targets.Add(body.gameObject);
-			foreach (GameObject go in targets)
-				foreach (Component c in go.components.ToArray())
-					if (c is MonoBehaviour && !c.destroyed)
-						((MonoBehaviour)c).CallMessage("OnTriggerEnter", other);
+				body.gameObject.SendMessage("OnTriggerEnter", other, SendMessageOptions.DontRequireReceiver);
 		}
 
 		static bool Accept(Collider c, int layerMask, QueryTriggerInteraction q)

@@ -11,13 +11,9 @@ namespace UnityEngine
 		{
 			get
 			{
-				foreach (GameObject go in Engine.gameObjects)
-					if (go.tag == "MainCamera" && go.activeInHierarchy)
-					{
-						Camera c = (Camera)go.Find(typeof(Camera));
-						if (c != null && c.enabled)
-							return c;
-					}
+				foreach (Camera c in FindObjectsOfType<Camera>())
+					if (c.enabled && c.CompareTag("MainCamera"))
+						return c;
 				return null;
 			}
 		}

@@ -91,7 +91,6 @@ namespace UnityEngine
 		public Mesh mesh
 		{
 			get { return sharedMesh ?? (sharedMesh = new Mesh { name = name }); }
-			set { sharedMesh = value; }
 		}
 	}
 
@@ -99,8 +98,6 @@ namespace UnityEngine
 	{
 		Material shared;
 		bool ownMaterial;
-
-		public bool enabled = true;
 
 		// A renderer without its material (art is not shipped) gets a blank one.
 		public Material sharedMaterial
@@ -125,7 +122,6 @@ namespace UnityEngine
 				}
 				return shared;
 			}
-			set { sharedMaterial = value; }
 		}
 	}
 
@@ -138,7 +134,7 @@ namespace UnityEngine
 		public void SetBlendShapeWeight(int index, float value) { }
 	}
 
-	public enum LightShadows { None, Hard, Soft }
+	public enum LightShadows { None }
 
 	public class Light : Behaviour
 	{

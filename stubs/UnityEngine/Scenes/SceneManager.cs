@@ -93,12 +93,11 @@ namespace UnityEngine.SceneManagement
 			}
 			catch (Exception e)
 			{
-				Engine.LogException(e, null);
+				Debug.LogException(e, null);
 			}
 			GameObject[] made = Engine.gameObjects.FindAll(go => go.GetInstanceID() > firstId && !go.isAsset).ToArray();
 			foreach (GameObject go in made)
-				foreach (Component c in go.components.ToArray())
-					Placeholders.Fill(c, Placeholders.Depth);
+				Placeholders.Fill(go, Placeholders.Depth);
 			building = default(Scene);
 			var roots = new HashSet<GameObject>();
 			foreach (GameObject go in made)
@@ -112,7 +111,7 @@ namespace UnityEngine.SceneManagement
 				}
 				catch (Exception e)
 				{
-					Engine.LogException(e, null);
+					Debug.LogException(e, null);
 				}
 			}
 		}

@@ -6,7 +6,6 @@ namespace UnityEngine
 	public enum LogType
 	{
 		Error,
-		Assert,
 		Warning,
 		Log,
 		Exception,
@@ -14,13 +13,8 @@ namespace UnityEngine
 
 	public static class Debug
 	{
-		static readonly int[] counts = new int[5];
-
 		/// <summary>Stand-in only: raised for every message, after it is written.</summary>
 		public static event Action<LogType, string> Logged;
-
-		/// <summary>Stand-in only: how many messages of this level were written since the process started.</summary>
-		public static int LogCount(LogType type) => counts[(int)type];
 
 		public static void Log(object message) => Write(LogType.Log, message);
 		public static void LogWarning(object message) => Write(LogType.Warning, message);
@@ -33,7 +27,6 @@ namespace UnityEngine
 		static void Write(LogType type, object message)
 		{
 			string text = message == null ? "Null" : message.ToString();
-			counts[(int)type]++;
 			Console.WriteLine("[" + type + "] " + text);
 			Logged?.Invoke(type, text);
 		}

@@ -19,8 +19,6 @@ namespace UnityEngine
 	public sealed class RequireComponent : Attribute
 	{
 		public Type m_Type0;
-		public Type m_Type1;
-		public Type m_Type2;
 
 		public RequireComponent(Type requiredComponent) { m_Type0 = requiredComponent; }
 	}
@@ -66,15 +64,13 @@ namespace UnityEngine
 			if (info.Kind != JsonTypeInfoKind.Object)
 				return;
 			info.Properties.Clear();
-			for (Type t = info.Type; t != null && t != typeof(object); t = t.BaseType)
-				foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-					if ((f.IsPublic || f.IsDefined(typeof(SerializeField))) && !f.IsDefined(typeof(NonSerializedAttribute)))
-					{
-						JsonPropertyInfo p = info.CreateJsonPropertyInfo(f.FieldType, f.Name);
-						p.Get = f.GetValue;
-						p.Set = f.SetValue;
-						info.Properties.Add(p);
-					}
+			foreach (FieldInfo f in Cloner.SerializedFields(info.Type))
+			{
+				JsonPropertyInfo p = info.CreateJsonPropertyInfo(f.FieldType, f.Name);
+				p.Get = f.GetValue;
+				p.Set = f.SetValue;
+				info.Properties.Add(p);
+			}
 		}
 
 		public static string ToJson(object obj, bool prettyPrint) => obj == null ? "" : JsonSerializer.Serialize(obj, obj.GetType(), prettyPrint ? indented : options);
@@ -93,17 +89,8 @@ namespace UnityEngine.Serialization
 
 namespace UnityEngine.Assertions
 {
-	public class AssertionException : Exception
-	{
-		public AssertionException(string message) : base(message) { }
-	}
-
+	// The game imports the namespace and calls nothing in it.
 	public static class Assert
 	{
-		public static void IsTrue(bool condition, string message = null)
-		{
-			if (!condition)
-				throw new AssertionException(message ?? "Value was False");
-		}
 	}
 }

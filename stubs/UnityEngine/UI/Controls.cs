@@ -46,7 +46,6 @@ namespace UnityEngine.UI
 		public class SliderEvent : UnityEvent<float> { }
 
 		public SliderEvent onValueChanged = new SliderEvent();
-		float m_MinValue;
 		float m_MaxValue = 1f;
 		float m_Value;
 
@@ -54,10 +53,10 @@ namespace UnityEngine.UI
 
 		public float value { get { return m_Value; } set { Set(value); } }
 
-		// Clamped to the range; listeners hear only a real change.
+		// Clamped to the range from 0 (minValue is never changed); listeners hear only a real change.
 		void Set(float input)
 		{
-			float v = Mathf.Clamp(input, m_MinValue, m_MaxValue);
+			float v = Mathf.Clamp(input, 0f, m_MaxValue);
 			if (m_Value == v)
 				return;
 			m_Value = v;

@@ -26,8 +26,8 @@ namespace UnityEngine.UI
 
 	public class Image : Graphic
 	{
-		public enum Type { Simple, Sliced, Tiled, Filled }
-		public enum FillMethod { Horizontal, Vertical, Radial90, Radial180, Radial360 }
+		public enum Type { Simple, Filled }
+		public enum FillMethod { Horizontal, Radial360 }
 
 		Sprite m_OverrideSprite;
 		float m_FillAmount = 1f;

@@ -1,7 +1,6 @@
 using System.Linq;
 using DrataVia;
 using Game.Tests.Harness;
-using Newtonsoft.Json.Linq;
 using UnityEngine;
 using UnityEngine.UI;
 using Warship.Runtime.Entity.Plain;
@@ -22,18 +21,11 @@ namespace Game.Tests.Battle
         /// </summary>
         static TestGame StartBattle(int battles = 5)
         {
-            var folder = TestGame.NewDataFolder();
-            TestGame.MakePlayer(folder, p =>
+            var game = TestGame.MainMenu(p =>
             {
                 p["statistics"]["battles"] = battles;
-                p["ships"]["16"] = p["ships"]["1"].DeepClone();
-                p["ships"]["16"]["main"]["installed"] = "ft42";
-                p["ships"]["16"]["main"]["available"] = new JArray("ft42");
-                p["currentShip"] = 16;
+                TestGame.GiveShip16(p);
             });
-            var game = TestGame.Run(folder);
-            game.RunUntil(() => App.UI.State == UIRoot.UIState.Main, "main menu");
-            game.RunSeconds(1);
             game.Click(UIEnums.UIMainHeader_StartBattle);
             game.RunUntil(() => App.Match.Started, "battle start", 60);
             return game;
@@ -44,26 +36,21 @@ namespace Game.Tests.Battle
             get { return App.PlayersHolder.AllShips.Single(s => s.Player.IsBot); }
         }
 
-        /// <summary>Puts a ship at x, z facing east, held there (StopShip) when it is the bot's.</summary>
-        static void Place(Ship ship, float x, float z)
-        {
-            if (ship.Player.IsBot)
-                ship.StopShip();
-            ship.transform.SetPositionAndRotation(new Vector3(x, 0, z), Quaternion.Euler(0, 90, 0));
-        }
-
         /// <summary>The bot (held) at the centre, the own ship 80 north of it, so the bot is on the own ship's right broadside.</summary>
         static void FaceBotAcross(TestGame game)
         {
-            Place(Bot, 0, 0);
-            Place(App.PlayersHolder.SelfShip, 0, 80);
+            TestGame.Place(Bot, 0, 0);
+            TestGame.Place(App.PlayersHolder.SelfShip, 0, 80);
             game.RunSeconds(0.1f);
         }
 
-        /// <summary>What Player.OnUpdate does on a frame with the Fire button down.</summary>
-        static void Fire(CannonballType ammo)
+        /// <summary>The bot stopped and across, the right broadside fired: seven hits of 100.</summary>
+        static void RightBroadsideHitsBot(TestGame game)
         {
-            App.PlayersHolder.SelfShip.Weapon.UpdateWeapon(App.ShipCamera.Point, ammo, true);
+            Bot.Player.SetState(BotState.Stopped);
+            FaceBotAcross(game);
+            TestGame.Fire();
+            game.RunUntil(() => Bot.HullHealth == 300, "seven hits of 100", 5);
         }
 
         [Fact]
@@ -99,10 +86,7 @@ namespace Game.Tests.Battle
         {
             using (var game = StartBattle())
             {
-                Bot.Player.SetState(BotState.Stopped);
-                FaceBotAcross(game);
-                Fire(CannonballType.Normal);
-                game.RunUntil(() => Bot.HullHealth == 300, "seven hits of 100", 5);
+                RightBroadsideHitsBot(game);
 
                 Assert.Contains(Object.FindObjectsOfType<UIDamageHitText>(), t => TestGame.Field<Text>(t, "dmgText").text == "100");
                 Assert.Equal("700", TestGame.Field<Text>(game.Panel<UIMatch>(), "damage").text);
@@ -119,18 +103,14 @@ namespace Game.Tests.Battle
         {
             using (var game = StartBattle())
             {
-                Bot.Player.SetState(BotState.Stopped);
-                FaceBotAcross(game);
-                Fire(CannonballType.Normal);
-                game.RunUntil(() => Bot.HullHealth == 300, "seven hits of 100", 5);
+                RightBroadsideHitsBot(game);
                 game.Click(UIEnums.UIMatch_Menu);
                 game.RunSeconds(1);
                 game.Click(UIEnums.UISettingsBattle_leave);
                 game.RunUntil(() => App.UI.State == UIRoot.UIState.Main, "main menu", 10);
                 var client = App.Backend.PlayerData;
-                game.RunUntil(() => (int)game.StoredPlayer()["statistics"]["battles"] == 6 && game.StoredPlayer()["battleResults"].Count() == 0, "stored result applied", 10);
+                var stored = game.RunUntilStored(p => (int)p["statistics"]["battles"] == 6 && p["battleResults"].Count() == 0, "stored result applied");
 
-                var stored = game.StoredPlayer();
                 Assert.Equal(700, (int)stored["statistics"]["damage"]);
                 foreach (var path in new[] { "money", "experience", "statistics", "battleResults" })
                     Assert.Equal(client.Read<Newtonsoft.Json.Linq.JToken>(path).ToString(), stored[path].ToString());
@@ -199,7 +179,7 @@ namespace Game.Tests.Battle
                 TestGame.Field<Button>(TestGame.Field<UIAmmoTypeSlot>(ammo, "_bombSlot"), "_button").onClick.Invoke();
                 var weapon = App.PlayersHolder.SelfShip.Weapon;
                 game.RunUntil(() => weapon.BallType == CannonballType.Bomb && weapon.State == WeaponState.Ready, "guns reloaded with bombs", 10);
-                Fire(CannonballType.Bomb);
+                TestGame.Fire(CannonballType.Bomb);
                 game.RunUntil(() => game.Shown<UIReward>(), "reward screen", 10);
 
                 var reward = game.Panel<UIReward>();
@@ -209,9 +189,8 @@ namespace Game.Tests.Battle
                 game.Click(UIEnums.UIReward_collectNormal);
                 game.RunUntil(() => App.UI.State == UIRoot.UIState.Main, "main menu", 10);
                 var client = App.Backend.PlayerData;
-                game.RunUntil(() => (int)game.StoredPlayer()["statistics"]["wins"] == 1 && game.StoredPlayer()["battleResults"].Count() == 0, "stored result", 10);
+                var stored = game.RunUntilStored(p => (int)p["statistics"]["wins"] == 1 && p["battleResults"].Count() == 0, "stored result");
 
-                var stored = game.StoredPlayer();
                 Assert.Equal(3, client.Player.Ammo.Bomb);
                 Assert.Equal(1, client.Player.Statistics.Kills);
                 foreach (var path in new[] { "money", "experience", "statistics", "ammo", "consumables", "battleResults" })

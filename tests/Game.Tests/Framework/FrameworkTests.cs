@@ -72,11 +72,10 @@ namespace Game.Tests.Framework
         public static void ClicksPassBindDebounceAndTutorialVetoBody()
         {
             var folder = TestGame.NewDataFolder();
-            TestGame.MakePlayer(folder, p => p["statistics"]["battles"] = 1);
             TestGame.WithPrefs(folder, () => new TutorialProgress().CurrentStep = TutorialEnums.step_24);
-            using (var game = TestGame.Run(folder))
+            using (var game = TestGame.MainMenu(dataFolder: folder))
             {
-                game.RunUntil(() => App.UI.State == UIRoot.UIState.Main && game.Shown<UITutorial>(), "tutorial step in the main menu");
+                game.RunUntil(() => game.Shown<UITutorial>(), "tutorial step in the main menu");
 
                 game.Click(UIEnums.UIMainMenu_Harbor);
                 Assert.Equal(UIRoot.UIState.Main, App.UI.State);
@@ -120,11 +119,8 @@ namespace Game.Tests.Framework
 
         public static void UIRootSwitchesPanelsByStateBody()
         {
-            var folder = TestGame.NewDataFolder();
-            TestGame.MakePlayer(folder, p => p["statistics"]["battles"] = 1);
-            using (var game = TestGame.Run(folder))
+            using (var game = TestGame.MainMenu())
             {
-                game.RunUntil(() => App.UI.State == UIRoot.UIState.Main, "main menu");
                 var states = new List<UIRoot.UIState>();
                 App.UI.StateChanged += (s, e) => states.Add(e.Object1);
 

@@ -11,6 +11,7 @@ using Newtonsoft.Json.Linq;
 using UnityEngine;
 using UnityEngine.UI;
 using UnityPlayer;
+using Warship.Runtime.Entity.Plain;
 using Xunit;
 
 namespace Game.Tests.Harness
@@ -75,9 +76,9 @@ namespace Game.Tests.Harness
 
         /// <summary>
         /// Makes, in the folder's server data, the player the start will sign in as (the sign-in stand-in's Google
-        /// account), with its stored profile changed by `change`. Returns the player's id.
+        /// account), with its stored profile changed by `change`.
         /// </summary>
-        public static string MakePlayer(string dataFolder, Action<JObject> change)
+        public static void MakePlayer(string dataFolder, Action<JObject> change)
         {
             string id;
             using (var server = Server.Start(new ServerOptions { DataFolder = Path.Combine(dataFolder, GameStart.ServerFolder) }))
@@ -90,7 +91,33 @@ namespace Game.Tests.Harness
             var profile = StoredPlayer(dataFolder, id);
             change(profile);
             File.WriteAllText(PlayerFile(dataFolder, id), profile.ToString());
-            return id;
+        }
+
+        /// <summary>
+        /// Makes, in the data folder (a new one when null), a player past the tutorial (3 battles) with its stored profile
+        /// then changed by `change`, starts the game on it and runs until the main menu has been shown for a second.
+        /// </summary>
+        public static TestGame MainMenu(Action<JObject> change = null, string dataFolder = null)
+        {
+            dataFolder = dataFolder ?? NewDataFolder();
+            MakePlayer(dataFolder, p =>
+            {
+                p["statistics"]["battles"] = 3;
+                change?.Invoke(p);
+            });
+            var game = Run(dataFolder);
+            game.RunUntil(() => App.UI.State == UIRoot.UIState.Main, "main menu");
+            game.RunSeconds(1);
+            return game;
+        }
+
+        /// <summary>Gives the profile ship 16 (seven guns a side) with ship 1's parts and the plain cannons (ft42), as its current ship.</summary>
+        public static void GiveShip16(JObject profile)
+        {
+            profile["ships"]["16"] = profile["ships"]["1"].DeepClone();
+            profile["ships"]["16"]["main"]["installed"] = "ft42";
+            profile["ships"]["16"]["main"]["available"] = new JArray("ft42");
+            profile["currentShip"] = 16;
         }
 
         /// <summary>Runs `write` on the folder's PlayerPrefs and saves them, as an earlier run of the game would have.</summary>
@@ -102,7 +129,7 @@ namespace Game.Tests.Harness
         }
 
         /// <summary>The player's profile as the server stored it in the folder.</summary>
-        public static JObject StoredPlayer(string dataFolder, string id)
+        static JObject StoredPlayer(string dataFolder, string id)
         {
             return JObject.Parse(File.ReadAllText(PlayerFile(dataFolder, id)));
         }
@@ -111,6 +138,13 @@ namespace Game.Tests.Harness
         public JObject StoredPlayer()
         {
             return StoredPlayer(Start.DataFolder, App.Backend.PlayerData.Player.Id);
+        }
+
+        /// <summary>Runs frames until the signed-in player's stored profile holds (the client syncs every 5 s); returns it.</summary>
+        public JObject RunUntilStored(Func<JObject, bool> holds, string what)
+        {
+            RunUntil(() => holds(StoredPlayer()), what, 15);
+            return StoredPlayer();
         }
 
         static string PlayerFile(string dataFolder, string id)
@@ -152,9 +186,28 @@ namespace Game.Tests.Harness
         /// </summary>
         public void Click(UIEnums atom, int id = 0)
         {
-            var button = App.UIManager.GetButtonTransform(atom, id).GetComponent<Button>();
-            Assert.True(button.gameObject.activeInHierarchy && button.interactable, atom + " is not on screen");
+            Tap(App.UIManager.GetButtonTransform(atom, id).GetComponent<Button>());
+        }
+
+        /// <summary>Taps the button through its onClick; it must be on screen.</summary>
+        public static void Tap(Button button)
+        {
+            Assert.True(button.gameObject.activeInHierarchy && button.interactable, button.name + " is not on screen");
             button.onClick.Invoke();
+        }
+
+        /// <summary>Puts a ship at x, z facing the yaw (90: east), held there (StopShip) when it is a bot's.</summary>
+        public static void Place(Ship ship, float x, float z, float yaw = 90)
+        {
+            if (ship.Player.IsBot)
+                ship.StopShip();
+            ship.transform.SetPositionAndRotation(new Vector3(x, 0, z), Quaternion.Euler(0, yaw, 0));
+        }
+
+        /// <summary>What Player.OnUpdate does on a frame with the Fire button down.</summary>
+        public static void Fire(CannonballType ammo = CannonballType.Normal)
+        {
+            App.PlayersHolder.SelfShip.Weapon.UpdateWeapon(App.ShipCamera.Point, ammo, true);
         }
 
         /// <summary>Fails with the exceptions the game logged, if any.</summary>

@@ -13,34 +13,19 @@ namespace Game.Tests.Menu
     /// <summary>The menu's economy jobs, each run from its screen against the game server stand-in.</summary>
     public class EconomyTests
     {
-        /// <summary>A player past the tutorial with the profile changed, on the main menu.</summary>
-        static TestGame MainMenu(Action<JObject> change)
-        {
-            var folder = TestGame.NewDataFolder();
-            TestGame.MakePlayer(folder, p =>
-            {
-                p["statistics"]["battles"] = 3;
-                change(p);
-            });
-            var game = TestGame.Run(folder);
-            game.RunUntil(() => App.UI.State == UIRoot.UIState.Main, "main menu");
-            game.RunSeconds(1);
-            return game;
-        }
-
         [Fact]
         public void ArrowsChangeCurrentShip() => Isolated.Run<EconomyTests>(nameof(ArrowsChangeCurrentShipBody));
 
         /// <summary>The main menu's ► goes from ship 1 to ship 2, then the harbour's card of ship 1 goes back: the menu ship, the stats and the stored profile follow.</summary>
         public static void ArrowsChangeCurrentShipBody()
         {
-            using (var game = MainMenu(p => p["ships"]["2"] = p["ships"]["1"].DeepClone()))
+            using (var game = TestGame.MainMenu(p => p["ships"]["2"] = p["ships"]["1"].DeepClone()))
             {
                 var menu = game.Panel<UIMainMenu>();
                 game.Click(UIEnums.UIMainMenu_NextShipButton);
                 Assert.Equal(App.Backend.Ships[2].Name, TestGame.Field<Text>(menu, "_shipName").text);
                 Assert.Equal(2, TestGame.Field<int>(App.MapMenu, "viewedShip"));
-                game.RunUntil(() => (int)game.StoredPlayer()["currentShip"] == 2, "ship 2 stored", 10);
+                game.RunUntilStored(p => (int)p["currentShip"] == 2, "ship 2 stored");
 
                 game.RunSeconds(1);
                 game.Click(UIEnums.UIMainMenu_Harbor);
@@ -49,7 +34,7 @@ namespace Game.Tests.Menu
                 TestGame.Field<Button>(card, "thisShipFrame").onClick.Invoke();
                 Assert.Equal(App.Backend.Ships[1].Name, TestGame.Field<Text>(game.Panel<UIShipStats>(), "nameOfShip").text);
                 Assert.Equal(1, TestGame.Field<int>(App.MapMenu, "viewedShip"));
-                game.RunUntil(() => (int)game.StoredPlayer()["currentShip"] == 1, "ship 1 stored", 10);
+                game.RunUntilStored(p => (int)p["currentShip"] == 1, "ship 1 stored");
                 game.NoExceptions();
             }
         }
@@ -60,7 +45,7 @@ namespace Game.Tests.Menu
         /// <summary>The shipyard filtered to France (its rank-2 light slot shows ship 5, not Britain's ship 4): ship 5 bought for silver, ship 17 for gold.</summary>
         public static void ShipyardBuysShipsForSilverAndGoldBody()
         {
-            using (var game = MainMenu(p => p["money"]["gold"] = 600))
+            using (var game = TestGame.MainMenu(p => p["money"]["gold"] = 600))
             {
                 game.Click(UIEnums.UIMainMenu_ShipYard);
                 game.RunSeconds(1);
@@ -68,9 +53,8 @@ namespace Game.Tests.Menu
                 Assert.Equal(App.Backend.Ships[5].Name, TestGame.Field<Text>(game.Panel<UIShipYard>().ShipYardContent[3 * 6 + 1], "nameOfShip").text);
                 Buy(game, 5, "4000");
                 Buy(game, 17, "500");
-                game.RunUntil(() => game.StoredPlayer()["ships"]["17"] != null, "ship 17 stored", 10);
+                var stored = game.RunUntilStored(p => p["ships"]["17"] != null, "ship 17 stored");
 
-                var stored = game.StoredPlayer();
                 Assert.NotNull(stored["ships"]["5"]);
                 Assert.Equal(10000 - 4000, (int)stored["money"]["silver"]);
                 Assert.Equal(600 - 500, (int)stored["money"]["gold"]);
@@ -84,7 +68,7 @@ namespace Game.Tests.Menu
         /// <summary>Ship 8 wants level 2: no buy button. Ship 4 costs more silver than the player has: the no-money dialog leads to the bank.</summary>
         public static void ShipyardBuysNothingLockedOrUnaffordableBody()
         {
-            using (var game = MainMenu(p => p["money"]["silver"] = 3000))
+            using (var game = TestGame.MainMenu(p => p["money"]["silver"] = 3000))
             {
                 var stats = game.Panel<UIShipYardStats>();
                 game.Click(UIEnums.UIMainMenu_ShipYard);
@@ -117,7 +101,7 @@ namespace Game.Tests.Menu
         /// <summary>The menu's materials tip opens the bank's items; a plank (100 silver) and five bombs (200 silver) are bought there.</summary>
         public static void BankItemsBoughtForSilverBody()
         {
-            using (var game = MainMenu(p => { }))
+            using (var game = TestGame.MainMenu())
             {
                 game.Click(UIEnums.UIMenuMaterialsButton_Btn);
                 game.RunSeconds(1);
@@ -129,9 +113,8 @@ namespace Game.Tests.Menu
                 TestGame.Field<Button>(bank.GetComponentInChildren<UIAmmoShopItem>(), "_buyBtn").onClick.Invoke();
                 game.RunSeconds(3);
                 Assert.Equal("9700", TestGame.Field<Text>(game.Panel<UIMoney>(), "_silverCount").text);
-                game.RunUntil(() => (int)game.StoredPlayer()["ammo"]["bomb"] == 15, "bombs stored", 10);
+                var stored = game.RunUntilStored(p => (int)p["ammo"]["bomb"] == 15, "bombs stored");
 
-                var stored = game.StoredPlayer();
                 Assert.Equal(4, (int)stored["consumables"]["plank"]);
                 Assert.Equal(10000 - 100 - 200, (int)stored["money"]["silver"]);
                 game.NoExceptions();
@@ -148,7 +131,7 @@ namespace Game.Tests.Menu
         /// </summary>
         public static void ChestsOpenWithTheRewardShownBody()
         {
-            using (var game = MainMenu(p =>
+            using (var game = TestGame.MainMenu(p =>
             {
                 p["randoms"]["root"] = 7;
                 p["money"]["gold"] = 200;
@@ -176,9 +159,8 @@ namespace Game.Tests.Menu
                 Open(game, () => Tap(cards, "vip", "_openBtn"));
                 Assert.Equal(App.Backend.Ships[16].Name, text.text);
                 Assert.Contains(game.Log, line => line.Contains("ChestOpen: chestKind = vip, rewardName = ships/16"));
-                game.RunUntil(() => game.StoredPlayer()["ships"]["16"] != null, "ship 16 stored", 10);
+                var stored = game.RunUntilStored(p => p["ships"]["16"] != null, "ship 16 stored");
 
-                var stored = game.StoredPlayer();
                 Assert.Equal(new JObject { { "bronze", 0 }, { "silver", 0 }, { "gold", 0 }, { "vip", 0 } }.ToString(), stored["chests"].ToString());
                 Assert.Equal(10000 + 2000, (int)stored["money"]["silver"]);
                 Assert.Equal(200 - 150 + 50, (int)stored["money"]["gold"]);
@@ -194,7 +176,7 @@ namespace Game.Tests.Menu
         public static void ChestOpenButtonAnswersAfterBronzeTimerBody()
         {
             var timerEnds = DateTime.UtcNow.AddSeconds(10);
-            using (var game = MainMenu(p =>
+            using (var game = TestGame.MainMenu(p =>
             {
                 p["chests"] = new JObject { { "bronze", 0 }, { "silver", 1 }, { "gold", 0 }, { "vip", 0 } };
                 p["awards"]["commercial"]["perPeriod"] = new JObject { { "time", timerEnds.AddHours(-1) }, { "value", 0 } };
@@ -219,7 +201,7 @@ namespace Game.Tests.Menu
                     game.Click(UIEnums.UIChestView_OpenButton);
                     Assert.False(open.interactable, "Open answered");
                 });
-                game.RunUntil(() => (int)game.StoredPlayer()["chests"]["silver"] == 0, "silver chest opened", 10);
+                game.RunUntilStored(p => (int)p["chests"]["silver"] == 0, "silver chest opened");
                 Assert.Equal(0, (int)game.StoredPlayer()["chests"]["bronze"]);
                 game.NoExceptions();
             }
@@ -235,12 +217,12 @@ namespace Game.Tests.Menu
         /// <summary>On day 2 (5 gold) the daily panel opens with the menu; Take gives the reward, Take x2 after an ad gives it twice.</summary>
         public static void DailyRewardBody(bool doubled)
         {
-            using (var game = MainMenu(p => p["awards"]["daily"]["day"] = 2))
+            using (var game = TestGame.MainMenu(p => p["awards"]["daily"]["day"] = 2))
             {
                 Assert.True(game.Shown<UIDailyPanel>(), "daily panel");
                 game.Click(doubled ? UIEnums.UIDailyPanel_OnTakeX2 : UIEnums.UIDailyPanel_OnTake);
                 Assert.False(game.Shown<UIDailyPanel>(), "daily panel closed");
-                game.RunUntil(() => (int)game.StoredPlayer()["awards"]["daily"]["day"] == 3, "day 3 stored", 10);
+                game.RunUntilStored(p => (int)p["awards"]["daily"]["day"] == 3, "day 3 stored");
 
                 var gold = 200 + (doubled ? 10 : 5);
                 Assert.Equal(gold, (int)game.StoredPlayer()["money"]["gold"]);
@@ -255,7 +237,7 @@ namespace Game.Tests.Menu
         /// <summary>Day 7 is past the 7 rewards: the panel still opens with the menu, with nothing to double.</summary>
         public static void DailyPanelPastTheTableOpensWithTheMenuBody()
         {
-            using (var game = MainMenu(p => p["awards"]["daily"]["day"] = 7))
+            using (var game = TestGame.MainMenu(p => p["awards"]["daily"]["day"] = 7))
             {
                 Assert.True(game.Shown<UIDailyPanel>(), "daily panel");
                 Assert.False(game.Panel<UIDailyPanel>().takeItX2.gameObject.activeSelf, "Take x2");
@@ -269,7 +251,7 @@ namespace Game.Tests.Menu
         /// <summary>With 5 days left on a 7-day patent, the menu's corsair button opens the gold pop-up; closed once and opened again, Take gives the day's 20 gold.</summary>
         public static void CorsairPatentGoldTakenBody()
         {
-            using (var game = MainMenu(p => p["awards"]["corsair7"]["amount"] = 5))
+            using (var game = TestGame.MainMenu(p => p["awards"]["corsair7"]["amount"] = 5))
             {
                 var menu = game.Panel<UIMainMenu>();
                 Assert.Equal("Get gold", menu.corsairTxt.text);
@@ -286,7 +268,7 @@ namespace Game.Tests.Menu
                 game.Click(UIEnums.CorsairTakeGold_TakeItFunc);
                 game.RunSeconds(1);
                 Assert.Empty(menu.GetComponentsInChildren<CorsairTakeGold>());
-                game.RunUntil(() => (int)game.StoredPlayer()["awards"]["corsair7"]["amount"] == 4, "patent day stored", 10);
+                game.RunUntilStored(p => (int)p["awards"]["corsair7"]["amount"] == 4, "patent day stored");
                 Assert.Equal(220, (int)game.StoredPlayer()["money"]["gold"]);
                 Assert.Equal("220", TestGame.Field<Text>(game.Panel<UIMoney>(), "_goldCount").text);
                 game.NoExceptions();
@@ -303,7 +285,7 @@ namespace Game.Tests.Menu
         public static void MoraleRecoversWithTimeAndForGoldBody()
         {
             var nextPoint = DateTime.UtcNow.AddSeconds(6);
-            using (var game = MainMenu(p => p["morale"]["time"] = nextPoint.AddSeconds(50 * 36)))
+            using (var game = TestGame.MainMenu(p => p["morale"]["time"] = nextPoint.AddSeconds(50 * 36)))
             {
                 var popup = game.Panel<UIMoralePopUP>();
                 game.Click(UIEnums.UIMainStats_MoralePopUp);
@@ -318,7 +300,7 @@ namespace Game.Tests.Menu
                 game.RunSeconds(1.5f);
                 Assert.Equal("100%", popup.currentStat.text);
                 Assert.True(popup.NoButtonBottom.activeSelf && !popup.BottomPanelButton.activeSelf, "nothing left to buy");
-                game.RunUntil(() => (int)game.StoredPlayer()["money"]["gold"] == 200 - 25, "gold paid", 10);
+                game.RunUntilStored(p => (int)p["money"]["gold"] == 200 - 25, "gold paid");
                 Assert.True((DateTime)game.StoredPlayer()["morale"]["time"] <= DateTime.UtcNow, "stored morale full");
                 game.NoExceptions();
             }

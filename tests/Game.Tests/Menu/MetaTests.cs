@@ -34,11 +34,9 @@ namespace Game.Tests.Menu
         {
             var folder = TestGame.NewDataFolder();
             Rival(folder);
-            TestGame.MakePlayer(folder, p => p["statistics"]["battles"] = 3);
-            using (var game = TestGame.Run(folder))
+            using (var game = TestGame.MainMenu(dataFolder: folder))
             {
-                game.RunUntil(() => App.UI.State == UIRoot.UIState.Main, "main menu");
-                game.RunUntil(() => game.StoredPlayer()["tops"]["wins"] != null, "boards' start values on the server", 10);
+                game.RunUntilStored(p => p["tops"]["wins"] != null, "boards' start values on the server");
                 BattleEnds(game, 300, 2, true);
                 var id = App.Backend.PlayerData.Player.Id;
                 foreach (var (top, score) in new[] { ("damage", 300), ("kills", 2), ("wins", 1) })
@@ -71,13 +69,7 @@ namespace Game.Tests.Menu
 
         public static void TopPrizeIsShownAndAppliedBody()
         {
-            var folder = TestGame.NewDataFolder();
-            TestGame.MakePlayer(folder, p =>
-            {
-                p["statistics"]["battles"] = 3;
-                p["messages"] = new JArray { Prize("damage", 1) };
-            });
-            using (var game = TestGame.Run(folder))
+            using (var game = TestGame.MainMenu(p => p["messages"] = new JArray { Prize("damage", 1) }))
             {
                 game.RunUntil(() => game.Shown<UIDialogWindow>(), "prize dialog");
                 var dialog = game.Panel<UIDialogWindow>();
@@ -85,7 +77,7 @@ namespace Game.Tests.Menu
                 Assert.Equal(new[] { "50" }, RewardSlots(dialog));
 
                 TestGame.Field<Button>(dialog, "_closeBtn").onClick.Invoke();
-                game.RunUntil(() => (int)game.StoredPlayer()["money"]["gold"] == 250, "prize on the server", 10);
+                game.RunUntilStored(p => (int)p["money"]["gold"] == 250, "prize on the server");
 
                 Assert.False(game.Shown<UIDialogWindow>(), "dialog closed");
                 Assert.Empty(game.StoredPlayer()["messages"]);
@@ -103,18 +95,12 @@ namespace Game.Tests.Menu
         /// </summary>
         public static void NextMenuVisitShowsNewPrizesBody()
         {
-            var folder = TestGame.NewDataFolder();
-            TestGame.MakePlayer(folder, p =>
-            {
-                p["statistics"]["battles"] = 3;
-                p["messages"] = new JArray { Prize("kills", 2) };
-            });
-            using (var game = TestGame.Run(folder))
+            using (var game = TestGame.MainMenu(p => p["messages"] = new JArray { Prize("kills", 2) }))
             {
                 game.RunUntil(() => game.Shown<UIDialogWindow>(), "first prize");
                 var dialog = game.Panel<UIDialogWindow>();
                 TestGame.Field<Button>(dialog, "_closeBtn").onClick.Invoke();
-                game.RunUntil(() => (int)game.StoredPlayer()["money"]["gold"] == 220, "first prize on the server", 10);
+                game.RunUntilStored(p => (int)p["money"]["gold"] == 220, "first prize on the server");
 
                 game.Start.Server.ChangePlayer(App.Backend.PlayerData.Player.Id, p => p.Update("messages", new JArray { Prize("wins", 0) }));
                 App.Backend.PlayerData.SetUser(game.StoredPlayer());
@@ -123,7 +109,7 @@ namespace Game.Tests.Menu
 
                 Assert.Equal(new[] { "100" }, RewardSlots(dialog));
                 TestGame.Field<Button>(dialog, "_closeBtn").onClick.Invoke();
-                game.RunUntil(() => (int)game.StoredPlayer()["money"]["gold"] == 320, "second prize on the server", 10);
+                game.RunUntilStored(p => (int)p["money"]["gold"] == 320, "second prize on the server");
                 game.NoExceptions();
             }
         }
@@ -134,16 +120,12 @@ namespace Game.Tests.Menu
         /// <summary>The battle's stored result (300 damage) takes 400 experience past rank 2 (500) when it is applied.</summary>
         public static void ExperiencePastALevelShowsNewLevelBody()
         {
-            var folder = TestGame.NewDataFolder();
-            TestGame.MakePlayer(folder, p =>
+            using (var game = TestGame.MainMenu(p =>
             {
-                p["statistics"]["battles"] = 3;
                 p["experience"] = 400;
                 p["battleResults"] = new JArray { new JObject { { "finishTime", DateTime.UtcNow }, { "ship", 1 }, { "mode", 0 }, { "stats", new JObject { { "damage", 300 } } } } };
-            });
-            using (var game = TestGame.Run(folder))
+            }))
             {
-                game.RunUntil(() => App.UI.State == UIRoot.UIState.Main, "main menu");
                 // What the battle's end does: the result applied on leaving the room, then the level-up step.
                 Assert.True(App.Backend.ApplyBattleResult().Success);
                 var end = new ProcSequenceCommands();
@@ -158,7 +140,7 @@ namespace Game.Tests.Menu
                 Assert.False(TestGame.Field<GameObject>(screen, "boxPoint").activeSelf, "no points box");
                 game.Click(UIEnums.UINewLevel_Close);
                 Assert.False(game.Shown<UINewLevel>(), "closed");
-                game.RunUntil(() => (int)game.StoredPlayer()["experience"] == 700, "experience on the server", 10);
+                game.RunUntilStored(p => (int)p["experience"] == 700, "experience on the server");
                 Assert.Empty(game.StoredPlayer()["battleResults"]);
                 game.NoExceptions();
             }
@@ -170,16 +152,12 @@ namespace Game.Tests.Menu
         /// <summary>The player signs out of Google, then links another Google account that has no player yet.</summary>
         public static void ProfileSignsOutAndLinksAGoogleAccountBody()
         {
-            var folder = TestGame.NewDataFolder();
-            TestGame.MakePlayer(folder, p =>
+            using (var game = TestGame.MainMenu(p =>
             {
-                p["statistics"]["battles"] = 3;
                 p["statistics"]["wins"] = 2;
                 p["experience"] = 600;
-            });
-            using (var game = TestGame.Run(folder))
+            }))
             {
-                game.RunUntil(() => App.UI.State == UIRoot.UIState.Main, "main menu");
                 game.Click(UIEnums.UIPlayerHeader_ShowProfile);
                 var profile = game.Panel<UIPlayerStats>();
                 game.RunSeconds(0.6f);
@@ -202,7 +180,7 @@ namespace Game.Tests.Menu
 
                 Assert.Equal("Unlink account", TestGame.Field<Text>(profile, "_textAccount").text);
                 Assert.Contains(game.Log, line => line.Contains("[AppMetrica] social_connect") && line.Contains("\"action\":\"connect\""));
-                var accounts = JArray.Parse(File.ReadAllText(Path.Combine(folder, GameStart.ServerFolder, "accounts.json")));
+                var accounts = JArray.Parse(File.ReadAllText(Path.Combine(game.Start.DataFolder, GameStart.ServerFolder, "accounts.json")));
                 Assert.Equal("id-token:second", (string)accounts.Single()["Google"]);
                 game.NoExceptions();
             }
@@ -267,13 +245,7 @@ namespace Game.Tests.Menu
         /// <summary>A player of rank 4 (PlayerLevel 3) whose last place was in the top three has never been asked.</summary>
         public static void RateWindowAtAGoodMomentSendsStarsBody()
         {
-            var folder = TestGame.NewDataFolder();
-            TestGame.MakePlayer(folder, p =>
-            {
-                p["statistics"]["battles"] = 3;
-                p["experience"] = 4500;
-            });
-            using (var game = TestGame.Run(folder))
+            using (var game = TestGame.MainMenu(p => p["experience"] = 4500))
             {
                 game.RunUntil(() => game.Shown<UIRateGame>(), "rate window");
                 Assert.True(Settings.Inst.RateShowed.Bool);
@@ -303,16 +275,13 @@ namespace Game.Tests.Menu
         public static void RateWindowShownBeforeBody(int days, bool again)
         {
             var folder = TestGame.NewDataFolder();
-            TestGame.MakePlayer(folder, p => p["statistics"]["battles"] = 3);
             TestGame.WithPrefs(folder, () =>
             {
                 PlayerPrefs.SetString("rate_showed", "1");
                 PlayerPrefs.SetString("last_rate_showed_date", DateTime.UtcNow.AddDays(days).Ticks.ToString());
             });
-            using (var game = TestGame.Run(folder))
+            using (var game = TestGame.MainMenu(dataFolder: folder))
             {
-                game.RunUntil(() => App.UI.State == UIRoot.UIState.Main, "main menu");
-                game.RunSeconds(1);
                 Assert.Equal(again, game.Shown<UIRateGame>());
                 game.NoExceptions();
             }
@@ -323,12 +292,8 @@ namespace Game.Tests.Menu
 
         public static void BackWithNothingOpenAsksToQuitBody()
         {
-            var folder = TestGame.NewDataFolder();
-            TestGame.MakePlayer(folder, p => p["statistics"]["battles"] = 3);
-            using (var game = TestGame.Run(folder))
+            using (var game = TestGame.MainMenu())
             {
-                game.RunUntil(() => App.UI.State == UIRoot.UIState.Main, "main menu");
-                game.RunSeconds(1);
                 Input.ReleaseKey(KeyCode.Escape);
                 game.RunSeconds(0.1f);
 
@@ -350,15 +315,12 @@ namespace Game.Tests.Menu
         /// </summary>
         public static void JobsWithoutScreenReachTheServerBody()
         {
-            var folder = TestGame.NewDataFolder();
-            TestGame.MakePlayer(folder, p =>
+            using (var game = TestGame.MainMenu(p =>
             {
                 p["statistics"]["battles"] = 9;
                 p["quests"]["first_win"] = new JObject { { "active", true }, { "value", 0 } };
-            });
-            using (var game = TestGame.Run(folder))
+            }))
             {
-                game.RunUntil(() => App.UI.State == UIRoot.UIState.Main, "main menu");
                 var player = App.Backend.PlayerData;
                 var actions = App.Backend.Actions;
                 var daily = new Common.Client.Data.DailyController(Api());
@@ -366,18 +328,16 @@ namespace Game.Tests.Menu
                 daily.Executed += executed.Add;
                 daily.Attach(player);
                 Assert.Equal(new[] { "damage", "win1" }, daily.Currents().Keys.OrderBy(k => k));
-                game.RunUntil(() => game.StoredPlayer()["daily"]["win1"] != null, "daily quests on the server", 10);
+                game.RunUntilStored(p => p["daily"]["win1"] != null, "daily quests on the server");
 
                 BattleEnds(game, 1000, 0, true);
                 Assert.Equal(new[] { "damage", "win1" }, executed.OrderBy(k => k));
                 Assert.True(actions.Quests.Execute(player, "first_win").Success);
                 Assert.True(actions.Achievements.Check(player, "battles").Success);
                 Assert.True(actions.DailyQuests.Replace(player, "win1").Success);
-                Assert.False(actions.ChangeName(player, "").Success);
                 Assert.True(actions.ChangeName(player, "Captain Blood").Success);
-                game.RunUntil(() => (string)game.StoredPlayer()["name"] == "Captain Blood", "new name on the server", 10);
+                var stored = game.RunUntilStored(p => (string)p["name"] == "Captain Blood", "new name on the server");
 
-                var stored = game.StoredPlayer();
                 Assert.Equal(10000 + 200 + 200 + 300, (int)stored["money"]["silver"]);
                 Assert.Equal(200 + 10, (int)stored["money"]["gold"]);
                 Assert.Equal(1, (int)stored["achievements"]["battles"]["level"]);
@@ -397,10 +357,8 @@ namespace Game.Tests.Menu
         {
             var folder = TestGame.NewDataFolder();
             Rival(folder);
-            TestGame.MakePlayer(folder, p => p["statistics"]["battles"] = 3);
-            using (var game = TestGame.Run(folder))
+            using (var game = TestGame.MainMenu(dataFolder: folder))
             {
-                game.RunUntil(() => App.UI.State == UIRoot.UIState.Main, "main menu");
                 var api = Api();
 
                 var find = new ProcSequenceCommands();

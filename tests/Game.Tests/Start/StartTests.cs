@@ -6,7 +6,6 @@ using DrataVia;
 using Game.Tests.Harness;
 using GameServer;
 using GooglePlayGames;
-using Newtonsoft.Json.Linq;
 using UnityEngine.UI;
 using UnityPlayer;
 using Xunit;
@@ -41,20 +40,14 @@ namespace Game.Tests.Start
 
         public static void PlayerWithBattleReachesMainMenuBody()
         {
-            var folder = TestGame.NewDataFolder();
-            TestGame.MakePlayer(folder, p =>
+            using (var game = TestGame.MainMenu(p =>
             {
-                p["statistics"]["battles"] = 3;
                 p["money"]["silver"] = 12345;
                 p["money"]["gold"] = 77;
                 p["ships"]["2"] = p["ships"]["1"].DeepClone();
                 p["currentShip"] = 2;
-            });
-            using (var game = TestGame.Run(folder))
+            }))
             {
-                game.RunUntil(() => App.UI.State == UIRoot.UIState.Main, "main menu");
-                game.RunSeconds(1);
-
                 Assert.True(game.Shown<UIMainMenu>(), "main menu shown");
                 Assert.False(App.TutorialHandler.IsActive, "tutorial");
                 Assert.Equal("12345", TestGame.Field<Text>(game.Panel<UIMoney>(), "_silverCount").text);

@@ -23,13 +23,13 @@ namespace Game.Tests.Store
         /// <summary>The bank's gold pack (UIExternalBuyObject → UIBuyController.BuyProductForReal), tapped twice.</summary>
         public static void BankProductEndsUnpaidBody()
         {
-            using (var game = Menu())
+            using (var game = TestGame.MainMenu())
             {
                 var before = Goods(game.StoredPlayer());
                 var buy = BankProduct(game);
 
-                EndsUnpaid(game, "gold_1", () => Tap(buy));
-                EndsUnpaid(game, "gold_1", () => Tap(buy));
+                EndsUnpaid(game, "gold_1", () => TestGame.Tap(buy));
+                EndsUnpaid(game, "gold_1", () => TestGame.Tap(buy));
 
                 NothingCredited(game, before);
             }
@@ -41,7 +41,7 @@ namespace Game.Tests.Store
         /// <summary>The screens that call Purchaser.Buy themselves: starter offer, premium popup, corsair popup, reward's premium.</summary>
         public static void MenuPopupsAndRewardEndUnpaidBody()
         {
-            using (var game = Menu())
+            using (var game = TestGame.MainMenu())
             {
                 var before = Goods(game.StoredPlayer());
 
@@ -76,7 +76,7 @@ namespace Game.Tests.Store
         /// <summary>Ship 15 is sold for real money: the shipyard's stats panel, then its ship view.</summary>
         public static void RealMoneyShipEndsUnpaidBody()
         {
-            using (var game = Menu())
+            using (var game = TestGame.MainMenu())
             {
                 var before = Goods(game.StoredPlayer());
 
@@ -104,20 +104,20 @@ namespace Game.Tests.Store
         /// <summary>The store is paid, so ProcessPurchase gets a receipt; with no key it fails the check and nothing goes to the server.</summary>
         public static void PaidPurchaseIsRefusedByReceiptCheckBody()
         {
-            using (var game = Menu())
+            using (var game = TestGame.MainMenu())
             {
                 var before = Goods(game.StoredPlayer());
                 var buy = BankProduct(game);
 
                 FakeStore.SetPaid("gold_1");
-                Tap(buy);
+                TestGame.Tap(buy);
                 game.RunSeconds(1);
 
                 Assert.Contains(game.Log, line => line.Contains("[Store] gold_1: paid"));
                 Assert.Contains(game.Log, line => line.Contains("Purchaser: Receipt Invalid"));
                 Assert.DoesNotContain(game.Log, line => line.Contains("Purchaser: Sending To Backend"));
                 Assert.False(game.Shown<UIWait>(), "wait overlay");
-                EndsUnpaid(game, "gold_1", () => Tap(buy));
+                EndsUnpaid(game, "gold_1", () => TestGame.Tap(buy));
                 NothingCredited(game, before);
             }
         }
@@ -131,7 +131,7 @@ namespace Game.Tests.Store
         /// </summary>
         public static void BuyRealIsRefusedByServerBody()
         {
-            using (var game = Menu())
+            using (var game = TestGame.MainMenu())
             {
                 var before = Goods(game.StoredPlayer());
                 string ok = null, failed = null;
@@ -172,7 +172,6 @@ namespace Game.Tests.Store
         public static void StarterOfferWindowBody(int firstRunHoursAgo, int offer2HoursAgo, string open, string timeLeft)
         {
             var folder = TestGame.NewDataFolder();
-            TestGame.MakePlayer(folder, p => { p["statistics"]["battles"] = 3; });
             var now = DateTime.UtcNow;
             TestGame.WithPrefs(folder, () =>
             {
@@ -183,10 +182,9 @@ namespace Game.Tests.Store
                     PlayerPrefs.SetString("offer_2_ends", now.AddHours(24 - offer2HoursAgo).Ticks.ToString());
                 }
             });
-            using (var game = TestGame.Run(folder))
+            using (var game = TestGame.MainMenu(dataFolder: folder))
             {
-                game.RunUntil(() => App.UI.State == UIRoot.UIState.Main, "main menu");
-                game.RunSeconds(2);
+                game.RunSeconds(1);
                 var menu = game.Panel<UIMainMenu>();
 
                 Assert.Equal(open, BackendEx.GetOffer()?.id ?? "");
@@ -203,13 +201,13 @@ namespace Game.Tests.Store
         /// <summary>The menu's free gold: a rewarded ad watched to the end gives the award's gold and uses one of the day's views.</summary>
         public static void FreeGoldAfterWatchedAdBody()
         {
-            using (var game = Menu())
+            using (var game = TestGame.MainMenu())
             {
                 var gold = (int)game.StoredPlayer()["money"]["gold"];
                 var views = App.Backend.Awards.FreeGold.Counters.PerDay.GetValue(App.Backend.PlayerData);
 
                 game.Click(UIEnums.UIMainMenu_FreeGold);
-                game.RunUntil(() => (int)game.StoredPlayer()["money"]["gold"] != gold, "stored gold", 10);
+                game.RunUntilStored(p => (int)p["money"]["gold"] != gold, "stored gold");
 
                 Assert.Contains("[Log] [Ads] rewardedVideo: Finished", game.Log);
                 Assert.Equal(gold + 2, (int)game.StoredPlayer()["money"]["gold"]);
@@ -225,7 +223,7 @@ namespace Game.Tests.Store
         /// <summary>The same tap with the ad skipped: no gold, and the day's views are left as they were.</summary>
         public static void SkippedAdGivesNoFreeGoldBody()
         {
-            using (var game = Menu())
+            using (var game = TestGame.MainMenu())
             {
                 var before = Goods(game.StoredPlayer());
                 var views = App.Backend.Awards.FreeGold.Counters.PerDay.GetValue(App.Backend.PlayerData);
@@ -255,17 +253,6 @@ namespace Game.Tests.Store
             }
         }
 
-        /// <summary>The signed-in player of a new folder, past the tutorial, on the main menu.</summary>
-        static TestGame Menu()
-        {
-            var folder = TestGame.NewDataFolder();
-            TestGame.MakePlayer(folder, p => { p["statistics"]["battles"] = 3; });
-            var game = TestGame.Run(folder);
-            game.RunUntil(() => App.UI.State == UIRoot.UIState.Main, "main menu");
-            game.RunSeconds(1);
-            return game;
-        }
-
         /// <summary>The bank's gold tab, opened from the money header; its product's buy button.</summary>
         static Button BankProduct(TestGame game)
         {
@@ -274,13 +261,6 @@ namespace Game.Tests.Store
             game.Panel<UIBank>().goldButton.isOn = true;
             game.RunSeconds(1);
             return TestGame.Field<Button>(game.Panel<UIBank>().GetComponentInChildren<UIResourceShopProduct>(), "_buyBtn");
-        }
-
-        /// <summary>Taps a button through its onClick, as TestGame.Click does for buttons bound by atom and id.</summary>
-        static void Tap(Button button)
-        {
-            Assert.True(button.gameObject.activeInHierarchy && button.interactable, button.name + " is not on screen");
-            button.onClick.Invoke();
         }
 
         /// <summary>

@@ -8,7 +8,6 @@ using Game.Tests.Harness;
 using Newtonsoft.Json.Linq;
 using UnityEngine;
 using UnityEngine.UI;
-using Warship.Runtime.Entity.Plain;
 using Xunit;
 
 namespace Game.Tests.Tutorial
@@ -27,11 +26,8 @@ namespace Game.Tests.Tutorial
 			var folder = TestGame.NewDataFolder();
 			TestGame.MakePlayer(folder, p =>
 			{
-				p["ships"]["16"] = p["ships"]["1"].DeepClone();
-				p["ships"]["16"]["main"]["installed"] = "ft42";
-				p["ships"]["16"]["main"]["available"] = new JArray("ft42");
+				TestGame.GiveShip16(p);
 				((JObject)p["ships"]).Remove("1");
-				p["currentShip"] = 16;
 			});
 			Isolated.Run<TutorialTests>(nameof(FirstBattleBody), folder);
 			Isolated.Run<TutorialTests>(nameof(RestartToTheEndBody), folder);
@@ -58,24 +54,23 @@ namespace Game.Tests.Tutorial
 				typeof(ShipCamera).GetField("_orbitX", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(App.ShipCamera, 45f);
 				Shown(game, TutorialEnums.step_5);
 				var bot = Enemies().Single();
-				Place(bot, 0, 0);
-				Place(App.PlayersHolder.SelfShip, 0, 80);
+				TestGame.Place(bot, 0, 0);
+				TestGame.Place(App.PlayersHolder.SelfShip, 0, 80);
 				game.RunSeconds(0.1f);
-				Fire();
+				TestGame.Fire();
 				Shown(game, TutorialEnums.step_6);
-				Place(bot, 0, 0);
+				TestGame.Place(bot, 0, 0);
 				Shown(game, TutorialEnums.step_7, 20, true);
 				Sink(game);
 				Shown(game, TutorialEnums.step_8);
 				Next(game, TutorialEnums.step_9);
 				Tap(game, UIEnums.Tutorial_nextButton);
-				Tap(game, UIEnums.UIReward_collectNormal);
-				Shown(game, TutorialEnums.step_10);
+				Next(game, TutorialEnums.step_10, UIEnums.UIReward_collectNormal);
 				Next(game, TutorialEnums.step_11);
 
 				Assert.Equal(Enumerable.Range(1, 11).Select(i => (TutorialEnums)i), Started(game));
 				Assert.Equal(TutorialEnums.step_10, App.TutorialProgress.CurrentStep);
-				game.RunUntil(() => (int)game.StoredPlayer()["statistics"]["wins"] == 1, "won battle stored", 10);
+				game.RunUntilStored(p => (int)p["statistics"]["wins"] == 1, "won battle stored");
 				game.NoExceptions();
 			}
 		}
@@ -106,18 +101,14 @@ namespace Game.Tests.Tutorial
 				Assert.Equal(2, Enemies().Count());
 				Sink(game);
 				game.RunUntil(() => game.Shown<UIReward>(), "reward");
-				Tap(game, UIEnums.UIReward_collectNormal);
-				Shown(game, TutorialEnums.step_16);
+				Next(game, TutorialEnums.step_16, UIEnums.UIReward_collectNormal);
 				game.RunSeconds(1);
 				Assert.Equal("Upgrade your ship.", TestGame.Field<Text>(TestGame.Field<UITutorialMessage>(App.UI.TutorialWindow, "_mentorRight"), "_descriptionTextMessage").text);
 				Assert.True(game.Shown<UITutorial>(), "step 16 on screen");
-				Tap(game, UIEnums.UIMainMenu_upgradeButton);
-				Shown(game, TutorialEnums.step_17);
+				Next(game, TutorialEnums.step_17, UIEnums.UIMainMenu_upgradeButton);
 				Next(game, TutorialEnums.step_18);
-				Tap(game, UIEnums.UIWorkshop_upStaff);
-				Shown(game, TutorialEnums.step_19);
-				Tap(game, UIEnums.UIWorkshop_skipStaff);
-				Shown(game, TutorialEnums.step_20);
+				Next(game, TutorialEnums.step_19, UIEnums.UIWorkshop_upStaff);
+				Next(game, TutorialEnums.step_20, UIEnums.UIWorkshop_skipStaff);
 				Tap(game, UIEnums.UIMainHeader_StartBattle);
 				Shown(game, TutorialEnums.step_21, 60);
 				game.RunUntil(() => App.Match.Started, "third battle start");
@@ -125,17 +116,14 @@ namespace Game.Tests.Tutorial
 				game.RunUntil(() => Current.TypeStep == TutorialEnums.step_22, "step_22");
 				Sink(game);
 				Shown(game, TutorialEnums.step_22);
-				Tap(game, UIEnums.UIReward_collectNormal);
-				Shown(game, TutorialEnums.step_24);
-				Tap(game, UIEnums.UIMainMenu_ShipYard);
-				Shown(game, TutorialEnums.step_25);
+				Next(game, TutorialEnums.step_24, UIEnums.UIReward_collectNormal);
+				Next(game, TutorialEnums.step_25, UIEnums.UIMainMenu_ShipYard);
 				Tap(game, UIEnums.UIShipYard_Britain);
 				Tap(game, UIEnums.UIShipYardItem_clickOnShip, 10);
 				Shown(game, TutorialEnums.step_26);
 				var silver = App.Backend.PlayerData.Read<int>("money/silver");
 				Tap(game, UIEnums.UIShipYardStats_buyButton);
-				Tap(game, UIEnums.UIShipYard_backButton);
-				Shown(game, TutorialEnums.step_27);
+				Next(game, TutorialEnums.step_27, UIEnums.UIShipYard_backButton);
 				Next(game, TutorialEnums.step_28);
 				Tap(game, UIEnums.Tutorial_nextButton);
 				game.RunUntil(() => !App.TutorialHandler.IsActive, "tutorial end");
@@ -146,8 +134,7 @@ namespace Game.Tests.Tutorial
 				Assert.DoesNotContain(game.Log, line => line.Contains("Not Found Key \"tutorial_"));
 				// Step 18's upgrade (UpStaff) set it (TutorialHandler.ForceSkipIfUpgrade) after the step had taken the event.
 				Assert.Equal(1, PlayerPrefs.GetInt("skipTutor", 0));
-				game.RunUntil(() => game.StoredPlayer()["ships"]["10"] != null, "ship 10 stored", 10);
-				var stored = game.StoredPlayer();
+				var stored = game.RunUntilStored(p => p["ships"]["10"] != null, "ship 10 stored");
 				Assert.Equal(silver - 5000, (int)stored["money"]["silver"]);
 				Assert.Equal(3, (int)stored["statistics"]["wins"]);
 				Assert.Equal(1, (int)stored["ships"]["16"]["hull"]["level"]);
@@ -210,16 +197,9 @@ namespace Game.Tests.Tutorial
 		public static void SecondShipEndsTutorialAtShipyardSegmentBody()
 		{
 			var folder = TestGame.NewDataFolder();
-			TestGame.MakePlayer(folder, p =>
-			{
-				p["statistics"]["battles"] = 3;
-				p["ships"]["2"] = p["ships"]["1"].DeepClone();
-			});
 			TestGame.WithPrefs(folder, () => new TutorialProgress().CurrentStep = TutorialEnums.step_23);
-			using (var game = TestGame.Run(folder))
+			using (var game = TestGame.MainMenu(p => p["ships"]["2"] = p["ships"]["1"].DeepClone(), folder))
 			{
-				game.RunUntil(() => App.UI.State == UIRoot.UIState.Main, "main menu", 60);
-
 				Assert.False(App.TutorialHandler.IsActive, "tutorial");
 				Assert.Equal(TutorialEnums.Finished, App.TutorialProgress.CurrentStep);
 				Assert.True(App.TutorialProgress.IsStepPasssed(TutorialEnums.step_23), "step 23 passed");
@@ -254,10 +234,10 @@ namespace Game.Tests.Tutorial
 			return true;
 		}
 
-		/// <summary>Taps the tutorial window's next button; the next step is then on screen.</summary>
-		static void Next(TestGame game, TutorialEnums then)
+		/// <summary>Taps the button (the tutorial window's next button unless another is named); the step `then` is then on screen.</summary>
+		static void Next(TestGame game, TutorialEnums then, UIEnums button = UIEnums.Tutorial_nextButton)
 		{
-			Tap(game, UIEnums.Tutorial_nextButton);
+			Tap(game, button);
 			Shown(game, then);
 		}
 
@@ -273,20 +253,6 @@ namespace Game.Tests.Tutorial
 			return App.PlayersHolder.AllShips.Where(s => s.Player.IsBot && App.PlayersHolder.AreEnemies(App.PlayersHolder.SelfPlayer.Id, s.Player.Id));
 		}
 
-		/// <summary>Puts a ship at x, z facing the yaw, held there (StopShip) when it is a bot's.</summary>
-		static void Place(Ship ship, float x, float z, float yaw = 90)
-		{
-			if (ship.Player.IsBot)
-				ship.StopShip();
-			ship.transform.SetPositionAndRotation(new Vector3(x, 0, z), Quaternion.Euler(0, yaw, 0));
-		}
-
-		/// <summary>What Player.OnUpdate does on a frame with the Fire button down.</summary>
-		static void Fire()
-		{
-			App.PlayersHolder.SelfShip.Weapon.UpdateWeapon(App.ShipCamera.Point, CannonballType.Normal, true);
-		}
-
 		/// <summary>
 		/// Stops the enemy bots and sinks them one by one at the map's centre (the camera's aim point), 80 to the north of
 		/// it facing east (right broadside) or west (left broadside) in turn, at real-time pace.
@@ -300,11 +266,11 @@ namespace Game.Tests.Tutorial
 				{
 					Assert.True(i < 300, "target afloat, hull " + target.HullHealth);
 					foreach (var other in Enemies())
-						Place(other, other == target ? 0 : 300, other == target ? 0 : 300);
-					Place(App.PlayersHolder.SelfShip, 0, 80, i / 10 % 2 == 0 ? 90 : 270);
+						TestGame.Place(other, other == target ? 0 : 300, other == target ? 0 : 300);
+					TestGame.Place(App.PlayersHolder.SelfShip, 0, 80, i / 10 % 2 == 0 ? 90 : 270);
 					game.RunSeconds(0.1f);
 					Thread.Sleep(100);
-					Fire();
+					TestGame.Fire();
 				}
 		}
 	}

@@ -20,12 +20,12 @@ namespace Game.Tests.Workshop
 
         public static void PartUpgradeFinishesByTimeBody()
         {
-            using (var game = Workshop(p => { }))
+            using (var game = Workshop())
             {
                 var upStaff = Count(EventLogic.UpStaff);
                 var timeEnd = Count(EventLogic.UpgradeTimeEnd);
                 game.Click(UIEnums.UIWorkshop_upStaff);
-                var stored = Stored(game, p => (int)p["ships"]["1"]["hull"]["level"] == 1, "hull upgrade stored");
+                var stored = game.RunUntilStored(p => (int)p["ships"]["1"]["hull"]["level"] == 1, "hull upgrade stored");
 
                 Assert.True((DateTime)stored["ships"]["1"]["hull"]["time"] > DateTime.UtcNow, "the upgrade runs on the stored timer");
                 Assert.Equal(9800, (int)stored["money"]["silver"]);
@@ -52,18 +52,18 @@ namespace Game.Tests.Workshop
         /// <summary>Half the time left: the shown price (the instant price times the share left) is what the server takes.</summary>
         public static void PartUpgradeFinishedAtOnceForGoldBody()
         {
-            using (var game = Workshop(p => { }))
+            using (var game = Workshop())
             {
                 var skipStaff = Count(EventLogic.SkipStaff);
                 var timeEnd = Count(EventLogic.UpgradeTimeEnd);
                 game.Click(UIEnums.UIWorkshop_upStaff);
-                Stored(game, p => (int)p["ships"]["1"]["hull"]["level"] == 1, "hull upgrade stored");
+                game.RunUntilStored(p => (int)p["ships"]["1"]["hull"]["level"] == 1, "hull upgrade stored");
                 MoveEnd(game, DateTime.UtcNow.AddSeconds(30));
                 game.RunSeconds(3);
 
                 Assert.Equal("3", Text(game, "skipPrice"));
                 game.Click(UIEnums.UIWorkshop_skipStaff);
-                var stored = Stored(game, p => (p["ships"]["1"]["hull"]["time"]?.Type ?? JTokenType.Null) == JTokenType.Null, "finish stored");
+                var stored = game.RunUntilStored(p => (p["ships"]["1"]["hull"]["time"]?.Type ?? JTokenType.Null) == JTokenType.Null, "finish stored");
 
                 Assert.Equal(197, (int)stored["money"]["gold"]);
                 Assert.Equal(1, (int)stored["ships"]["1"]["hull"]["level"]);
@@ -81,13 +81,13 @@ namespace Game.Tests.Workshop
         /// <summary>The installed cannons' damage: paid, rolled on the profile's seeds (the server rolls the same), raised.</summary>
         public static void WeaponUpgradeRollsBody()
         {
-            using (var game = Workshop(p => { }))
+            using (var game = Workshop())
             {
                 game.Click(UIEnums.UIWorkshop_UpgradeCannons);
                 game.RunSeconds(1);
                 Assert.Equal("100", Text(game, "damagePrice"));
                 game.Click(UIEnums.UIWorkshop_UpDmg);
-                var stored = Stored(game, p => (int)p["ships"]["1"]["main"]["ft36"]["damage"]["level"] == 1, "damage upgrade stored");
+                var stored = game.RunUntilStored(p => (int)p["ships"]["1"]["main"]["ft36"]["damage"]["level"] == 1, "damage upgrade stored");
 
                 Assert.Equal(9900, (int)stored["money"]["silver"]);
                 Assert.Equal(App.Backend.PlayerData.Read<int>("randoms/rnd20"), (int)stored["randoms"]["rnd20"]);
@@ -102,13 +102,13 @@ namespace Game.Tests.Workshop
 
         public static void PremiumCannonsBoughtAndInstalledBody()
         {
-            using (var game = Workshop(p => { }))
+            using (var game = Workshop())
             {
                 game.Click(UIEnums.UIWorkshop_UpgradeCannons);
                 game.RunSeconds(1);
                 Assert.Equal("500", Text(game, "premiumPrice"));
                 game.Click(UIEnums.UIWorkshop_BuyPremiumCannon);
-                var stored = Stored(game, p => (string)p["ships"]["1"]["main"]["installed"] == "ft42", "premium cannons installed");
+                var stored = game.RunUntilStored(p => (string)p["ships"]["1"]["main"]["installed"] == "ft42", "premium cannons installed");
 
                 Assert.Equal(new[] { "ft36", "ft42" }, stored["ships"]["1"]["main"]["available"].Select(t => (string)t));
                 Assert.Equal(9500, (int)stored["money"]["silver"]);
@@ -123,7 +123,7 @@ namespace Game.Tests.Workshop
         /// <summary>The paint tab's sails list (sorted by price: the free skin, then the 50 gold one): pick, buy, then use.</summary>
         public static void SailSkinBoughtAndInstalledBody()
         {
-            using (var game = Workshop(p => { }))
+            using (var game = Workshop())
             {
                 game.Click(UIEnums.UIWorkshop_UpgradePaint);
                 game.RunSeconds(1);
@@ -131,12 +131,12 @@ namespace Game.Tests.Workshop
                 game.Click(UIEnums.UICustomizationItem_OnClick, 1);
                 game.RunSeconds(1);
                 game.Click(UIEnums.UICustomization_SetBuyCustomization);
-                var stored = Stored(game, p => p["ships"]["1"]["skins"].Count() == 2, "skin bought");
+                var stored = game.RunUntilStored(p => p["ships"]["1"]["skins"].Count() == 2, "skin bought");
                 Assert.Equal(150, (int)stored["money"]["gold"]);
                 Assert.Equal(0, (int)stored["ships"]["1"]["skin"]);
 
                 game.Click(UIEnums.UICustomization_SetBuyCustomization);
-                stored = Stored(game, p => (int)p["ships"]["1"]["skin"] == 1, "skin installed");
+                stored = game.RunUntilStored(p => (int)p["ships"]["1"]["skin"] == 1, "skin installed");
                 Assert.Equal(150, (int)stored["money"]["gold"]);
 
                 game.Click(UIEnums.UIWorkshop_UpgradeHull);
@@ -176,28 +176,13 @@ namespace Game.Tests.Workshop
         }
 
         /// <summary>The main menu of a player past the tutorial (with `change` on the stored profile), then the workshop.</summary>
-        static TestGame Workshop(Action<JObject> change)
+        static TestGame Workshop(Action<JObject> change = null)
         {
-            var folder = TestGame.NewDataFolder();
-            TestGame.MakePlayer(folder, p =>
-            {
-                p["statistics"]["battles"] = 3;
-                change(p);
-            });
-            var game = TestGame.Run(folder);
-            game.RunUntil(() => App.UI.State == UIRoot.UIState.Main, "main menu");
-            game.RunSeconds(1);
+            var game = TestGame.MainMenu(change);
             game.Click(UIEnums.UIMainMenu_upgradeButton);
             game.RunSeconds(1);
             Assert.True(game.Shown<UIWorkshop>(), "workshop shown");
             return game;
-        }
-
-        /// <summary>The stored profile once the client's sync has made it hold.</summary>
-        static JObject Stored(TestGame game, Func<JObject, bool> holds, string what)
-        {
-            game.RunUntil(() => holds(game.StoredPlayer()), what, 15);
-            return game.StoredPlayer();
         }
 
         /// <summary>Moves the end of the running hull upgrade on the client and on the stored profile, instead of waiting.</summary>

@@ -25,13 +25,9 @@ namespace Warship.Models.Builders
             ship.Sail.Durability = sail.Durability;
 
             // The installed mount names which of the two cannon types is in use.
-            var main = state.Main.Installed == "ft36"
+            ship.Main = state.Main.Installed == "ft36"
                 ? CannonStats(player, data.Main.Ft36, state.Main.Ft36)
                 : CannonStats(player, data.Main.Ft42, state.Main.Ft42);
-            ship.Main.EffectiveRange = main.EffectiveRange;
-            ship.Main.MaxRange = main.MaxRange;
-            ship.Main.Damage = main.Damage;
-            ship.Main.Reload = main.Reload;
 
             var support = state.Support.Installed == "ft8"
                 ? CannonStats(player, data.Support.Ft8, state.Support.Ft8)
@@ -58,7 +54,8 @@ namespace Warship.Models.Builders
 
         /// <summary>
         /// The four stats of a cannon type at the state's levels (each characteristic list is
-        /// indexed by level), carried in a MainEntity for either battery.
+        /// indexed by level), carried in a MainEntity for either battery; the support battery's
+        /// are copied into its SupportEntity.
         /// </summary>
         private static MainEntity CannonStats(IPlayerData player, CannonData data, CannonState state)
         {

@@ -5,6 +5,7 @@ namespace Warship.Models.Data.Market
   using Common.Models.Price;
   using Common.Models.Reward;
   using Common.Models.Results;
+  using Warship.Models.Data.Skins;
 
   /// <summary>
   /// A shop offer: the condition to buy it, its price and its reward.
@@ -15,14 +16,13 @@ namespace Warship.Models.Data.Market
     public Price Price { get; set; }
     public Reward Reward { get; set; }
 
-    public ITransactionResult Buy(IPlayerData player, params object[] options)
+    public ITransactionResult Buy(IPlayerData player)
     {
-      return Buy(player, Condition, Price, Reward, options);
+      return Buy(player, Condition, Price, Reward);
     }
 
     /// <summary>
-    /// A missing condition passes. Payment comes first; a failed payment is returned without
-    /// awarding anything.
+    /// A missing condition passes; then SkinItemData.Buy pays and, when paid, awards.
     /// </summary>
     public static ITransactionResult Buy(IPlayerData player, Condition condition, Price price, Reward reward, params object[] options)
     {
@@ -31,13 +31,7 @@ namespace Warship.Models.Data.Market
         return new TransactionResult(false, "Condition not met");
       }
 
-      var priceResult = (TransactionResult)price.Pay(player, options);
-      if (!priceResult.Success)
-      {
-        return priceResult;
-      }
-
-      return priceResult + reward.Award(player, options);
+      return SkinItemData.Buy(player, price, reward, options);
     }
   }
 }
