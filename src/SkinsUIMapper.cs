@@ -105,7 +105,7 @@ public static class SkinsUIMapper
 
 
 	/// <summary>
-	/// Anything other than "experience" or "money" maps to MAX_VALUE.
+	/// Anything other than "experience" or "silver" maps to MAX_VALUE.
 	/// </summary>
 	public static FlagsEffectsMap GetFlagEffectKindId(string effectKind)
 	{
@@ -113,7 +113,7 @@ public static class SkinsUIMapper
 		{
 			case "experience":
 				return FlagsEffectsMap.Exp;
-			case "money":
+			case "silver":
 				return FlagsEffectsMap.Money;
 			default:
 				return FlagsEffectsMap.MAX_VALUE;

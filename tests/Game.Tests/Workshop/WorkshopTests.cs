@@ -147,6 +147,49 @@ namespace Game.Tests.Workshop
         }
 
         [Fact]
+        public void FlagBoughtAndInstalled() => Isolated.Run<WorkshopTests>(nameof(FlagBoughtAndInstalledBody));
+
+        /// <summary>The paint tab's flags (the free flag, then flag 1 for 20 gold with +10 % silver): refused with 10 gold, then bought and used.</summary>
+        public static void FlagBoughtAndInstalledBody()
+        {
+            using (var game = Workshop(p => { p["money"]["gold"] = 10; }))
+            {
+                game.Click(UIEnums.UIWorkshop_UpgradePaint);
+                game.RunSeconds(1);
+                var customization = game.Panel<UICustomization>();
+                TestGame.Field<Toggle>(customization, "_showFlagsButton").isOn = true;
+                game.RunSeconds(1);
+                var cells = customization.GetComponentsInChildren<UICustomizationItem>();
+                var items = cells.Select(i => TestGame.Field<FlagItemData>(i, "_content")).ToList();
+                Assert.True(items[0].IsBought && items[0].IsSet, "flag 0 owned and installed");
+                Assert.Equal((20, false, SkinsUIMapper.FlagsEffectsMap.Money), (items[1].Price, items[1].IsBought, items[1].Effect.Kind));
+                Assert.Equal("+ 10%", TestGame.Field<Text>(cells[1], "_firstCountText").text);
+
+                game.Click(UIEnums.UICustomizationItem_OnClick, 1);
+                game.RunSeconds(1);
+                game.Click(UIEnums.UICustomization_SetBuyCustomization);
+                game.RunSeconds(6);
+                Assert.True(App.UI.DialogWindow.gameObject.activeSelf, "no-money message shown");
+                Assert.Equal(new[] { 0 }, game.StoredPlayer()["ships"]["1"]["flags"].Select(t => (int)t));
+
+                App.Backend.PlayerData.Update("money/gold", 100);
+                game.Start.Server.ChangePlayer(App.Backend.PlayerData.Player.Id, p => p.Update("money/gold", 100));
+                game.Click(UIEnums.UICustomization_SetBuyCustomization);
+                var stored = game.RunUntilStored(p => p["ships"]["1"]["flags"].Count() == 2, "flag bought");
+                Assert.Equal(80, (int)stored["money"]["gold"]);
+                game.Click(UIEnums.UICustomization_SetBuyCustomization);
+                stored = game.RunUntilStored(p => (int)p["ships"]["1"]["flag"] == 1, "flag installed");
+                Assert.Equal(80, (int)stored["money"]["gold"]);
+
+                var sails = TestGame.Field<Toggle>(customization, "_showSailsButton");
+                sails.isOn = false;
+                sails.isOn = true;
+                Assert.Equal(CustomizationType.Sails, customization.CustomizationType);
+                game.NoExceptions();
+            }
+        }
+
+        [Fact]
         public void UpgradeWithoutMoneyOffersBank() => Isolated.Run<WorkshopTests>(nameof(UpgradeWithoutMoneyOffersBankBody));
 
         /// <summary>No silver for the hull: nothing is paid or started, NoMoney's message links to the bank's silver page.</summary>
