@@ -11,14 +11,21 @@ namespace UnityPlayer
 		public static void Register()
 		{
 			// UIShipYard.OnSpawn gathers its UIShipYardItem slots (4 rows of 6, ShipYardContent[row * 6 + rank - 1]); each slot
-			// reads classOfShip[0..2] and kindOfMoney[0..1].
+			// reads classOfShip[0..2] and kindOfMoney[0..1]; a ship with a parent recolours the arrow toward it (arrowScript).
 			var shipYard = Assets.Prefab<UIShipYard>();
 			for (int i = 0; i < 24; i++)
 			{
 				var slot = Assets.Child<UIShipYardItem>(shipYard, "slot" + i);
 				Assets.Set(slot, "classOfShip", new List<Sprite>(Assets.Sprites(3)));
 				Assets.Set(slot, "kindOfMoney", new List<Sprite>(Assets.Sprites(2)));
+				foreach (var arrow in new[] { slot.arrowLeft, slot.arrowUP, slot.arrowDown })
+					Assets.Add<arrowScript>(arrow.transform);
 			}
+
+			// UIShipViewFromShipYard.SetupViewShipYard hides bottomPanel for a ship with no parent, the parent buttons with it.
+			var shipView = Assets.Prefab<UIShipViewFromShipYard>();
+			shipView.goToWorkShip.transform.SetParent(shipView.bottomPanel.transform, false);
+			shipView.previewParentShip.transform.SetParent(shipView.bottomPanel.transform, false);
 
 			// UIShipYardStats.BuyShipFunc: successBuy is a pop-up carrying UIPopUpBuyShipSuccess.
 			Assets.Set(Assets.Prefab<UIShipYardStats>(), "successBuy", Assets.Part<UIPopUpBuyShipSuccess>("successBuy").gameObject);

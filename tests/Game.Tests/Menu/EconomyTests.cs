@@ -96,6 +96,58 @@ namespace Game.Tests.Menu
         }
 
         [Fact]
+        public void ShipUnlockedByParentShipPart() => Isolated.Run<EconomyTests>(nameof(ShipUnlockedByParentShipPartBody));
+
+        /// <summary>
+        /// Ship 3 wants ship 1's sail at level 1: locked, its view leads to ship 1's sail tab; upgraded there, ship 3 is bought.
+        /// Ship 2 wants the hull of ship 0, not owned: previewParentShip shows ship 0, which has no parent (panel hidden).
+        /// </summary>
+        public static void ShipUnlockedByParentShipPartBody()
+        {
+            using (var game = TestGame.MainMenu())
+            {
+                var stats = game.Panel<UIShipYardStats>();
+                var view = game.Panel<UIShipViewFromShipYard>();
+                game.Click(UIEnums.UIMainMenu_ShipYard);
+                game.RunSeconds(1);
+                game.Click(UIEnums.UIShipYard_France);
+                game.RunSeconds(1);
+                game.Click(UIEnums.UIShipYardItem_clickOnShip, 3);
+                Assert.True(stats.notAvailableButton.gameObject.activeSelf && !stats.buyButton.gameObject.activeSelf, "locked ship's buttons");
+                game.RunSeconds(1);
+                game.Click(UIEnums.UIShipYardStats_previewButton);
+                Assert.Equal(App.Backend.Ships[1].Name, view.nameOfShip.text);
+                Assert.Equal(0f, view.progressBar.fillAmount);
+                game.RunSeconds(1);
+                game.Click(UIEnums.UIShipViewFromShipYard_goToWorkShip);
+                game.RunSeconds(1);
+                game.Click(UIEnums.UIWorkshop_upStaff);
+                game.RunSeconds(1);
+                game.Click(UIEnums.UIWorkshop_skipStaff);
+                game.RunUntilStored(p => (int)p["ships"]["1"]["sail"]["level"] == 1, "sail upgrade stored");
+
+                game.Click(UIEnums.UIWorkshop_backbutton);
+                game.RunSeconds(1);
+                game.Click(UIEnums.UIMainMenu_ShipYard);
+                game.RunSeconds(1);
+                game.Click(UIEnums.UIShipYard_France);
+                Buy(game, 3, "1000");
+                game.RunUntilStored(p => p["ships"]["3"] != null, "ship 3 stored");
+
+                game.Click(UIEnums.UIShipYard_Britain);
+                game.RunSeconds(1);
+                game.Click(UIEnums.UIShipYardItem_clickOnShip, 2);
+                game.RunSeconds(1);
+                game.Click(UIEnums.UIShipYardStats_previewButton);
+                game.RunSeconds(1);
+                game.Click(UIEnums.UIShipViewFromShipYard_previewParentShip);
+                Assert.Equal(0, TestGame.Field<int>(App.MapMenu, "viewedShip"));
+                Assert.False(view.goToWorkShip.gameObject.activeInHierarchy || view.previewParentShip.gameObject.activeInHierarchy, "parent buttons hidden");
+                game.NoExceptions();
+            }
+        }
+
+        [Fact]
         public void BankItemsBoughtForSilver() => Isolated.Run<EconomyTests>(nameof(BankItemsBoughtForSilverBody));
 
         /// <summary>The menu's materials tip opens the bank's items; a plank (100 silver) and five bombs (200 silver) are bought there.</summary>
