@@ -657,6 +657,8 @@ namespace DrataVia {
       // This is the placement among teammates by descending damage, counted from 1. It is 0 if the
       // self player is not in Teammates (IndexOf returns -1).
       playerPlaceOnFinish = teammates.IndexOf(App.PlayersHolder.SelfPlayer) + 1;
+      // The statistics table keeps the final standings for the reward, which may come after the ships are despawned.
+      App.UI.Table.ShowPlayersStats();
 
       if (ship.NotDead)
         ship.StopShip();

@@ -40,7 +40,9 @@ namespace DrataVia
         protected override void OnShow()
         {
             App.Match.StatsChanged += OnStatsChange;
-            ShowPlayersStats(true);
+            // Once the finish has despawned the ships, the rows keep the final standings Match left in them.
+            if (App.PlayersHolder.Teammates.Count > 0)
+                ShowPlayersStats(true);
         }
 
         protected override void OnHide()
@@ -52,7 +54,7 @@ namespace DrataVia
         /// Rows exist only for half of the mode's maximum players; with MaxPlayers 10 each side
         /// fills five rows.
         /// </summary>
-        private void ShowPlayersStats(bool withInitEvent = false)
+        public void ShowPlayersStats(bool withInitEvent = false)
         {
             BattleModeData battleMode = App.Match.GetSelectedBattleModeDataByMode();
             int teamCount = battleMode.MaxPlayers / 2;

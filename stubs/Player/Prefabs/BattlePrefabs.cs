@@ -24,6 +24,12 @@ namespace UnityPlayer
 				for (int i = 0; i < 4; i++)
 					Assets.Child<UIMatchShip>(Assets.Get<Transform>(match, team), "ship" + i);
 
+			// UITable.OnSpawn: the rows of each side (UITableItem children of boxTeam and boxEnemy), MaxPlayers / 2 a side: four.
+			var table = Assets.Prefab<UITable>();
+			foreach (var box in new[] { "boxTeam", "boxEnemy" })
+				for (int i = 0; i < 4; i++)
+					Assets.Child<UITableItem>(Assets.Get<Transform>(table, box), "row" + i);
+
 			// UIBattle: a control per TypeControl (_controls[CurrentInput] is the one shown), and the ammo panel's slots: the
 			// ammo each stands for (Type, passed to OnTypeChaned), their button and images (UIAmmoTypeSlot.Init, SetParamsPreShow).
 			var battle = Assets.Prefab<UIBattle>();

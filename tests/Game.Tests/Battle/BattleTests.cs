@@ -161,6 +161,54 @@ namespace Game.Tests.Battle
             }
         }
 
+        /// <summary>The statistics table on screen: the best of each side, then each shown row's name, damage and kills.</summary>
+        static string Table(TestGame game)
+        {
+            Assert.True(game.Shown<UITable>(), "statistics table");
+            var table = game.Panel<UITable>();
+            var rows = table.GetComponentsInChildren<UITableItem>().Select(r => string.Join(" ", new[] { "textName", "textDamage", "textKills" }.Select(f => TestGame.Field<Text>(r, f).text)));
+            return string.Join(" | ", new[] { TestGame.Field<Text>(table, "teamBest").text, TestGame.Field<Text>(table, "enemyBest").text }.Concat(rows));
+        }
+
+        [Fact]
+        public void StatisticsTablesShowThePlayersInAndAfterBattle() => Isolated.Run<BattleTests>(nameof(StatisticsTablesShowThePlayersInAndAfterBattleBody));
+
+        /// <summary>
+        /// The bot hits the player and the match's Stats button shows both rows; close returns to the battle. The time runs
+        /// out with the bot ahead, so the ships are despawned before the reward, whose statistics still show both players'
+        /// final figures; toRewards goes back and collecting applies the result (a loss without damage counts nothing).
+        /// </summary>
+        public static void StatisticsTablesShowThePlayersInAndAfterBattleBody()
+        {
+            using (var game = StartBattle())
+            {
+                FaceBotAcross(game);
+                game.RunUntil(() => Bot.Damage == 60, "three hits of 20", 5);
+                var bot = Bot.Player;
+                string self = App.PlayersHolder.SelfPlayer.Name;
+                game.Click(UIEnums.UIMatch_Stats);
+                Assert.Equal($"{self} | {bot.Name} | {self} 0 0 | {bot.Name} 60 0", Table(game));
+                game.RunSeconds(1);
+                game.Click(UIEnums.UITableBattle_close);
+                Assert.False(game.Shown<UITable>(), "table closed");
+                Assert.True(game.Shown<UIBattle>(), "battle goes on");
+
+                game.RunUntil(() => game.Shown<UIReward>(), "reward screen", 700);
+                game.Click(UIEnums.UIReward_toStats);
+                Assert.Equal($"{self} | {bot.Name} | {self} 0 0 | {bot.Name} {bot.Damage} 0", Table(game));
+                game.RunSeconds(1);
+                game.Click(UIEnums.UITableReward_toRewards);
+                Assert.True(game.Shown<UIReward>(), "back to the reward");
+                game.RunSeconds(1);
+                game.Click(UIEnums.UIReward_collectNormal);
+                game.RunUntil(() => App.UI.State == UIRoot.UIState.Main, "main menu", 10);
+                var stored = game.RunUntilStored(p => p["battleResults"].Count() == 0, "stored result applied");
+                foreach (var path in new[] { "money", "experience", "statistics" })
+                    Assert.Equal(App.Backend.PlayerData.Read<Newtonsoft.Json.Linq.JToken>(path).ToString(), stored[path].ToString());
+                game.NoExceptions();
+            }
+        }
+
         [Fact]
         public void SinkingBotWinsAndCollectedRewardIsStored() => Isolated.Run<BattleTests>(nameof(SinkingBotWinsAndCollectedRewardIsStoredBody));
 
