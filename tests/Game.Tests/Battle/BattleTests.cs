@@ -174,28 +174,35 @@ namespace Game.Tests.Battle
         public void StatisticsTablesShowThePlayersInAndAfterBattle() => Isolated.Run<BattleTests>(nameof(StatisticsTablesShowThePlayersInAndAfterBattleBody));
 
         /// <summary>
-        /// The bot hits the player and the match's Stats button shows both rows; close returns to the battle. The time runs
-        /// out with the bot ahead, so the ships are despawned before the reward, whose statistics still show both players'
-        /// final figures; toRewards goes back and collecting applies the result (a loss without damage counts nothing).
+        /// On ship 1 (bow gun 25), facing the bot's left broadside (three of 20): the Stats button shows both rows, close returns
+        /// to the battle. The time runs out with the bot ahead, a loss that despawns the ships before the reward, whose
+        /// statistics still show both players' final figures; toRewards goes back and collecting applies the result once.
         /// </summary>
         public static void StatisticsTablesShowThePlayersInAndAfterBattleBody()
         {
-            using (var game = StartBattle())
+            using (var game = TestGame.MainMenu(p => p["statistics"]["battles"] = 5))
             {
-                FaceBotAcross(game);
-                game.RunUntil(() => Bot.Damage == 60, "three hits of 20", 5);
+                var before = game.StoredPlayer();
+                game.Click(UIEnums.UIMainHeader_StartBattle);
+                game.RunUntil(() => App.Match.Started, "battle start", 60);
+                TestGame.Place(Bot, 0, 0);
+                TestGame.Place(App.PlayersHolder.SelfShip, 0, 80, 180);
+                game.RunSeconds(0.1f);
+                TestGame.Fire();
+                game.RunUntil(() => Bot.Damage == 60 && App.PlayersHolder.SelfShip.Damage == 25, "bow shot and broadside", 5);
                 var bot = Bot.Player;
                 string self = App.PlayersHolder.SelfPlayer.Name;
                 game.Click(UIEnums.UIMatch_Stats);
-                Assert.Equal($"{self} | {bot.Name} | {self} 0 0 | {bot.Name} 60 0", Table(game));
+                Assert.Equal($"{self} | {bot.Name} | {self} 25 0 | {bot.Name} 60 0", Table(game));
                 game.RunSeconds(1);
                 game.Click(UIEnums.UITableBattle_close);
                 Assert.False(game.Shown<UITable>(), "table closed");
                 Assert.True(game.Shown<UIBattle>(), "battle goes on");
 
                 game.RunUntil(() => game.Shown<UIReward>(), "reward screen", 700);
+                Assert.Null(App.PlayersHolder.SelfPlayer);
                 game.Click(UIEnums.UIReward_toStats);
-                Assert.Equal($"{self} | {bot.Name} | {self} 0 0 | {bot.Name} {bot.Damage} 0", Table(game));
+                Assert.Equal($"{self} | {bot.Name} | {self} 25 0 | {bot.Name} {bot.Damage} 0", Table(game));
                 game.RunSeconds(1);
                 game.Click(UIEnums.UITableReward_toRewards);
                 Assert.True(game.Shown<UIReward>(), "back to the reward");
@@ -203,6 +210,8 @@ namespace Game.Tests.Battle
                 game.Click(UIEnums.UIReward_collectNormal);
                 game.RunUntil(() => App.UI.State == UIRoot.UIState.Main, "main menu", 10);
                 var stored = game.RunUntilStored(p => p["battleResults"].Count() == 0, "stored result applied");
+                Assert.Equal(6, (int)stored["statistics"]["battles"]);
+                Assert.True((int)stored["money"]["silver"] > (int)before["money"]["silver"] && (int)stored["experience"] > (int)before["experience"], "silver and experience gained");
                 foreach (var path in new[] { "money", "experience", "statistics" })
                     Assert.Equal(App.Backend.PlayerData.Read<Newtonsoft.Json.Linq.JToken>(path).ToString(), stored[path].ToString());
                 game.NoExceptions();
