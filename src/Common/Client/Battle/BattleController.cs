@@ -93,8 +93,8 @@ namespace Common.Client.Battle
         }
 
         /// <summary>
-        /// Rebuilds each waiting player as a bot or a plain player and copies the team over,
-        /// because the new entity does not keep the old one's.
+        /// Rebuilds each waiting player as a bot or a plain player and copies the team and spawn
+        /// index over, because the new entity does not keep the old one's.
         /// </summary>
         private void OnStart(BattleEvent data)
         {
@@ -108,6 +108,7 @@ namespace Common.Client.Battle
                 // in 0 to 255.
                 var temp = makePlayer(spec.Bots, (byte)playerId, player);
                 temp.Team = pair.Value.Team;
+                temp.Index = pair.Value.Index;
                 _world.AddPlayer(playerId, temp, _spawnedPoints[playerId]);
             }
 
