@@ -23,6 +23,7 @@ namespace Common.Client.Data
         public void Attach(PlayerData player)
         {
             _player = player;
+            _listeners.Clear();
 
             var data = _player.Handbook.Read<AchievementsData>("achievements");
             var states = _player.Read<Dictionary<string, AchievementState>>("achievements");
