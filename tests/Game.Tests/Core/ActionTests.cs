@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
+using Common.Client;
 using Common.Client.Controllers;
 using Common.Client.Data;
 using Common.Client.Serializers;
@@ -83,6 +84,35 @@ namespace Game.Tests.Core
             // The typed view reads the replayed profile, the day counter included.
             Assert.Equal(1, Json.ToObject<Player>(server.Data).Awards.Daily.Day);
             Assert.False(manager.Execute(server, "/nowhere", "take").Success);
+        }
+
+        private class HeldPosts : IHttpConnection
+        {
+            public readonly List<System.Action> Replies = new List<System.Action>();
+            public readonly List<string> Posted = new List<string>();
+            public void SendGet(string url, System.Action<string> ok, System.Action<string> fail) { }
+            public void SendGet(string url, string header, string value, System.Action<string> ok, System.Action<string> fail) { }
+            public void SendPost(string url, string data, System.Action<string> ok, System.Action<string> fail) { Posted.Add(data); Replies.Add(() => ok("{\"success\":true}")); }
+            public void SendPost(string url, string data, string header, string value, System.Action<string> ok, System.Action<string> fail) { SendPost(url, data, ok, fail); }
+        }
+
+        [Fact]
+        public void A_sync_while_another_is_pending_keeps_the_actions_raised_since()
+        {
+            var http = new HeldPosts();
+            var manager = new ActionManager(new ApiController(Kit.Domain, http, new UniversalAuthController(Kit.Domain, new MemoryCache(), http)));
+            var client = new TestPlayer(Kit.Load("player.json"), null, manager);
+            var root = (RootActions) manager.Root;
+
+            root.ChangeName(client, "A");
+            manager.Sync();
+            root.ChangeName(client, "B");
+            manager.Sync();
+            root.ChangeName(client, "C");
+            http.Replies.ForEach(reply => reply());
+            manager.Sync();
+            var sent = Json.Deserialize<List<ActionRequest>>(http.Posted.Last());
+            Assert.Equal(new[] { "C" }, sent.Select(r => (string) r.parameters[0]));
         }
     }
 }

@@ -66,11 +66,14 @@ namespace Common.Client.Data
                     lock (_requestQueue)
                     {
                         // Only as many requests as the server reports are removed from the front,
-                        // capped at what remains. Unconfirmed requests stay queued and are sent
+                        // and only those this post sent. Unconfirmed requests stay queued and are sent
                         // again.
-                        for (var i = 0; i < count && _requestQueue.Count > 0; i++)
+                        for (var i = 0; i < count && i < requests.Count && _requestQueue.Count > 0; i++)
                         {
-                            _requestQueue.Dequeue();
+                            if (ReferenceEquals(_requestQueue.Peek(), requests[i]))
+                            {
+                                _requestQueue.Dequeue();
+                            }
                         }
                     }
 
