@@ -22,6 +22,7 @@ namespace Common.Client.Serializers
             // T must implement IDictionary of string to TElem, or this cast gives null and Add
             // throws.
             var resultObject = result as IDictionary<string, TElem>;
+            data.Remove("_id");
             foreach (var property in data)
             {
                 if (property.Key == "_id") continue;
