@@ -30,7 +30,7 @@ namespace Common.Models.Counter
 
 			// Example: stored period 5, Duration 2, new period 7 keeps the value; at period 8 the
 			// value from UpdateValue is used instead.
-			if (value.Period + Duration >= newValue.Period)
+			if (value != null && value.Period + Duration >= newValue.Period)
 			{
 				newValue.Value = value.Value;
 			}
