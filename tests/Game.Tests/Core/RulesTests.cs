@@ -100,7 +100,7 @@ namespace Game.Tests.Core
             Assert.Equal(2, days.GetValue(player));
             Assert.Equal(2, player.Read<AwardsState>("awards").Daily.Day);
             Assert.False(days.Change(player, -3).Success);
-            Assert.False(new MaxCounter { Path = "awards/none" }.Change(player, 1).Success);
+            Assert.True(new MaxCounter { Path = "awards/none" }.Change(player, 1).Success);
         }
 
         [Fact]

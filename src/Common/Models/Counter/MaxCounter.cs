@@ -25,14 +25,14 @@ namespace Common.Models.Counter
         public override ITransactionResult Change(IPlayerData player, int increment)
         {
             // Returning null from the callback rejects the change, so a decrement below zero fails
-            // instead of clamping. With no stored value, value + increment is null.
+            // instead of clamping. A missing value counts as zero.
             return player.Transaction(Path, (int? value) =>
             {
-                var result = value + increment;
+                var result = (value ?? 0) + increment;
                 if (result < 0)
                     return null;
 
-                return value + increment;
+                return result;
             });
         }
     }
