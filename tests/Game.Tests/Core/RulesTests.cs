@@ -131,5 +131,17 @@ namespace Game.Tests.Core
             Assert.True(new RestoreResourceReward { Resource = "morale" }.Award(player).Success);
             Assert.Equal(100, morale.GetValue(player));
         }
+
+        [Fact]
+        public void Timer_counter_keeps_the_part_of_a_period_already_waited()
+        {
+            var player = new TestPlayer(new JObject());
+            var views = new TimerCounter { Path = "views", Period = 600, Default = 3, Maximum = 3 };
+            Assert.True(views.Change(player, -3).Success);
+            player.Now = Kit.Now.AddMinutes(25);
+            Assert.True(views.Change(player, -1).Success);
+            player.Now = Kit.Now.AddMinutes(30);
+            Assert.Equal(2, views.GetValue(player));
+        }
     }
 }

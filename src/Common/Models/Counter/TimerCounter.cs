@@ -79,10 +79,13 @@ namespace Common.Models.Counter
             var phase = (int)Math.Floor(timestamp.TotalSeconds / Period);
             value.Value += phase * Increment;
             value.Value = Math.Min(value.Value, Maximum);
-            // Time moves to now, not to the last period boundary, so the leftover part of a period
-            // is dropped on every update. After 25 minutes with Period 600, the 5 extra minutes
-            // are lost. This mutates the object passed in.
-            value.Time = time;
+            // Time moves to the last period boundary, so the leftover part of a period carries
+            // over to the next update; once Maximum is reached it moves to now.
+            // This mutates the object passed in.
+            if (value.Value >= Maximum)
+                value.Time = time;
+            else
+                value.Time = value.Time.AddSeconds((double)phase * Period);
 
             return value;
         }
