@@ -3,6 +3,7 @@ using System.Linq;
 using Common;
 using Common.Models.CommonResources;
 using Common.Models.Counter;
+using Common.Models.Price;
 using Newtonsoft.Json.Linq;
 using Warship.Models.Actions;
 using Warship.Models.Rewards;
@@ -142,6 +143,15 @@ namespace Game.Tests.Core
             Assert.True(views.Change(player, -1).Success);
             player.Now = Kit.Now.AddMinutes(30);
             Assert.Equal(2, views.GetValue(player));
+        }
+
+        [Fact]
+        public void And_price_takes_nothing_when_one_part_cannot_be_paid()
+        {
+            var player = new TestPlayer(JObject.Parse("{'money': {'gold': 10, 'silver': 0}}"));
+            var price = new AndPrice { Prices = new List<Price> { new MoneyPrice { Kind = "gold", Value = 5 }, new MoneyPrice { Kind = "silver", Value = 5 } } };
+            Assert.False(price.Pay(player).Success);
+            Assert.Equal(10, player.Read<int>("money/gold"));
         }
     }
 }

@@ -24,12 +24,15 @@ namespace Common.Models.Price
         }
 
         /// <summary>
-        /// Sub-prices are paid in order and earlier payments are not undone when a later one fails.
+        /// Every sub-price is checked before any is paid, then sub-prices are paid in order.
         /// With an empty Prices list, result stays null and result.Result throws.
         /// </summary>
         public override ITransactionResult Pay(IPlayerData player, object[] options)
         {
             TransactionResult result = null;
+
+            if (!Check(player, options))
+                return new TransactionResult(false, default, "Transaction failed");
 
             foreach (var price in Prices)
             {
