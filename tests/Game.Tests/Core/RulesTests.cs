@@ -4,6 +4,7 @@ using Common;
 using Common.Models.CommonResources;
 using Common.Models.Counter;
 using Common.Models.Price;
+using Common.Models.Reward;
 using Newtonsoft.Json.Linq;
 using Warship.Models.Actions;
 using Warship.Models.Rewards;
@@ -152,6 +153,20 @@ namespace Game.Tests.Core
             var price = new AndPrice { Prices = new List<Price> { new MoneyPrice { Kind = "gold", Value = 5 }, new MoneyPrice { Kind = "silver", Value = 5 } } };
             Assert.False(price.Pay(player).Success);
             Assert.Equal(10, player.Read<int>("money/gold"));
+        }
+
+        [Fact]
+        public void Roulette_never_draws_a_zero_weight_variant()
+        {
+            var player = new TestPlayer(JObject.Parse("{'randoms': {'root': 7}, 'money': {'gold': 0, 'silver': 0}}"));
+            var roulette = new RouletteReward { Random = "x", Rewards = new List<Reward>
+            {
+                new WeightReward { Weight = 0, Reward = new MoneyReward { Kind = "gold", Value = 1 } },
+                new WeightReward { Weight = 1, Reward = new MoneyReward { Kind = "silver", Value = 1 } },
+            } };
+            Assert.True(roulette.Award(player).Success);
+            Assert.Equal(0, player.Read<int>("money/gold"));
+            Assert.True(new RouletteReward { Random = "x", Rewards = new List<Reward>() }.Award(player).Success);
         }
     }
 }

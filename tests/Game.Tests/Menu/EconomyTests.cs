@@ -179,7 +179,7 @@ namespace Game.Tests.Menu
         /// <summary>
         /// From the bank's chests: a held silver chest, the bronze one after an ad, a gold one bought and opened in the
         /// chest view, then the vip one its points open (each open adds a vip point). With root seed 7 the roulettes draw
-        /// 2000 silver, 5 bombs, 50 gold and the ship; each is shown and received.
+        /// 20 gold, 5 bombs, a day of premium and the ship; each is shown and received.
         /// </summary>
         public static void ChestsOpenWithTheRewardShownBody()
         {
@@ -196,7 +196,7 @@ namespace Game.Tests.Menu
                 var text = TestGame.Field<Text>(game.Panel<UIChestView>(), "_resultSpecialValueTxt");
 
                 Open(game, () => Tap(cards, "silver", "_openBtn"));
-                Assert.StartsWith("2000 ", text.text);
+                Assert.StartsWith("20 ", text.text);
                 // A silver chest's fast open takes no ad reward (a bronze chest).
                 Assert.Equal(0, App.Backend.PlayerData.Player.Chests.Bronze);
                 Open(game, () => Tap(cards, "bronze", "_openBtn"));
@@ -207,15 +207,16 @@ namespace Game.Tests.Menu
                     game.RunSeconds(1);
                     game.Click(UIEnums.UIChestView_BuyButton);
                 });
-                Assert.StartsWith("50 ", text.text);
+                Assert.StartsWith("1 ", text.text);
+                Assert.True(App.Backend.IsPremium);
                 Open(game, () => Tap(cards, "vip", "_openBtn"));
                 Assert.Equal(App.Backend.Ships[16].Name, text.text);
                 Assert.Contains(game.Log, line => line.Contains("ChestOpen: chestKind = vip, rewardName = ships/16"));
                 var stored = game.RunUntilStored(p => p["ships"]["16"] != null, "ship 16 stored");
 
                 Assert.Equal(new JObject { { "bronze", 0 }, { "silver", 0 }, { "gold", 0 }, { "vip", 0 } }.ToString(), stored["chests"].ToString());
-                Assert.Equal(10000 + 2000, (int)stored["money"]["silver"]);
-                Assert.Equal(200 - 150 + 50, (int)stored["money"]["gold"]);
+                Assert.Equal(10000, (int)stored["money"]["silver"]);
+                Assert.Equal(200 + 20 - 150, (int)stored["money"]["gold"]);
                 Assert.Equal(10 + 5, (int)stored["ammo"]["bomb"]);
                 game.NoExceptions();
             }

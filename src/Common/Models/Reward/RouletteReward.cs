@@ -23,18 +23,18 @@ namespace Common.Models.Reward
 
             // The draw runs from 0 to totalWeight, using Random as its source.
             int totalWeight = TotalWeight(variants);
-            int range = player.Random.Range(player, 0, totalWeight, Random);
+            int range = totalWeight > 0 ? player.Random.Range(player, 0, totalWeight, Random) : 0;
             
             var info = new Dictionary<string, object>();
             int value = 0;
-            // The first variant whose running total reaches the draw is picked. With weights 3 and
-            // 5, a draw of 2 picks index 0 and a draw of 4 picks index 1. A draw of 0 can pick a
-            // leading variant whose weight is 0.
+            // The first variant whose running total exceeds the draw is picked. With weights 3 and
+            // 5, a draw of 2 picks index 0 and a draw of 4 picks index 1. A variant whose weight
+            // is 0 is never picked.
             for (int i = 0; i < variants.Count; i++)
             {
                 var reward = variants[i];
                 value += reward.Weight;
-                if (value >= range)
+                if (value > range)
                 {
                     var result = reward.Reward.Award(player, options);
                     // When the picked variant fails, the loop carries on to later variants, which
@@ -48,8 +48,8 @@ namespace Common.Models.Reward
                 }
             }
 
-            // ret.Result is read without a null check, so throws when nothing was awarded.
-            return new TransactionResult(true, ret.Result, "Roulette completed", info);
+            // ret is null when nothing was awarded, so no result is passed on then.
+            return new TransactionResult(true, ret?.Result, "Roulette completed", info);
         }
 
         /// <summary>
