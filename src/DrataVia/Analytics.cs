@@ -150,7 +150,7 @@ namespace DrataVia
             var dic = new Dictionary<string, object> { };
             foreach (var value in values)
             {
-                dic.Add("value", value);
+                dic.Add("value" + dic.Count, value);
             }
             var dic2 = new Dictionary<string, object> { { name, dic } };
             var service = AppMetrica.Instance;
