@@ -185,14 +185,14 @@ namespace DrataVia
 
         public void GetServiceTokens(Action<string, string> success, Action failure)
         {
-            // Waits for pending actions to sync before asking for tokens; failure is never called
-            // here, and a null error callback is passed to the API.
+            // Waits for pending actions to sync before asking for tokens; an API error is reported
+            // through failure.
             ActionManager.Sync(() =>
             {
                 _api.GetServiceTokens(response =>
                 {
                     success(response.battle_token, response.profile_token);
-                }, null);
+                }, error => { if (failure != null) failure(); });
             });
         }
 
