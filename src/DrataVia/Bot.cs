@@ -139,12 +139,12 @@ namespace DrataVia
 
         /// <summary>
         /// Picks the best enemy to fire at: in range, inside a firing zone whose cannon sector is
-        /// fully ready, and with the lowest value score; returns null if none qualifies.
+        /// fully ready, and with the highest value score; returns null if none qualifies.
         /// </summary>
         private BotEnemyStats RefreshShootingTargets()
         {
             BotEnemyStats _valueClostest = null;
-            float _minHealthValue = float.MaxValue;
+            float _bestValue = float.MinValue;
             for (int i = 0; i < _enemies.AllEnemies.Count; i++)
             {
                 BotEnemyStats v = _enemies.AllEnemies[i];
@@ -187,11 +187,11 @@ namespace DrataVia
                 // Подсчет ценности противника
                 float value = 1f / (v.Ship.HullHealth + v.Ship.SailsHealth) * BotConfig.HealthTargetChoiseCoeff +
                     1f / (v.Dist / (_ship.Weapon.MaxDistance) * (v.Ship.SailsHealthMax + v.Ship.HullsHealthMax)) * BotConfig.DistanceTargetChoiseCoeff;
-                // The lowest value wins. With health 100, distance at half of max range, max
+                // The highest value wins. With health 100, distance at half of max range, max
                 // health 200 and both coefficients 1, value = 1/100 + 1/(0.5*200) = 0.02.
-                if (value < _minHealthValue)
+                if (value > _bestValue)
                 {
-                    _minHealthValue = value;
+                    _bestValue = value;
                     _valueClostest = v;
                 }
             }

@@ -166,12 +166,12 @@ namespace DrataVia
         }
 
         /// <summary>
-        /// Lowest score wins; dead, null and blocked ships are skipped and null is returned when
+        /// Highest score wins; dead, null and blocked ships are skipped and null is returned when
         /// none remain.
         /// </summary>
         static Ship TargetEnemySelector(Ship me, System.Collections.Generic.List<Ship> enemies)
         {
-            float min = float.MaxValue;
+            float best = float.MinValue;
             Ship res = null;
             float dist;
             for (int i = 0, count = enemies.Count; i < count; i++)
@@ -185,9 +185,9 @@ namespace DrataVia
                 // Weighted 0.4 on inverse current health and 0.6 on inverse range-scaled max
                 // health. A ship with zero total health divides by zero.
                 var val = 1.0f / (e.HullHealth + e.SailsHealth) * 0.4f + 1.0f / ((dist / me.Weapon.MaxDistance) * (e.SailsHealthMax + e.HullsHealthMax)) * 0.6f;
-                if (val < min)
+                if (val > best)
                 {
-                    min = val;
+                    best = val;
                     res = e;
                 }
             }
