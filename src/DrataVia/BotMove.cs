@@ -216,7 +216,7 @@ namespace DrataVia
                 _fitPointsTemp.Add(p);
             });
 
-            return _fitPointsTemp.RandomElement();
+            return _fitPointsTemp.Count > 0 ? _fitPointsTemp.RandomElement() : _waypoints.RandomElement();
         }
 
         private Vector3 ChooseNewWaypoint()
