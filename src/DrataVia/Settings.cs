@@ -2,6 +2,7 @@ using UnityEngine;
 using Common.Models.Data;
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 
 namespace DrataVia {
 	/// <summary>
@@ -246,12 +247,13 @@ namespace DrataVia {
 		}
 
 		/// <summary>
-		/// Formatting and parsing both use the current culture.
+		/// Formatting uses the current culture; parsing tries the current culture, then the invariant one.
 		/// </summary>
 		public float Float {
 			get {
 				float result = 0;
-				if (float.TryParse(val, out result))
+				if (float.TryParse(val, NumberStyles.Float, CultureInfo.CurrentCulture, out result)
+					|| float.TryParse(val, NumberStyles.Float, CultureInfo.InvariantCulture, out result))
 					return result;
 				return 0;
 			}
