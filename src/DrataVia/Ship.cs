@@ -488,18 +488,15 @@ namespace DrataVia
 			// Clamping to the end time stops the repair from overshooting its duration even if
 			// this runs late.
 			int endTime = Mathf.Min( PhotonNetwork.ServerTimestamp, restoreHullsEnd );
-			int deltaTime = endTime - restoreHullsLast;
-			// Health grows by elapsed server milliseconds times the per-millisecond rate, is
-			// rounded, and is capped at the maximum. Because restoreHullsLast moves to endTime,
-			// repeated calls never count the same interval twice, and after restoreHullsEnd the
-			// delta is zero.
-			hullsHealth = Mathf.Min( hullsHealthMax, Mathf.RoundToInt( hullsHealth + deltaTime * restoreHullsSpeed ) );
+			// Health is the target less what the remaining milliseconds would still restore at the
+			// per-millisecond rate, rounded and capped at the maximum, so no rounding is lost from
+			// frame to frame; at restoreHullsEnd it is the target.
+			hullsHealth = Mathf.Min( hullsHealthMax, Mathf.RoundToInt( restoreHullsTarget - ( restoreHullsEnd - endTime ) * restoreHullsSpeed ) );
 			restoreHullsLast = endTime;
 			UpdateViewHealth();
-			// The target is cleared only on reaching full health. A repair that stops below the
-			// maximum keeps its target, but no further health is added once the end time has
-			// passed.
-			if (hullsHealth == hullsHealthMax)
+			// The target is cleared on reaching full health or the target itself, so a later hit
+			// is not pulled back up to a finished repair's target.
+			if (hullsHealth == hullsHealthMax || hullsHealth >= restoreHullsTarget)
 				restoreHullsTarget = -1;
 		}
 
@@ -508,11 +505,10 @@ namespace DrataVia
 			if (sailsHealth >= restoreSailsTarget)
 				return;
 			int endTime = Mathf.Min( PhotonNetwork.ServerTimestamp, restoreSailsEnd );
-			int deltaTime = endTime - restoreSailsLast;
-			sailsHealth = Mathf.Min( sailsHealthMax, Mathf.RoundToInt( sailsHealth + deltaTime * restoreSailsSpeed ) );
+			sailsHealth = Mathf.Min( sailsHealthMax, Mathf.RoundToInt( restoreSailsTarget - ( restoreSailsEnd - endTime ) * restoreSailsSpeed ) );
 			restoreSailsLast = endTime;
 			UpdateViewHealth();
-			if (sailsHealth == sailsHealthMax)
+			if (sailsHealth == sailsHealthMax || sailsHealth >= restoreSailsTarget)
 				restoreSailsTarget = -1;
 		}
 
