@@ -28,6 +28,7 @@ namespace DrataVia
 
         private void Done() {
             AnimShipDeath.AnimationEnd -= OnAnimEnd;
+            App.UIManager.BeforeClick -= OnClick;
             OnDoneCommand();
         }
 
