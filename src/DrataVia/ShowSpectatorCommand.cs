@@ -39,13 +39,15 @@ namespace DrataVia
 		}
 
 		/// <summary>
-		/// The battle-exit event subscriptions are left in place here; only the UI state and
-		/// disconnect handlers are removed.
+		/// Removes every handler DoCommand added, so a later battle exit cannot finish the
+		/// command again.
 		/// </summary>
 		private void Done(object sender, EventArgsGeneric<object []> e)
 		{
 			App.UI.StateChanged -= OnStateChanged;
 			App.Net.DisconnectedFromPhoton -= OnDisconnected;
+			App.EventsManager.UnSubscribe (EventLogic.ExitFromBattle, Done);
+			App.EventsManager.UnSubscribe (EventLogic.ExitFromBattleByGameClose, Done);
 			OnDoneCommand ();
 		}
 	}
