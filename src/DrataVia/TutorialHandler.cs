@@ -146,11 +146,18 @@ namespace DrataVia
                 }
 
                 IsActive = true;
-                _currentStep = _factory.Create(data._typeStep);
+                var step = _factory.Create(data._typeStep);
+                _currentStep = step;
                 _currentStep.StepDone += OnStepDone;
                 _currentStep.Initialize(data);
                 // Initialize can call Done. OnStepDone then re-enters Start, so _currentStep may
-                // already point to the next step, or be null, by the time this line runs.
+                // already point to the next step, or be null, by the time this line runs. A next
+                // step was already fully started by that inner call.
+                if (_currentStep != null && _currentStep != step)
+                {
+                    return;
+                }
+
                 _currentStepIndex = stepIndex;
 
                 StepChanged.SafeRaise(this, new EventArgsGeneric<ITutorialStep>(_currentStep));
@@ -211,6 +218,7 @@ namespace DrataVia
 
                 _currentStep.Release();
                 _currentStep = null;
+                IsActive = false;
 
                 Debug.Log("##############  STEP NULL = ");
 

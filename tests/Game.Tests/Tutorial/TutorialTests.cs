@@ -165,6 +165,8 @@ namespace Game.Tests.Tutorial
 			using (var game = TestGame.Run(folder))
 			{
 				Shown(game, TutorialEnums.step_16, 60);
+				var changed = new List<TutorialEnums>();
+				App.TutorialHandler.StepChanged += (sender, e) => changed.Add(e.Object1 == null ? TutorialEnums.Undefined : e.Object1.TypeStep);
 				var skip = TestGame.Field<Button>(App.UI.TutorialWindow, "_skipStepButton");
 				var taps = 0;
 				for (; App.TutorialHandler.IsActive && taps < 20; taps++)
@@ -176,6 +178,8 @@ namespace Game.Tests.Tutorial
 
 				Assert.Equal(Enumerable.Range(16, 13).Select(i => (TutorialEnums)i), Started(game));
 				Assert.Equal(10, taps);
+				// Steps 18, 19 and 23 end in their Initialize: the step after each is announced once.
+				Assert.Equal(changed.Distinct(), changed);
 				Assert.Equal(TutorialEnums.Finished, App.TutorialProgress.CurrentStep);
 				Assert.Equal(UIRoot.UIState.Main, App.UI.State);
 				Assert.False(game.Shown<UITutorial>(), "tutorial window");
