@@ -45,6 +45,14 @@ namespace DrataVia
             UpdateRemains();
         }
 
+        private void OnDestroy()
+        {
+            if (_init)
+            {
+                _localization.OnChanged -= UpdateLocalization;
+            }
+        }
+
         protected override void Init()
         {
             base.Init();

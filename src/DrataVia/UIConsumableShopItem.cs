@@ -60,6 +60,14 @@ namespace DrataVia
 			UpdateRemains();			
 		}
 		
+		void OnDestroy()
+		{
+			if(_init)
+			{
+				_localization.OnChanged -= UpdateLocalization;
+			}
+		}
+		
 		protected override void Init()
 		{
 			base.Init();
@@ -85,7 +93,7 @@ namespace DrataVia
 				_duration = c.Duration;
 			}
 			
-			// Subscribed once here; the object never unsubscribes.
+			// Subscribed once here; removed on destroy.
 			_localization.OnChanged += UpdateLocalization;
 			UpdateLocalization();
 			
