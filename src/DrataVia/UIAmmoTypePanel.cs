@@ -138,6 +138,7 @@ namespace DrataVia
             if (_lockedByAction)
             {
                 StopAllCoroutines();
+                FinishAmmoSwap();
 
                 _panelShown = !_panelShown;
             }
@@ -168,6 +169,17 @@ namespace DrataVia
 
                 StartCoroutine(ShowAll());
             }
+        }
+
+        private void FinishAmmoSwap()
+        {
+            _activeSlotNormal.gameObject.SetActive(_activeSlotCurrentImage == _activeSlotNormal);
+            _activeSlotChains.gameObject.SetActive(_activeSlotCurrentImage == _activeSlotChains);
+            _activeSlotBombs.gameObject.SetActive(_activeSlotCurrentImage == _activeSlotBombs);
+            _activeSlotCurrentImage.color = new Color(_activeSlotCurrentImage.color.r, _activeSlotCurrentImage.color.g, _activeSlotCurrentImage.color.b, 1.0f);
+            bool showText = _type == CannonballType.Bomb;
+            _activeSlotText.gameObject.SetActive(showText);
+            _activeSlotText.color = new Color(_activeSlotText.color.r, _activeSlotText.color.g, _activeSlotText.color.b, showText ? 1.0f : 0.0f);
         }
 
         /// <summary>
@@ -443,12 +455,17 @@ namespace DrataVia
                 _activeSlotCurrentImage.gameObject.SetActive(true);
                 _activeSlotCurrentImage.color = new Color(_activeSlotCurrentImage.color.r, _activeSlotCurrentImage.color.g, _activeSlotCurrentImage.color.b, 1.0f);
 
-                // Slot markings are updated only while the pop-up is open; otherwise the next show
-                // rebuilds them from _bombsCount.
+                _chosenSlot.SetChosen(false);
+                _normalSlot.SetChosen(true);
+                _chosenSlot = _normalSlot;
+                // The outline just switched on takes the alpha the pop-up's icons have at rest; a
+                // running fade sets it again on its next frame.
+                _normalSlot.SetActiveImagesAlpha(_panelShown && !_lockedByAction ? 1.0f : 0.0f);
+
+                // Slot availability is updated only while the pop-up is open; otherwise the next
+                // show rebuilds it from _bombsCount.
                 if (_panelShown)
                 {
-                    _normalSlot.SetChosen(true);
-                    _bombSlot.SetChosen(false);
                     _bombSlot.SetAvailable(false);
                 }
             }
