@@ -77,8 +77,8 @@ namespace DrataVia
 
 				_chestTimerTxt.text = string.Format("{0:D2}:{1:D2}:{2:D2}", diff.Hours, diff.Minutes, diff.Seconds);
 
-				// A handler added on each call with time left can pile up if this runs again
-				// before a disable.
+				// Removed first so repeated calls keep a single handler subscribed.
+				Boot.OnSecondTick -= UpdateTimer;
 				Boot.OnSecondTick += UpdateTimer;
 			}
 			else
