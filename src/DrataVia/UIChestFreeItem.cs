@@ -33,8 +33,9 @@ namespace DrataVia
 			}
 		}
 
-		private void OnDestroy()
+		protected override void OnDestroy()
 		{
+			base.OnDestroy();
 			if (_type == ChestsType.bronze)
 			{
 				Boot.OnSecondTick -= UpdateTimer;

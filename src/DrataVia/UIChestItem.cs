@@ -109,9 +109,10 @@ namespace DrataVia
 			App.Backend.PlayerData.OnUpdate += OnPlayerDataUpdate;
 		}
 
-		private void OnDestroy()
+		protected virtual void OnDestroy()
 		{
 			App.Backend.PlayerData.OnUpdate -= OnPlayerDataUpdate;
+			_localization.OnChanged -= UpdateLocalization;
 			_count--;
 		}
 
