@@ -547,6 +547,7 @@ namespace DrataVia
                     );
                 // Without enough money the screen closes, and the message offers a link to the
                 // bank for that currency.
+                DespawnItems();
                 Hide();
             }
         }

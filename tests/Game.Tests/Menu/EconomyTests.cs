@@ -223,6 +223,31 @@ namespace Game.Tests.Menu
         }
 
         [Fact]
+        public void ChestViewClosedForLackOfMoneyKeepsNoTiles() => Isolated.Run<EconomyTests>(nameof(ChestViewClosedForLackOfMoneyKeepsNoTilesBody));
+
+        /// <summary>A gold chest's Buy without the gold closes the chest view; opened again, its strip holds one showing's tiles.</summary>
+        public static void ChestViewClosedForLackOfMoneyKeepsNoTilesBody()
+        {
+            using (var game = TestGame.MainMenu(p => p["money"]["gold"] = 0))
+            {
+                game.Click(UIEnums.UIMainMenu_Chests);
+                game.RunSeconds(1);
+                var cards = game.Panel<UIBank>().panelChests.GetComponentsInChildren<Component>();
+                var line = TestGame.Field<Transform>(game.Panel<UIChestView>(), "_rewardLine");
+                Tap(cards, "gold", "_previewBtn");
+                game.RunSeconds(1);
+                var tiles = line.GetComponentsInChildren<UIChestContentPrfb>(true).Length;
+                game.Click(UIEnums.UIChestView_BuyButton);
+                Assert.False(game.Shown<UIChestView>(), "closed for lack of gold");
+                Assert.Empty(line.GetComponentsInChildren<UIChestContentPrfb>(true));
+                game.RunSeconds(1);
+                Tap(cards, "gold", "_previewBtn");
+                Assert.Equal(tiles, line.GetComponentsInChildren<UIChestContentPrfb>(true).Length);
+                game.NoExceptions();
+            }
+        }
+
+        [Fact]
         public void ChestOpenButtonAnswersAfterBronzeTimer() => Isolated.Run<EconomyTests>(nameof(ChestOpenButtonAnswersAfterBronzeTimerBody));
 
         /// <summary>The bronze chest's ad timer ends while its view is open; the view's Open button still opens a silver chest later.</summary>
