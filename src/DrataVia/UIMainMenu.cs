@@ -140,6 +140,7 @@ namespace DrataVia
 		string _getGoldLoc;
 
 		Coroutine _chestTimerCoroutine;
+		Coroutine _corsairTimerCoroutine;
 		#region UI methods
 
 		public event ChangeUI IfUIchanges;
@@ -153,11 +154,10 @@ namespace DrataVia
 				Counter.ResetCounter ();
 			}
 
-			// This handler is added on every spawn and never removed, and each raise starts
-			// another daily countdown coroutine.
-			UIExtensions.UpDateDailyUIEvent += () => {
-				StartCoroutine (TimeCounter ());
-			};
+			// This handler is added once per component and removed on destroy, and each raise
+			// starts another daily countdown coroutine.
+			UIExtensions.UpDateDailyUIEvent -= OnUpDateDailyUI;
+			UIExtensions.UpDateDailyUIEvent += OnUpDateDailyUI;
 
 			App.UIManager.Bind (harbor, UIEnums.UIMainMenu_Harbor, new UnityAction (() => {
 				MainMenuContorol ("Harbor");
@@ -196,6 +196,16 @@ namespace DrataVia
 			_localization.OnChanged += UpdateLocalization;
 			UpdateLocalization();
 			App.UIManager.Bind(_sideMenuButton, UIEnums.UIMainMenu_showSideMenuButton, OnSideMenuButtonClick);
+		}
+
+		void OnUpDateDailyUI ()
+		{
+			StartCoroutine (TimeCounter ());
+		}
+
+		void OnDestroy ()
+		{
+			UIExtensions.UpDateDailyUIEvent -= OnUpDateDailyUI;
 		}
 
 		void UpdateLocalization()
@@ -274,6 +284,7 @@ namespace DrataVia
 		void OnDisable()
 		{
 			StopChestCoroutine();
+			StopCorsairCoroutine();
 		}
 
 		IEnumerator UpdateChestTimer(int seconds)
@@ -287,6 +298,9 @@ namespace DrataVia
 				chestCount.text = string.Format(_timerStr, ts.Hours, ts.Minutes, ts.Seconds);
 				yield return wait;
 			}
+			yield return wait;
+			_chestTimerCoroutine = null;
+			CheckChestCount();
 			yield break;
 		}
 
@@ -475,7 +489,7 @@ namespace DrataVia
 
 			DateTime now = DateTime.Now; 
 			// Same local 23:59 target as the daily counter. This loop has no exit condition and is
-			// only stopped by the object deactivating.
+			// only stopped by the object deactivating or by StopCorsairCoroutine.
 			now = new DateTime (now.Year, now.Month, now.Day , 23 , 59, 0); 
 			DateTime T1 = now;
 
@@ -606,6 +620,7 @@ namespace DrataVia
 			switch (state)
 			{
 				case CurrentCorsairPatentStatus.notHave:
+					StopCorsairCoroutine();
 					corsairTxt.text = _getPatentCorsairLoc;
 					break;
 				case CurrentCorsairPatentStatus.sevenDays:
@@ -613,11 +628,12 @@ namespace DrataVia
 						// A positive per-day counter means today's gold is collectable; at zero a
 						// countdown to the next reward is shown.
 						if (AlrdyTakenCorsair7 > 0) {
+							StopCorsairCoroutine();
 							corsairTxt.text = string.Format(_getGoldLoc);
 						}
-						if (AlrdyTakenCorsair7.Equals(0)) 
+						if (AlrdyTakenCorsair7.Equals(0) && _corsairTimerCoroutine == null) 
 						{
-							StartCoroutine(TimeCounterCorsair());
+							_corsairTimerCoroutine = StartCoroutine(TimeCounterCorsair());
 						}
 						break;
 
@@ -626,11 +642,12 @@ namespace DrataVia
 					{
 						if (AlrdyTakenCorsair21 > 0)
 						{
+							StopCorsairCoroutine();
 							corsairTxt.text = string.Format(_getGoldLoc);
 						}
-						if (AlrdyTakenCorsair21.Equals(0))
+						if (AlrdyTakenCorsair21.Equals(0) && _corsairTimerCoroutine == null)
 						{
-							StartCoroutine(TimeCounterCorsair());
+							_corsairTimerCoroutine = StartCoroutine(TimeCounterCorsair());
 						}
 						break;
 					}
@@ -751,6 +768,14 @@ namespace DrataVia
 				StopCoroutine(_chestTimerCoroutine);
 			}
 			_chestTimerCoroutine = null;
+		}
+
+		void StopCorsairCoroutine()
+		{
+			if (_corsairTimerCoroutine != null) {
+				StopCoroutine(_corsairTimerCoroutine);
+			}
+			_corsairTimerCoroutine = null;
 		}
 
 		void OnSecondTick(int second)
