@@ -52,10 +52,10 @@ namespace DrataVia
 			// A fill of 1/120 of the circle is 3 degrees, matching DivAngle.
 			div0.fillAmount = 1f / (60f * 2f); // 3 degrees
 			div1.fillAmount = 1f / (60f * 2f);
-			div0.transform.rotation = Quaternion.Euler(0f, 0f, 0f);
+			div0.transform.localRotation = Quaternion.Euler(0f, 0f, 0f);
 			// Places the second divider at the far edge of this wedge, shifted back by its own
 			// 3-degree width so it stays inside.
-			div1.transform.rotation = Quaternion.Euler(0f, 0f, angle + DivAngle);
+			div1.transform.localRotation = Quaternion.Euler(0f, 0f, angle + DivAngle);
 
 			Enable();
 			return this;
