@@ -161,11 +161,9 @@ namespace DrataVia
         {
             App.UIManager.Bind(upgradeButton, UIEnums.UIShipStats_upgradeButton, UpgradeButtonFunc);
 
-            // This lambda is never removed in OnDespawn, so it stays attached to the static event
+            // This handler is removed in OnDespawn, so it does not stay attached to the static event
             // after despawn.
-            UIShipYardStats.ShipYardStatsUpdate += (id) =>
-            {
-                UpDateShipYardStatsFunc(id); };
+            UIShipYardStats.ShipYardStatsUpdate += UpDateShipYardStatsFunc;
 
 
             // Any player data change redraws the current ship's stats; the path argument is not
@@ -175,6 +173,7 @@ namespace DrataVia
 
         protected override void OnDespawn()
         {
+            UIShipYardStats.ShipYardStatsUpdate -= UpDateShipYardStatsFunc;
             App.Backend.PlayerData.OnUpdate -= OnPlayerDataUpdate;
         }
 

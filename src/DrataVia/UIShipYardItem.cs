@@ -512,6 +512,9 @@ namespace DrataVia
                 Clicked, null, shipId, true
             );
 
+            // Removed first, so a tile initialised again keeps one handler of each.
+            UIShipYardStats.ShipYardStatsUpdate -= UpdateFromEvent;
+            UIShipYardStats.ShipYardStatsUpdate -= SetThisActive;
             UIShipYardStats.ShipYardStatsUpdate += UpdateFromEvent;
             UIShipYardStats.ShipYardStatsUpdate += SetThisActive;
 
