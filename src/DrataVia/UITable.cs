@@ -71,8 +71,8 @@ namespace DrataVia
             enemyList.Sort(SortPlayersByDamage);
 
             // The first entry after sorting is the highest damage dealer.
-            teamBest.text = teamList[0].Name;
-            enemyBest.text = enemyList[0].Name;
+            teamBest.text = teamList.Count > 0 ? teamList[0].Name : string.Empty;
+            enemyBest.text = enemyList.Count > 0 ? enemyList[0].Name : string.Empty;
 
             // Rows past the player count or with no ship are deinitialised so stale entries do not
             // stay visible.
