@@ -32,8 +32,7 @@ namespace DrataVia
         public Ship Ship { get; private set; }
 
         /// <summary>
-        /// Every Init adds another StatsChanged handler and none is removed, so handlers build up
-        /// over repeated rebuilds.
+        /// A rebuild removes this row's StatsChanged handler before adding it again, so one stays.
         /// </summary>
         public void Init(Ship ship)
         {
@@ -51,20 +50,23 @@ namespace DrataVia
             textShip.text = Ship.Dummy.Name;
             textKills.text = Ship.Kills.ToString();
             textDamage.text = Ship.Damage.ToString();
-            App.Match.StatsChanged += (s, dmg, kills) =>
-            {
-                // The row may be deinitialised later, so Ship is checked before reading it.
-                if (Ship != null && Ship.Player != null)
-                {
-                    textKills.text = Ship.Kills.ToString();
-                    textDamage.text = Ship.Damage.ToString();
-                }
-            };
+            App.Match.StatsChanged -= OnStatsChanged;
+            App.Match.StatsChanged += OnStatsChanged;
 
             var color = Ship.IsEnemyToSelf ? App.ViewData.enemyColor : App.ViewData.teamColor;
             textName.color = color;
             imageDead.color = color;
             imageShip.color = color;
+        }
+
+        void OnStatsChanged(Ship s, int dmg, int kills)
+        {
+            // The row may be deinitialised later, so Ship is checked before reading it.
+            if (Ship != null && Ship.Player != null)
+            {
+                textKills.text = Ship.Kills.ToString();
+                textDamage.text = Ship.Damage.ToString();
+            }
         }
 
         public void Clear()
