@@ -83,6 +83,7 @@ public class FixedSizeListHorizontal : MonoBehaviour
 		}
 
 		ScrollRectComponent.onValueChanged.RemoveAllListeners();
+		ScrollRectComponent.onValueChanged.AddListener(OnDrag);
 	}
 
 	public void ApplyOnIndex(int idx, object data)
