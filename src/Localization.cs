@@ -86,10 +86,10 @@ public class Localization : BaseObj
             {
                 // 현재 지원하는 언어중 유저가 설정한 언어가 있을때 해당 언어로 초기화
                 selectable = (LocLang)Application.systemLanguage;
-                if (!Enum.IsDefined(typeof(LocLang), selectable))
-                {
-                    selectable = DefLang;
-                }
+            }
+            if (!langs.ContainsKey(selectable))
+            {
+                selectable = DefLang;
             }
         }
         SetLanguage(selectable);

@@ -111,6 +111,17 @@ namespace Game.Tests.Framework
                 Application.systemLanguage = SystemLanguage.English;
                 Boot.Localization.Load(table);
                 Assert.Equal(LocLang.ruru, Boot.Localization.Language);
+
+                // A first start on a device language the table lacks falls back to English.
+                PlayerPrefs.DeleteKey(Localization.PlayerPrefsKey);
+                Application.systemLanguage = (SystemLanguage)LocLang.de; // German
+                Boot.Localization.Load(table);
+                Assert.Equal(LocLang.enus, Boot.Localization.Language);
+                PlayerPrefs.DeleteKey(Localization.PlayerPrefsKey);
+                Application.systemLanguage = SystemLanguage.Chinese;
+                Boot.Localization.Load(table);
+                Assert.Equal(LocLang.enus, Boot.Localization.Language);
+                Application.systemLanguage = SystemLanguage.English;
             }
         }
 
