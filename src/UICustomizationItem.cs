@@ -214,10 +214,10 @@ public class UICustomizationItem : BaseUI, IScrollableListElement
         if(value < 0)
         {
             value *= -1;
-            // CeilToInt rounds the magnitude up, so 0.123 becomes 13.
-            return string.Format(negative_val, Mathf.CeilToInt(value * 100));
+            // The magnitude is rounded up, so 0.123 becomes 13.
+            return string.Format(negative_val, (int)System.Math.Ceiling((decimal)value * 100));
         }
 
-        return string.Format(positive_val, Mathf.CeilToInt(value*100));
+        return string.Format(positive_val, (int)System.Math.Ceiling((decimal)value * 100));
     }
 }

@@ -134,7 +134,7 @@ namespace DrataVia
         public static int GetPremiumShipSilverPercentBonus(int shipId)
         {
             // Turns the premium silver multiplier into a percent, rounded up; e.g. 0.123 gives 13.
-            return Mathf.CeilToInt(100 * (float)RewardHelper.GetPremEffectMultiplier(App.Backend.PlayerData, App.Backend.Modes[0], shipId).Silver);
+            return (int)System.Math.Ceiling(100 * (decimal)RewardHelper.GetPremEffectMultiplier(App.Backend.PlayerData, App.Backend.Modes[0], shipId).Silver);
         }
         
         public static int GetBallSpeed(CannonballType type)

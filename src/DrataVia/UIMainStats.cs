@@ -51,7 +51,7 @@ namespace DrataVia
 					scale.anchoredPosition = new Vector2((i + 1) * stepX, 0f);
 
 					Text lvlText = (Instantiate (TextPrefab, OuterRect) as GameObject).GetComponent<Text> ();
-					levelVal += Mathf.CeilToInt((float)level.Award * 100f);
+					levelVal += (int)System.Math.Ceiling((decimal)level.Award * 100);
 					lvlText.text = string.Format ("+{0}%", levelVal);
 					lvlText.rectTransform.anchoredPosition = new Vector2((i + 1) * stepX - stepX / 2f, -4f);
 				}
