@@ -42,6 +42,7 @@ public class UIDamageHitText : BaseUI
         dmgText.text = dmg;
         dmgText.color = type == PartType.Hull ? colorHullHit : colorSailsHit;
         // The fade length matches lifetime, so the text is fully clear when it despawns.
+        dmgText.canvasRenderer.SetColor(Color.white);
         dmgText.CrossFadeColor(Color.clear, lifetime, false, true);
 
         isVisible = true;

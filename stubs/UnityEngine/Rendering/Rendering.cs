@@ -136,6 +136,12 @@ namespace UnityEngine
 
 	public enum LightShadows { None }
 
+	// The tint a cross-fade runs on; nothing is drawn.
+	public sealed class CanvasRenderer : Component
+	{
+		public void SetColor(Color color) { }
+	}
+
 	public class Light : Behaviour
 	{
 		public LightShadows shadows;

@@ -16,6 +16,7 @@ namespace UnityEngine.UI
 		public bool raycastTarget { get; set; } = true;
 		public virtual Material material { get; set; }
 		public RectTransform rectTransform => transform as RectTransform;
+		public CanvasRenderer canvasRenderer => GetComponent<CanvasRenderer>() ?? gameObject.AddComponent<CanvasRenderer>();
 
 		// The fade runs on the renderer, so color keeps its value, as in the engine.
 		public void CrossFadeColor(Color targetColor, float duration, bool ignoreTimeScale, bool useAlpha) { }
