@@ -4,7 +4,7 @@ using UnityEngine.EventSystems;
 /// <summary>
 /// Ui dragg handler.
 /// </summary>
-public class UIDraggHandler : MonoBehaviour,IBeginDragHandler,IPointerUpHandler,IPointerDownHandler,IDragHandler,IControlRotate {
+public class UIDraggHandler : MonoBehaviour,IBeginDragHandler,IEndDragHandler,IPointerUpHandler,IPointerDownHandler,IDragHandler,IControlRotate {
 
 	public event System.EventHandler PointerUp;
 	public event System.EventHandler PointerDown;

@@ -20,4 +20,5 @@ namespace UnityEngine.EventSystems
 	public interface IPointerUpHandler { void OnPointerUp(PointerEventData eventData); }
 	public interface IBeginDragHandler { void OnBeginDrag(PointerEventData eventData); }
 	public interface IDragHandler { void OnDrag(PointerEventData eventData); }
+	public interface IEndDragHandler { void OnEndDrag(PointerEventData eventData); }
 }
