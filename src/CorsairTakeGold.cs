@@ -156,5 +156,6 @@ public class CorsairTakeGold : MonoBehaviour
     {
         App.UIManager.UnBind(UIEnums.CorsairTakeGold_CleanPopUp);
         App.UIManager.UnBind(UIEnums.CorsairTakeGold_TakeItFunc);
+        _localization.OnChanged -= UpdateLocalization;
     }
 }

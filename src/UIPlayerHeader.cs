@@ -47,6 +47,8 @@ public class UIPlayerHeader : BaseUI
         App.EventsManager.UnSubscribe(EventLogic.InMenu, Method);
         App.EventsManager.UnSubscribe(EventLogic.CollectReward, Method);
         App.EventsManager.UnSubscribe(EventLogic.PlayerStatsUpdate, Method);
+        if (_localization != null)
+            _localization.OnChanged -= UpdateLocalization;
     }
 
     private void UpdateLocalization()

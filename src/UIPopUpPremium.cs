@@ -124,5 +124,7 @@ public class UIPopUpPremium : MonoBehaviour
     {
         App.UIManager.UnBind(UIEnums.UIPopUpPremium_Buy10DaysPremium);
         App.UIManager.UnBind(UIEnums.UIPopUpPremium_Buy30DaysPremium);
+        if (_localization != null)
+            _localization.OnChanged -= UpdateLocalization;
     }
 }

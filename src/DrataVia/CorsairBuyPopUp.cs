@@ -126,6 +126,8 @@ namespace DrataVia
             _7DaysBuy.onClick.RemoveAllListeners();
             _21DaysBuy.onClick.RemoveAllListeners();
             backButton.onClick.RemoveAllListeners();
+            if (_localization != null)
+                _localization.OnChanged -= UpdateLocalization;
         }
     }
 }
