@@ -34,7 +34,7 @@ namespace Warship.Models.Actions
 
         private readonly Dictionary<string, ActionNode> _subnode;
         private readonly Dictionary<string, ExecuteCallback> _actions;
-        private readonly EventSource _eventSource;
+        private EventSource _eventSource;
 
         /// <summary>
         /// Children inherit the parent's side, whatever their own constructor set.
@@ -56,6 +56,8 @@ namespace Warship.Models.Actions
 
             if (!IsServerSide)
             {
+                if (actionNode._eventSource == null)
+                    actionNode._eventSource = new EventSource();
                 actionNode.Source.RaiseEvent += OnRaiseEvent;
             }
             return actionNode;
