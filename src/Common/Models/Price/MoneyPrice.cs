@@ -16,7 +16,7 @@ namespace Common.Models.Price
         public MoneyPrice(IDictionary<string, object> data) : base(data)
         {
             Kind = (string) data["kind"];
-            Value = (int) data["value"];
+            Value = System.Convert.ToInt32(data["value"]);
         }
 
         public string Kind { get; set; }

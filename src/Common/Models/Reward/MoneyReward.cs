@@ -16,7 +16,7 @@ namespace Common.Models.Reward
         public MoneyReward(IDictionary<string, object> data) : base(data)
         {
             Kind = (string) data["kind"];
-            Value = (int) data["value"];
+            Value = System.Convert.ToInt32(data["value"]);
         }
 
         public override ITransactionResult Award(IPlayerData player, object[] options)

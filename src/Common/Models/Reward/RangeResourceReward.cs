@@ -17,8 +17,8 @@ namespace Common.Models.Reward
         protected RangeResourceReward(IDictionary<string, object> data) : base(data)
         {
             Kind = (string) data["kind"];
-            Min = (int) data["min"];
-            Max = (int) data["max"];
+            Min = System.Convert.ToInt32(data["min"]);
+            Max = System.Convert.ToInt32(data["max"]);
         }
 
         public string Kind { get; set; }

@@ -25,7 +25,7 @@ namespace Warship.Models.Conditions
         /// <param name="data"></param>
         public LevelCondition(IDictionary<string, object> data) : base(data)
         {
-            Level = (int) data["level"];
+            Level = Convert.ToInt32(data["level"]);
         }
 
         /// <summary>
@@ -141,7 +141,7 @@ namespace Warship.Models.Conditions
             var init = TimeUtils.ToDay(player.Read<DateTime>("statistics/initializeTime"));
             var now = TimeUtils.ToDay(player.Now);
             var totalPeriod = now - init;
-            if (ZeroDay && totalPeriod == 0) return true;
+            if (totalPeriod == 0) return ZeroDay;
             return totalPeriod % Period == 0;
         }
     }

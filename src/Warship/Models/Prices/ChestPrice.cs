@@ -20,7 +20,7 @@ namespace Warship.Models.Prices
         {
             // These casts throw when the keys are missing or hold other types.
             Kind = (string) data["kind"];
-            Value = (int) data["value"];
+            Value = System.Convert.ToInt32(data["value"]);
         }
 
         public string Kind { get; set; }

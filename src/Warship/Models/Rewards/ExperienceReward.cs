@@ -17,7 +17,7 @@ namespace Warship.Models.Rewards
 
         public ExperienceReward(IDictionary<string, object> data) : base(data)
         {
-            Value = (int)data["value"];
+            Value = System.Convert.ToInt32(data["value"]);
         }
 
         public int Value { get; set; }
