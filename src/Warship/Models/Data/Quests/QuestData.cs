@@ -28,7 +28,7 @@ namespace Warship.Models.Data.Quests
         public DynamicTrigger Trigger { get; set; }
         public Reward Reward { get; set; }
         
-        public string Path => Trigger.Reference;
+        public string Path => Trigger.Path;
         public string Reference => Trigger.Reference;
 
         /// <summary>
