@@ -113,6 +113,11 @@ namespace Warship.Models.Handlers
             string path = string.Format("ships/{0}/sail/{1}", shipId, sailType);
             PartLevelState level = player.Read<PartLevelState>(path);
 
+            if (level == null)
+            {
+                return new TransactionResult(false, "Cant find state " + path);
+            }
+
             bool instant = level.IsUpgrading(player);
             int nextLevel = instant ? level.Level : level.Level + 1;
             SailData sailData = player.Handbook.Read<SailData>(string.Format("ships/{0}/sail/{1}", shipId, sailType));
