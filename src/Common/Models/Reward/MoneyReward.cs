@@ -21,8 +21,8 @@ namespace Common.Models.Reward
 
         public override ITransactionResult Award(IPlayerData player, object[] options)
         {
-            // A missing purse stays null, because null + Value is null.
-            var value = player.Transaction($"money/{Kind}", (int? purse) => purse + Value);
+            // A missing purse counts as zero.
+            var value = player.Transaction($"money/{Kind}", (int? purse) => (purse ?? 0) + Value);
             return value;
         }
     }

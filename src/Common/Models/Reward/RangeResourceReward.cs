@@ -32,7 +32,7 @@ namespace Common.Models.Reward
         {
             // Random names the random source passed to Range.
             var range = player.Random.Range(player, Min, Max, Random);
-            return player.Transaction($"{GetResource()}/{Kind}", (int? purse) => purse + range);
+            return player.Transaction($"{GetResource()}/{Kind}", (int? purse) => (purse ?? 0) + range);
         }
     }
 }
