@@ -11,7 +11,7 @@ namespace Warship.Models.Rewards
             return player.Transaction<int?>(
                 string.Format("buffs/{0}", Kind),
                 purse => {
-                    purse += Value;
+                    purse = (purse ?? 0) + Value;
                     return purse;
                 });
         }
