@@ -12,7 +12,7 @@ namespace Warship.Models.Rewards
                 string.Format("consumables/{0}", Kind),
                 purse =>
                 {
-                    purse += Value;
+                    purse = (purse ?? 0) + Value;
                     return purse;
                 });
         }
