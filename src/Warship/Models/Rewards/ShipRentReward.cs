@@ -13,12 +13,13 @@ namespace Warship.Models.Rewards
         public override ITransactionResult Award(IPlayerData player, object[] options)
         {
             StateShip defaultShip = player.Handbook.Read<StateShip>("templates/user_ship_template");
-            // A new rental gets the template unchanged, so Battles is not added on first grant.
+            // A new rental gets the template with the rented Battles.
             // Owned ships refuse the rental.
             var result = player.Transaction<StateShip>("ships/" + Model, state =>
             {
                 if (state == null)
                 {
+                    defaultShip.Battles = Battles;
                     return defaultShip;
                 }
                 else if (state.Battles != -1)
