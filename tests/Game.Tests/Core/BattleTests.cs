@@ -84,5 +84,19 @@ namespace Game.Tests.Core
                 "5 ShootEvent", "5 ShootEvent", "5 HitEvent", "5 ConsumeEvent", "3 ReadyOperation", "4 EnteredOperation"
             }, sent);
         }
+
+        [Fact]
+        public void A_bomb_shot_the_broadside_refuses_keeps_the_bomb()
+        {
+            var side = new FiringSector { CannonCount = 1 };
+            var ship = new ShipEntity { Id = 1, FiringSectors = new FiringSectors { Front = side, Back = side, Left = side, Right = side } };
+            ship.Main.Reload = 60;
+            var ammo = new Ammo { Bomb = 2 };
+            var actor = new ActorEntity(ship, ammo, new Consumables(), new Buffs());
+
+            Assert.True(actor.Shoot(Broadside.Left, CannonballType.Bomb, 1, 1000));
+            Assert.False(actor.Shoot(Broadside.Left, CannonballType.Bomb, 2, 1000));
+            Assert.Equal(1, ammo.Bomb);
+        }
     }
 }

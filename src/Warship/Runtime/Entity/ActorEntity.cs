@@ -29,7 +29,12 @@ namespace Warship.Runtime.Entity {
 					return false;
 				}
 				
+				if (!_guns.AddShoot(broadside, ammo, now, ttl)) {
+					return false;
+				}
+
 				Ammo.Bomb -= 1;
+				return true;
 			}
 
 			return _guns.AddShoot(broadside, ammo, now, ttl);
