@@ -48,8 +48,8 @@ namespace Warship.Runtime.Entity.Ship
         /// </summary>
         protected int CalcDamage(int now)
         {
-            // Once past the end, whatever heal is left is applied in full and cleared.
-            if (now > _endHeal)
+            // Once at or past the end, whatever heal is left is applied in full and cleared.
+            if (now >= _endHeal)
             {
                 _damage -= _heal;
                 _heal = 0;
