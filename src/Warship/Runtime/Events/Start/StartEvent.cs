@@ -45,8 +45,12 @@ namespace Warship.Runtime.Events.Start
                 LeftTime = reader.ReadInt32();
 
                 var botsLength = reader.ReadInt32();
-                // A zero or negative count returns early and leaves Bots unchanged, possibly null.
-                if (botsLength <= 0) return;
+                // A zero or negative count returns early with Bots set to an empty array.
+                if (botsLength <= 0)
+                {
+                    Bots = new byte[0];
+                    return;
+                }
 
                 var stream = reader.BaseStream;
                 // Rejects a count larger than the bytes that remain, so a bad length cannot force
