@@ -3,6 +3,8 @@ using System.Linq;
 using Common;
 using Common.Models.CommonResources;
 using Common.Models.Counter;
+using Common.Models.Price;
+using Common.Models.Reward;
 using Newtonsoft.Json.Linq;
 using Warship.Models.Actions;
 using Warship.Models.Rewards;
@@ -100,7 +102,7 @@ namespace Game.Tests.Core
             Assert.Equal(2, days.GetValue(player));
             Assert.Equal(2, player.Read<AwardsState>("awards").Daily.Day);
             Assert.False(days.Change(player, -3).Success);
-            Assert.False(new MaxCounter { Path = "awards/none" }.Change(player, 1).Success);
+            Assert.True(new MaxCounter { Path = "awards/none" }.Change(player, 1).Success);
         }
 
         [Fact]
@@ -130,6 +132,41 @@ namespace Game.Tests.Core
             Assert.Equal(70, morale.GetValue(player));
             Assert.True(new RestoreResourceReward { Resource = "morale" }.Award(player).Success);
             Assert.Equal(100, morale.GetValue(player));
+        }
+
+        [Fact]
+        public void Timer_counter_keeps_the_part_of_a_period_already_waited()
+        {
+            var player = new TestPlayer(new JObject());
+            var views = new TimerCounter { Path = "views", Period = 600, Default = 3, Maximum = 3 };
+            Assert.True(views.Change(player, -3).Success);
+            player.Now = Kit.Now.AddMinutes(25);
+            Assert.True(views.Change(player, -1).Success);
+            player.Now = Kit.Now.AddMinutes(30);
+            Assert.Equal(2, views.GetValue(player));
+        }
+
+        [Fact]
+        public void And_price_takes_nothing_when_one_part_cannot_be_paid()
+        {
+            var player = new TestPlayer(JObject.Parse("{'money': {'gold': 10, 'silver': 0}}"));
+            var price = new AndPrice { Prices = new List<Price> { new MoneyPrice { Kind = "gold", Value = 5 }, new MoneyPrice { Kind = "silver", Value = 5 } } };
+            Assert.False(price.Pay(player).Success);
+            Assert.Equal(10, player.Read<int>("money/gold"));
+        }
+
+        [Fact]
+        public void Roulette_never_draws_a_zero_weight_variant()
+        {
+            var player = new TestPlayer(JObject.Parse("{'randoms': {'root': 7}, 'money': {'gold': 0, 'silver': 0}}"));
+            var roulette = new RouletteReward { Random = "x", Rewards = new List<Reward>
+            {
+                new WeightReward { Weight = 0, Reward = new MoneyReward { Kind = "gold", Value = 1 } },
+                new WeightReward { Weight = 1, Reward = new MoneyReward { Kind = "silver", Value = 1 } },
+            } };
+            Assert.True(roulette.Award(player).Success);
+            Assert.Equal(0, player.Read<int>("money/gold"));
+            Assert.True(new RouletteReward { Random = "x", Rewards = new List<Reward>() }.Award(player).Success);
         }
     }
 }

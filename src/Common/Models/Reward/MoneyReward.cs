@@ -16,13 +16,13 @@ namespace Common.Models.Reward
         public MoneyReward(IDictionary<string, object> data) : base(data)
         {
             Kind = (string) data["kind"];
-            Value = (int) data["value"];
+            Value = System.Convert.ToInt32(data["value"]);
         }
 
         public override ITransactionResult Award(IPlayerData player, object[] options)
         {
-            // A missing purse stays null, because null + Value is null.
-            var value = player.Transaction($"money/{Kind}", (int? purse) => purse + Value);
+            // A missing purse counts as zero.
+            var value = player.Transaction($"money/{Kind}", (int? purse) => (purse ?? 0) + Value);
             return value;
         }
     }

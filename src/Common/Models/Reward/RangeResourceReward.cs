@@ -17,8 +17,8 @@ namespace Common.Models.Reward
         protected RangeResourceReward(IDictionary<string, object> data) : base(data)
         {
             Kind = (string) data["kind"];
-            Min = (int) data["min"];
-            Max = (int) data["max"];
+            Min = System.Convert.ToInt32(data["min"]);
+            Max = System.Convert.ToInt32(data["max"]);
         }
 
         public string Kind { get; set; }
@@ -32,7 +32,7 @@ namespace Common.Models.Reward
         {
             // Random names the random source passed to Range.
             var range = player.Random.Range(player, Min, Max, Random);
-            return player.Transaction($"{GetResource()}/{Kind}", (int? purse) => purse + range);
+            return player.Transaction($"{GetResource()}/{Kind}", (int? purse) => (purse ?? 0) + range);
         }
     }
 }
