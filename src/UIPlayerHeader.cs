@@ -21,32 +21,32 @@ public class UIPlayerHeader : BaseUI
         _localization = Boot.Localization;
         _localization.OnChanged += UpdateLocalization;
         
-        App.EventsManager.Subscribe(EventLogic.ExitFromBattle, Method);
-        App.EventsManager.Subscribe(EventLogic.ExitFromBattleByGameClose, Method);
-        App.EventsManager.Subscribe(EventLogic.ExitFromStuckRoom, Method);
-        App.EventsManager.Subscribe(EventLogic.NewLevel, Method);
-        App.EventsManager.Subscribe(EventLogic.InMenu, Method);
-        App.EventsManager.Subscribe(EventLogic.CollectReward, Method);
-        App.EventsManager.Subscribe(EventLogic.PlayerStatsUpdate, Method);
+        App.EventsManager.Subscribe(EventLogic.ExitFromBattle, OnPlayerInfoChanged);
+        App.EventsManager.Subscribe(EventLogic.ExitFromBattleByGameClose, OnPlayerInfoChanged);
+        App.EventsManager.Subscribe(EventLogic.ExitFromStuckRoom, OnPlayerInfoChanged);
+        App.EventsManager.Subscribe(EventLogic.NewLevel, OnPlayerInfoChanged);
+        App.EventsManager.Subscribe(EventLogic.InMenu, OnPlayerInfoChanged);
+        App.EventsManager.Subscribe(EventLogic.CollectReward, OnPlayerInfoChanged);
+        App.EventsManager.Subscribe(EventLogic.PlayerStatsUpdate, OnPlayerInfoChanged);
         
         UpdateLocalization();
         InitPlayerPanel();
     }
 
-    private void Method(object sender, EventArgsGeneric<object[]> e)
+    private void OnPlayerInfoChanged(object sender, EventArgsGeneric<object[]> e)
     {
         InitPlayerPanel();
     }
 
     private void OnDestroy()
     {
-        App.EventsManager.UnSubscribe(EventLogic.ExitFromBattle, Method);
-        App.EventsManager.UnSubscribe(EventLogic.ExitFromBattleByGameClose, Method);
-        App.EventsManager.UnSubscribe(EventLogic.ExitFromStuckRoom, Method);
-        App.EventsManager.UnSubscribe(EventLogic.NewLevel, Method);
-        App.EventsManager.UnSubscribe(EventLogic.InMenu, Method);
-        App.EventsManager.UnSubscribe(EventLogic.CollectReward, Method);
-        App.EventsManager.UnSubscribe(EventLogic.PlayerStatsUpdate, Method);
+        App.EventsManager.UnSubscribe(EventLogic.ExitFromBattle, OnPlayerInfoChanged);
+        App.EventsManager.UnSubscribe(EventLogic.ExitFromBattleByGameClose, OnPlayerInfoChanged);
+        App.EventsManager.UnSubscribe(EventLogic.ExitFromStuckRoom, OnPlayerInfoChanged);
+        App.EventsManager.UnSubscribe(EventLogic.NewLevel, OnPlayerInfoChanged);
+        App.EventsManager.UnSubscribe(EventLogic.InMenu, OnPlayerInfoChanged);
+        App.EventsManager.UnSubscribe(EventLogic.CollectReward, OnPlayerInfoChanged);
+        App.EventsManager.UnSubscribe(EventLogic.PlayerStatsUpdate, OnPlayerInfoChanged);
         if (_localization != null)
             _localization.OnChanged -= UpdateLocalization;
     }

@@ -37,13 +37,13 @@ namespace DrataVia
 				|| battles_since_six_level > medium_positive_limit_show;
 			// Measured from midnight of the last show date, so a show at 20:00 allows another from
 			// 00:00 the next day.
-			bool isYearLaterShowed = (int)(App.Backend.PlayerData.Now - Settings.Inst.LastRateUsShowedDate.DateTimeUTC.Date).TotalHours >= window_respawn_rate;
-			// True while the window has never been shown, despite the name.
-			bool isRateGameAnnonceShowed = !(Settings.Inst.RateShowed.Bool);
+			bool isCooldownOver = (int)(App.Backend.PlayerData.Now - Settings.Inst.LastRateUsShowedDate.DateTimeUTC.Date).TotalHours >= window_respawn_rate;
+			// True while the window has never been shown.
+			bool rateWindowNeverShown = !(Settings.Inst.RateShowed.Bool);
 
 			if (!is_debug)
 			{
-				if (isRateGameAnnonceShowed && isStrongPositiveMoment)
+				if (rateWindowNeverShown && isStrongPositiveMoment)
 				{
 					App.Analytics?.DebugEvent("RateGame_PositiveMoment");
 					App.Analytics?.ForceSend();
@@ -52,7 +52,7 @@ namespace DrataVia
 				}
 				else
 				{
-					if (!isRateGameAnnonceShowed && isYearLaterShowed)
+					if (!rateWindowNeverShown && isCooldownOver)
 					{
 						App.Analytics?.DebugEvent("RateGame_Timeout");
 						App.Analytics?.ForceSend();

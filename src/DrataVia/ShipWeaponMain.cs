@@ -9,7 +9,7 @@ namespace DrataVia
     /// </summary>
     public class ShipWeaponMain : BaseBehaviour
     {
-        private WeaponState _dbg;
+        private WeaponState _state;
         public Ship Ship { get; private set; }
 
         public int MinDistance { get { return 5; } }
@@ -20,10 +20,10 @@ namespace DrataVia
 
         public WeaponState State
         {
-            get { return _dbg; }
+            get { return _state; }
             private set
             {
-                _dbg = value;
+                _state = value;
             }
         }
 

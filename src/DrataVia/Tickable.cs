@@ -14,7 +14,7 @@ namespace DrataVia
         public void Initialize()
         {
             _coroutine.StartCoroutine(Tick());
-            _coroutine.StartCoroutine(Tick1());
+            _coroutine.StartCoroutine(MaintenanceTick());
         }
         public void Start()
         {
@@ -49,7 +49,7 @@ namespace DrataVia
             }
         }
 
-        IEnumerator Tick1()
+        IEnumerator MaintenanceTick()
         {
             // The first twenty checks run every second whatever the running flag, then every 300
             // seconds only while running.

@@ -597,15 +597,14 @@ namespace DrataVia
 
 		void UpdateCorsair()
 		{
-			// Despite the local names, week20 holds the 7-day patent amount and week3 the 21-day
-			// one. Any nonzero 21-day amount wins over the 7-day one.
-			int week20 = App.Backend.PlayerData.Player.Awards.Corsair7.Amount;
-			int week3 = App.Backend.PlayerData.Player.Awards.Corsair21.Amount;
+			// Any nonzero 21-day amount wins over the 7-day one.
+			int corsair7Amount = App.Backend.PlayerData.Player.Awards.Corsair7.Amount;
+			int corsair21Amount = App.Backend.PlayerData.Player.Awards.Corsair21.Amount;
 			var awards21ZeroCounters = App.Backend.PlayerData.Player.Awards.Corsair21.PerDay;
-			if (week20.Equals(0) && week3.Equals(0)) {
+			if (corsair7Amount.Equals(0) && corsair21Amount.Equals(0)) {
 				corsairPatentStatus = CurrentCorsairPatentStatus.notHave;
 			}
-			else if (week20 > 0 && week3.Equals(0)) {
+			else if (corsair7Amount > 0 && corsair21Amount.Equals(0)) {
 				corsairPatentStatus = CurrentCorsairPatentStatus.sevenDays;
 			}
 			else corsairPatentStatus = CurrentCorsairPatentStatus.twentyoneDays;

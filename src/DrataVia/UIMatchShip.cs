@@ -4,7 +4,7 @@ using UnityEngine.UI;
 
 using Warship.Runtime.Data;
 
-using s = Warship.Runtime.Data.Ship;
+using Warship.Runtime.Data.Ship;
 
 namespace DrataVia
 {
@@ -18,7 +18,7 @@ namespace DrataVia
 
         public int PlayerId { get; private set; }
 
-        public void Init(int playerId, s.ShipCategory category, bool isEnemy)
+        public void Init(int playerId, ShipCategory category, bool isEnemy)
         {
             PlayerId = playerId;
 

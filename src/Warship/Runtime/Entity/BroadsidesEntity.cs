@@ -23,10 +23,10 @@ namespace Warship.Runtime.Entity {
 			_broadsides [Broadside.Back] = new int[fs.Back.CannonCount];
 
 			// Every slot starts at 0, so all cannons can fire from the start.
-			SetTttAll (0);
+			SetAllNextFree (0);
 		}
 
-		private void SetTttAll (int ttl) {
+		private void SetAllNextFree (int ttl) {
 			foreach (var broadside in _broadsides.Values) {
 				for (var i = 0; i < broadside.Length; i++) {
 					broadside [i] = ttl;
