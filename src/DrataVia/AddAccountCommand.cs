@@ -84,8 +84,7 @@ namespace DrataVia {
 				}
 			}, err => {
 				Debug.LogError("CheckToken ERROR " + err);
-				var eventName1 = "reInitialize_AddAccountCommand_CheckToken_Failed";
-				App.Analytics.DebugEvent(eventName1, "error", err);
+				App.Analytics.DebugEvent("reInitialize_AddAccountCommand_CheckToken_Failed", "error", err);
 			});
 		}
 	}

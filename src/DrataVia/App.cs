@@ -361,9 +361,7 @@ namespace DrataVia
             AndroidJavaClass secure = new AndroidJavaClass("android.provider.Settings$Secure");
 
 
-            string android_id = secure.CallStatic<string>("getString", contentResolver, "android_id");
-
-            return android_id;
+            return secure.CallStatic<string>("getString", contentResolver, "android_id");
         }
 
         private void OnServerVersionFailed(string error)

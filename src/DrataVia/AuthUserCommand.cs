@@ -75,8 +75,7 @@ namespace DrataVia {
 			// The universal controller skips Google and signs in with an empty credential.
 			if (_auth is UniversalAuthController) {
 				Debug.LogError("UNIVERSAL");
-				var str1 = "starting_LoginByRefresh";
-				App.Analytics?.DebugEvent(str1);
+				App.Analytics?.DebugEvent("starting_LoginByRefresh");
 				App.Analytics?.ForceSend();
 				_playerData.SetUser(string.Empty);
 				return;
@@ -86,8 +85,7 @@ namespace DrataVia {
 			if (App.Backend.withoutGoogle) {
 				Debug.LogError("DEVICE ID");
 				_playerData.SetUser(App.DeviceID + ":password");
-				var str2 = "starting_LoginByDeviceID";
-				App.Analytics?.DebugEvent(str2);
+				App.Analytics?.DebugEvent("starting_LoginByDeviceID");
 				App.Analytics?.ForceSend();
 				return;
 			}
@@ -129,8 +127,7 @@ namespace DrataVia {
 		/// </summary>
 		private void LoginByDeviceId() {
 			Debug.LogError("DEVICE LOGIN OK");
-			var str1 = "starting_SwitchToDeviceLogin";
-			App.Analytics?.DebugEvent(str1);
+			App.Analytics?.DebugEvent("starting_SwitchToDeviceLogin");
 			App.Analytics?.ForceSend();
 			App.Backend.withoutGoogle = true;
 			App.Backend.Initialize();

@@ -149,8 +149,7 @@ namespace DrataVia
         /// </summary>
         public Vector2 GetMapCoords(Vector3 pos)
         {
-            var pos2d = new Vector2((pos.x - MapCenter.x) / MapHalfSize.x, (pos.z - MapCenter.z) / MapHalfSize.y);
-            return pos2d;
+            return new Vector2((pos.x - MapCenter.x) / MapHalfSize.x, (pos.z - MapCenter.z) / MapHalfSize.y);
         }
     }
 }

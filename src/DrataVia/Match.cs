@@ -110,8 +110,7 @@ namespace DrataVia {
 
         // This assumes the room's "map" property is present and boxed as an int. It is cast to the
         // MapsBattle enum only for its name.
-        string mapName =((MapsBattle)(int)PhotonNetwork.room.CustomProperties["map"]).ToString();
-        return mapName; 
+        return ((MapsBattle)(int)PhotonNetwork.room.CustomProperties["map"]).ToString();
       }
     }
 

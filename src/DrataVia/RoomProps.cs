@@ -56,7 +56,7 @@ namespace DrataVia {
 				mapIndex = maps[index];
 			}
 			int t = TimeUtils.GetUnixTimeStamp();
-			Hashtable props =  new Hashtable {
+			return new Hashtable {
 				{"open", 1},
 				{"map", mapIndex},
 				{"mode", (int)mode},
@@ -68,7 +68,6 @@ namespace DrataVia {
 				{"revnum", revnum},
 				{"t", t}
 			};
-			return props;
 		}
 
 		/// <summary>

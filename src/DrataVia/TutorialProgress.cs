@@ -105,16 +105,12 @@ namespace DrataVia
                 { "passed", _passedSteps.ToArray() }
             };
 
-            string jsonString = Json.Serialize(progressData);
-
-            return jsonString;
+            return Json.Serialize(progressData);
         }
 
         private Dictionary<string, object> FromJson(string json)
         {
-            var dictionary = Json.Deserialize(json) as Dictionary<string, object>;
-
-            return dictionary;
+            return Json.Deserialize(json) as Dictionary<string, object>;
         }
     }
 }

@@ -71,8 +71,7 @@ namespace DrataVia
             //Hull
             if (App.Backend.HasShip(shipID))
             {
-                var level = App.Backend.PlayerData.Player.Ships[shipID].Hull.GetLevel(App.Backend.PlayerData);
-                return level;
+                return App.Backend.PlayerData.Player.Ships[shipID].Hull.GetLevel(App.Backend.PlayerData);
             }
             return 0;
         }

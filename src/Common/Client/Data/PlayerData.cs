@@ -167,8 +167,7 @@ namespace Common.Client.Data
                 return new TransactionResult(false, "Transaction failed");
             }
 
-            var result = this.Update(path, newField);
-            return result;
+            return this.Update(path, newField);
         }
 
         public T Change<T>(string path, Func<T, T> change)

@@ -28,8 +28,7 @@ namespace Common.Models.Data
         public static long ToDay(DateTime time)
         {
             var timestamp = ToUnixTimeSeconds(time);
-            var day = timestamp / Period;
-            return day;
+            return timestamp / Period;
         }
         
         /// <summary>

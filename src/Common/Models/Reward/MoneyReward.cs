@@ -22,8 +22,7 @@ namespace Common.Models.Reward
         public override ITransactionResult Award(IPlayerData player, object[] options)
         {
             // A missing purse counts as zero.
-            var value = player.Transaction($"money/{Kind}", (int? purse) => (purse ?? 0) + Value);
-            return value;
+            return player.Transaction($"money/{Kind}", (int? purse) => (purse ?? 0) + Value);
         }
     }
 }

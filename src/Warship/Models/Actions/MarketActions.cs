@@ -48,8 +48,7 @@ namespace Warship.Models.Actions
 	    private static ITransactionResult BuyShopItem(IPlayerData player, string shopName, string itemName)
 	    {
 	        var shopItem = player.Handbook.Read<ShopItem>($"{shopName}/{itemName}");
-	        var result = shopItem.Buy(player);
-	        return result;
+	        return shopItem.Buy(player);
 	    }
 	}
 }

@@ -49,8 +49,7 @@ namespace Warship.Models.Actions
 	        // Any kind other than "skins" writes the "flag" field, so an unexpected kind that has
 	        // a list still sets the flag.
 	        var pathType = kind == "skins" ? "skin" : "flag"; 
-            var result = player.Transaction($"ships/{shipId}/{pathType}", (int? oldSkin) => skinIdx);
-	        return result;
+            return player.Transaction($"ships/{shipId}/{pathType}", (int? oldSkin) => skinIdx);
 	    }
 	    
 		private ITransactionResult BuySkin(IPlayerData player, params object[] args)
@@ -76,8 +75,7 @@ namespace Warship.Models.Actions
         {
             // The price data is read per ship, kind and index from the handbook.
             var skinItem = player.Handbook.Read<SkinItemData>($"skins/{shipId}/{kindName}/{skinIdx}");
-            var result = skinItem.Buy(player);
-            return result;
+            return skinItem.Buy(player);
         }
 	}
 }

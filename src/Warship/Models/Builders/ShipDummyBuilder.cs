@@ -15,8 +15,7 @@ namespace Warship.Models.Builders
             if (state.Battles == 0) return null;
 
             var data = playerData.Handbook.Read<WarshipData>($"ships/{shipId}");
-            var dummy = MakeShipDummy(playerData, data, state, shipId);
-            return dummy;
+            return MakeShipDummy(playerData, data, state, shipId);
         }
 
         public static ShipDummy MakeShipDummy(IPlayerData player, ShipEntity entity)

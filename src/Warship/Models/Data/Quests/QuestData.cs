@@ -66,9 +66,7 @@ namespace Warship.Models.Data.Quests
         
         public bool Active(IPlayerData player)
         {
-            var active = player.Read<bool>(this.Trigger.Path + "/active");
-
-            return active;
+            return player.Read<bool>(this.Trigger.Path + "/active");
         }
         
         /// <summary>
