@@ -40,9 +40,8 @@ public class UIMenuMaterialsButton : MonoBehaviour
         UpdateImage();
         UpdateText();
 
-        // Expects a Tapper on this object that derives from Button; otherwise the cast passes
-        // null.
-        App.UIManager.Bind(GetComponent<Tapper>() as Button, UIEnums.UIMenuMaterialsButton_Btn, OnClick);
+        // Expects a Tapper (a Button) on this object; without one, null is bound.
+        App.UIManager.Bind(GetComponent<Tapper>(), UIEnums.UIMenuMaterialsButton_Btn, OnClick);
     }
 
     public void OnMenuHide()

@@ -61,7 +61,7 @@ public class UIPlayerHeader : BaseUI
     
     public void InitPlayerPanel()
     {
-        int currentLevel = (int) App.Backend.PlayerLevel + 1;
+        int currentLevel = App.Backend.PlayerLevel + 1;
         // Clamped to the last defined level so Levels[currentLevel] stays in range at max rank;
         // with no levels nothing is drawn.
         if (currentLevel >= App.Backend.Levels.Count)
@@ -73,13 +73,13 @@ public class UIPlayerHeader : BaseUI
         
         // Rebinds on every refresh, since this runs on each subscribed event.
         App.UIManager.Bind(showProfile, UIEnums.UIPlayerHeader_ShowProfile, App.UI.ShowProfile);
-        int currentXP = (int) App.Backend.PlayerData.Player.Experience;
-        int maxlevel = (int) App.Backend.Levels[currentLevel].Exp;
+        int currentXP = App.Backend.PlayerData.Player.Experience;
+        int maxlevel = App.Backend.Levels[currentLevel].Exp;
         int startlevel;
         // At level 0 the bar starts from 0 experience rather than a previous threshold.
         if (App.Backend.PlayerLevel != 0)
         {
-            startlevel = (int) App.Backend.Levels[currentLevel - 1].Exp;
+            startlevel = App.Backend.Levels[currentLevel - 1].Exp;
         }
         else
         {

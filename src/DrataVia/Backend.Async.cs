@@ -96,8 +96,7 @@ namespace DrataVia
         public bool WasDailyTaken { get { return Awards.Daily.RequirementCounter.GetValue(PlayerData) == 0; } }
         public ConsumableResource GetConsumable(ConsumeType type)
         {
-            // The enum is narrowed to byte before use as a list index.
-            return Resources.Consumables[(int)(byte)type];
+            return Resources.Consumables[(int)type];
         }
 
         public ITransactionResult RewardForCommercial()

@@ -28,7 +28,7 @@ namespace DrataVia {
 
 				WeaponSector ws = weapon.Sectors[i];
 				sector = Boot.Spawn<SectorView>(weapon.transform);
-				sector.Init(Mathf.FloorToInt((float)weapon.MinDistance), Mathf.CeilToInt((float)weapon.MaxDistance), ws.MinAngle, ws.MaxAngle, (int)ws.Width, weapon.Ship.Player.Team);
+				sector.Init(Mathf.FloorToInt(weapon.MinDistance), Mathf.CeilToInt(weapon.MaxDistance), ws.MinAngle, ws.MaxAngle, (int)ws.Width, weapon.Ship.Player.Team);
 				sectors[ws.Type] = sector;
 
 			}

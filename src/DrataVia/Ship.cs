@@ -419,8 +419,8 @@ namespace DrataVia
 
 		private void UpdateViewHealth()
 		{
-			float hullFactor = (float)hullsHealth / (float)hullsHealthMax;
-			float sailFactor = (float)sailsHealth / (float)sailsHealthMax;
+			float hullFactor = (float)hullsHealth / hullsHealthMax;
+			float sailFactor = (float)sailsHealth / sailsHealthMax;
 			view.SetHullsRatio( hullFactor );
 			view.SetSailsRatio( sailFactor );
 			if (Player != null && Player.IsSelf)
@@ -477,7 +477,7 @@ namespace DrataVia
 			speedBuffEnd = startTime + duration;
 			// The amount is a percentage; 25 gives a factor of 1.25 on forward force until
 			// speedBuffEnd.
-			speedBuffFactor = 1f + (float)amount / 100f;
+			speedBuffFactor = 1f + amount / 100f;
 			UpdateSpeedBuff();
 		}
 

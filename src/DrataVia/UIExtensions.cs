@@ -120,7 +120,7 @@ namespace DrataVia
         /// </summary>
         public static int CalculateBonus(this int Price, int Bonus)
         {
-            var resultBonus = Price * (1.0f + (((float)Bonus) * 0.01f));
+            var resultBonus = Price * (1.0f + Bonus * 0.01f);
             return (int)System.Math.Round(resultBonus);
         }
 

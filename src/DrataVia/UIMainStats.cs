@@ -40,17 +40,17 @@ namespace DrataVia
 
 			// The bar width is split evenly per level: with 4 levels on a 400 wide rect, marks
 			// fall at 100, 200, 300 and 400, and labels sit centred at 50, 150 and so on.
-			float stepX = this.OuterRect.rect.width / (float)levels.Count;
+			float stepX = this.OuterRect.rect.width / levels.Count;
 			// Labels accumulate from -100: awards of 1.0 then 1.1 give "+0%" and then "+10%". An
 			// empty level list divides by zero, which yields an infinite step, but no markers are
 			// created.
 			float levelVal = -100f;
 			levels.For(
 				(level, i) => {
-					RectTransform scale = (Instantiate (ScalePrefab, OuterRect) as GameObject).GetComponent<RectTransform> ();
+					RectTransform scale = Instantiate (ScalePrefab, OuterRect).GetComponent<RectTransform> ();
 					scale.anchoredPosition = new Vector2((i + 1) * stepX, 0f);
 
-					Text lvlText = (Instantiate (TextPrefab, OuterRect) as GameObject).GetComponent<Text> ();
+					Text lvlText = Instantiate (TextPrefab, OuterRect).GetComponent<Text> ();
 					levelVal += (int)System.Math.Ceiling((decimal)level.Award * 100);
 					lvlText.text = string.Format ("+{0}%", levelVal);
 					lvlText.rectTransform.anchoredPosition = new Vector2((i + 1) * stepX - stepX / 2f, -4f);

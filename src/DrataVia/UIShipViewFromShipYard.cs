@@ -52,7 +52,7 @@ namespace DrataVia
                 // Levels count from 0, so the last level is max - 1; e.g. max 5 and current 2
                 // fills 2/4 = 0.5. A max of 1 divides by zero.
                 var maxlvl = shipForView.maxLvlSail - 1;
-                progressBar.fillAmount = (float)currentLvl / (float)(maxlvl);
+                progressBar.fillAmount = (float)currentLvl / maxlvl;
                 upgradeTxt.text = string.Format(_alertSailLoc, shipForView.SetName(parentShipID), shipForView.conditionLevel);
 
                 // The panel hides once the parent's upgrade is at its last level.
@@ -66,7 +66,7 @@ namespace DrataVia
 
                 var currentLvl = UIExtensions.GetCurrentHullLvl(shipForView.conditionShipID);
                 var maxlvl = shipForView.maxLvlHull - 1;
-                progressBar.fillAmount = (float)currentLvl / (float)(maxlvl);
+                progressBar.fillAmount = (float)currentLvl / maxlvl;
                 upgradeTxt.text = string.Format(_alertHullLoc, shipForView.SetName(parentShipID), shipForView.conditionLevel);
                 bottomPanel.SetActive(currentLvl != maxlvl);
                 wsState = CrutchWorkshopState.Hull;

@@ -390,9 +390,9 @@ namespace DrataVia
 
                     // Both bars are fractions of maximumUpgradeValue (10): a required level of 4
                     // fills 0.4, and a current level of 6 is clamped to 4, so it also fills 0.4.
-                    maximumUpgrade.fillAmount = ((float)youMaxLevel / (float)maximumUpgradeValue);
+                    maximumUpgrade.fillAmount = ((float)youMaxLevel / maximumUpgradeValue);
                     you = you > youMaxLevel ? youMaxLevel : you;
-                    float currentUpdateValue = ((float)you / (float)maximumUpgradeValue);
+                    float currentUpdateValue = ((float)you / maximumUpgradeValue);
                     currentUpgrade.fillAmount = currentUpdateValue;
 
                 }
