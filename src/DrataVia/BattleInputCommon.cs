@@ -118,7 +118,7 @@ namespace DrataVia
         {
             // Mode inputs send deltas, and the total stays within 0..3. For example, 2 + 2 gives
             // 3.
-            _currentSpeedValue = Mathf.Clamp(_currentSpeedValue + e.Object1, 0, 3);
+            _currentSpeedValue = Mathf.Clamp(_currentSpeedValue + e.Object1, 0, Ship.MaxSpeedLevel);
             // The same args object is reused and now carries the absolute speed, not the delta.
             e.Initialize(_currentSpeedValue);
             SpeedChanged.SafeRaise(sender, e);

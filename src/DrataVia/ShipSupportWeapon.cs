@@ -7,7 +7,7 @@ namespace DrataVia
 	public class ShipSupportWeapon : BaseBehaviour
 	{
 		public Ship Ship { get; private set; }
-		public int MinDistance => 5;
+		public int MinDistance => Constants.MinShootDistance;
 		public int MaxDistance => Ship.Dummy.Support.MaxRange;
 
 		public WeaponState State { get; private set; }

@@ -12,7 +12,7 @@ namespace DrataVia
         private WeaponState _state;
         public Ship Ship { get; private set; }
 
-        public int MinDistance { get { return 5; } }
+        public int MinDistance { get { return Constants.MinShootDistance; } }
         /// <summary>
         /// Zero when the ship or its main weapon data is not set.
         /// </summary>

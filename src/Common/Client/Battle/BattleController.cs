@@ -1,6 +1,7 @@
 using System;
 using System.Linq;
 using System.Collections.Generic;
+using Warship.Runtime;
 using Warship.Runtime.Entity;
 using Common.Models.Data;
 using Warship.Runtime.Entity.Plain;
@@ -143,13 +144,13 @@ namespace Common.Client.Battle
         }
 
         /// <summary>
-        /// Only code 5 carries battle events; any other code gives null.
+        /// Only GameplayEvent carries battle events; any other code gives null.
         /// </summary>
         public BattleEvent Execute(byte eventCode, object content)
         {
             switch (eventCode)
             {
-                case 5:
+                case BattleOperations.GameplayEvent:
                     return ExecuteEvent(content as byte[]);
             }
 

@@ -1,4 +1,5 @@
 using System;
+using Warship.Runtime;
 using Warship.Runtime.Controllers;
 using Warship.Runtime.Entity;
 using Warship.Runtime.Entity.Plain;
@@ -48,12 +49,12 @@ namespace Common.Client.Battle
         /// </summary>
         public void SendEvent(int reciever, IBattleEvent ev)
         {
-            _onSendEvent.Invoke(5, ev);
+            _onSendEvent.Invoke(BattleOperations.GameplayEvent, ev);
         }
 
         public void SendEvent(IBattleEvent ev)
         {
-            _onSendEvent.Invoke(5, ev);
+            _onSendEvent.Invoke(BattleOperations.GameplayEvent, ev);
         }
 
         public void Gathering(int playerId, int leftTime)
@@ -82,12 +83,12 @@ namespace Common.Client.Battle
         }
 
         /// <summary>
-        /// Moves go out as operation code 2, not as a code 5 event.
+        /// Moves go out as the PawnMovedEvent operation, not as a GameplayEvent.
         /// </summary>
         public void Move(byte playerId, Position pos)
         {
             SendOperation(
-                2,
+                BattleOperations.PawnMovedEvent,
                 new MoveOperation
                 {
                     PlayerId = playerId,
