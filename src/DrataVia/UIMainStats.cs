@@ -41,7 +41,7 @@ namespace DrataVia
 			// The bar width is split evenly per level: with 4 levels on a 400 wide rect, marks
 			// fall at 100, 200, 300 and 400, and labels sit centred at 50, 150 and so on.
 			float stepX = this.OuterRect.rect.width / levels.Count;
-			// Labels accumulate from -100: awards of 1.0 then 1.1 give "+0%" and then "+10%". An
+			// Labels accumulate from -100: awards of 1.0 then 0.2 give "+0%" and then "+20%". An
 			// empty level list divides by zero, which yields an infinite step, but no markers are
 			// created.
 			float levelVal = -100f;

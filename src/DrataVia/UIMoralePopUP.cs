@@ -78,8 +78,8 @@ namespace DrataVia
             {
                 GameObject mult = Instantiate(multPrefab, panelForMul);
                 var currentBonus = mult.GetComponent<CurrentMoralBonus>();
-                // Shows each step's cumulative bonus over the base: awards of 1.1 then 1.2 give
-                // "+10%" then "+30%", since startCount carries the previous totals.
+                // Shows each step's cumulative bonus over the base: awards of 1.0 then 0.2 give
+                // "+0%" then "+20%", since startCount carries the previous totals.
                 currentBonus.currentMultValue.text = $"+{(double) stepAward.Award * 100 + startCount - 100}%";
                 startCount += (double) stepAward.Award * 100;
                 moraleValues.Add(stepAward.Value);
