@@ -21,32 +21,32 @@ public class UIPlayerHeader : BaseUI
         _localization = Boot.Localization;
         _localization.OnChanged += UpdateLocalization;
         
-        App.EventsManager.Subscribe(EventLogic.ExitFromBattle, Method);
-        App.EventsManager.Subscribe(EventLogic.ExitFromBattleByGameClose, Method);
-        App.EventsManager.Subscribe(EventLogic.ExitFromStuckRoom, Method);
-        App.EventsManager.Subscribe(EventLogic.NewLevel, Method);
-        App.EventsManager.Subscribe(EventLogic.InMenu, Method);
-        App.EventsManager.Subscribe(EventLogic.CollectReward, Method);
-        App.EventsManager.Subscribe(EventLogic.PlayerStatsUpdate, Method);
+        App.EventsManager.Subscribe(EventLogic.ExitFromBattle, OnPlayerInfoChanged);
+        App.EventsManager.Subscribe(EventLogic.ExitFromBattleByGameClose, OnPlayerInfoChanged);
+        App.EventsManager.Subscribe(EventLogic.ExitFromStuckRoom, OnPlayerInfoChanged);
+        App.EventsManager.Subscribe(EventLogic.NewLevel, OnPlayerInfoChanged);
+        App.EventsManager.Subscribe(EventLogic.InMenu, OnPlayerInfoChanged);
+        App.EventsManager.Subscribe(EventLogic.CollectReward, OnPlayerInfoChanged);
+        App.EventsManager.Subscribe(EventLogic.PlayerStatsUpdate, OnPlayerInfoChanged);
         
         UpdateLocalization();
         InitPlayerPanel();
     }
 
-    private void Method(object sender, EventArgsGeneric<object[]> e)
+    private void OnPlayerInfoChanged(object sender, EventArgsGeneric<object[]> e)
     {
         InitPlayerPanel();
     }
 
     private void OnDestroy()
     {
-        App.EventsManager.UnSubscribe(EventLogic.ExitFromBattle, Method);
-        App.EventsManager.UnSubscribe(EventLogic.ExitFromBattleByGameClose, Method);
-        App.EventsManager.UnSubscribe(EventLogic.ExitFromStuckRoom, Method);
-        App.EventsManager.UnSubscribe(EventLogic.NewLevel, Method);
-        App.EventsManager.UnSubscribe(EventLogic.InMenu, Method);
-        App.EventsManager.UnSubscribe(EventLogic.CollectReward, Method);
-        App.EventsManager.UnSubscribe(EventLogic.PlayerStatsUpdate, Method);
+        App.EventsManager.UnSubscribe(EventLogic.ExitFromBattle, OnPlayerInfoChanged);
+        App.EventsManager.UnSubscribe(EventLogic.ExitFromBattleByGameClose, OnPlayerInfoChanged);
+        App.EventsManager.UnSubscribe(EventLogic.ExitFromStuckRoom, OnPlayerInfoChanged);
+        App.EventsManager.UnSubscribe(EventLogic.NewLevel, OnPlayerInfoChanged);
+        App.EventsManager.UnSubscribe(EventLogic.InMenu, OnPlayerInfoChanged);
+        App.EventsManager.UnSubscribe(EventLogic.CollectReward, OnPlayerInfoChanged);
+        App.EventsManager.UnSubscribe(EventLogic.PlayerStatsUpdate, OnPlayerInfoChanged);
         if (_localization != null)
             _localization.OnChanged -= UpdateLocalization;
     }
@@ -61,7 +61,7 @@ public class UIPlayerHeader : BaseUI
     
     public void InitPlayerPanel()
     {
-        int currentLevel = (int) App.Backend.PlayerLevel + 1;
+        int currentLevel = App.Backend.PlayerLevel + 1;
         // Clamped to the last defined level so Levels[currentLevel] stays in range at max rank;
         // with no levels nothing is drawn.
         if (currentLevel >= App.Backend.Levels.Count)
@@ -73,13 +73,13 @@ public class UIPlayerHeader : BaseUI
         
         // Rebinds on every refresh, since this runs on each subscribed event.
         App.UIManager.Bind(showProfile, UIEnums.UIPlayerHeader_ShowProfile, App.UI.ShowProfile);
-        int currentXP = (int) App.Backend.PlayerData.Player.Experience;
-        int maxlevel = (int) App.Backend.Levels[currentLevel].Exp;
+        int currentXP = App.Backend.PlayerData.Player.Experience;
+        int maxlevel = App.Backend.Levels[currentLevel].Exp;
         int startlevel;
         // At level 0 the bar starts from 0 experience rather than a previous threshold.
         if (App.Backend.PlayerLevel != 0)
         {
-            startlevel = (int) App.Backend.Levels[currentLevel - 1].Exp;
+            startlevel = App.Backend.Levels[currentLevel - 1].Exp;
         }
         else
         {

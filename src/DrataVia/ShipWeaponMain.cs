@@ -9,10 +9,10 @@ namespace DrataVia
     /// </summary>
     public class ShipWeaponMain : BaseBehaviour
     {
-        private WeaponState _dbg;
+        private WeaponState _state;
         public Ship Ship { get; private set; }
 
-        public int MinDistance { get { return 5; } }
+        public int MinDistance { get { return Constants.MinShootDistance; } }
         /// <summary>
         /// Zero when the ship or its main weapon data is not set.
         /// </summary>
@@ -20,10 +20,10 @@ namespace DrataVia
 
         public WeaponState State
         {
-            get { return _dbg; }
+            get { return _state; }
             private set
             {
-                _dbg = value;
+                _state = value;
             }
         }
 
