@@ -32,9 +32,8 @@ namespace DrataVia {
 		}
 		
 		private void Login() {
-			// Passes itself as the failure callback, so a failed Google sign-in starts another
-			// attempt.
-			SocialAuth(Login);
+			// A failed Google sign-in ends the command; the player can ask to link again.
+			SocialAuth();
 		}
 		
 		private void SocialAuth(System.Action onFailure = null) {

@@ -94,7 +94,7 @@ namespace DrataVia {
 			// LoginByDeviceId.
 			Social.localUser.Authenticate((success, error) => {
 				if (!success) {
-					Debug.LogErrorFormat("########### Backend: Google Auth Failed : " + error);
+					Debug.LogError("########### Backend: Google Auth Failed : " + error);
 					eventName = "starting_AuthUserCommand_GoogleAuthFailed";
 					App.Analytics?.DebugEvent(eventName, "error", error);
 					App.Analytics?.ForceSend();
@@ -137,7 +137,7 @@ namespace DrataVia {
 		/// One-shot handler. A "401" prefix is annotated as a likely wrong password.
 		/// </summary>
 		private void Auth_OnFail(string obj) {
-			Debug.LogWarningFormat("AAAAAAAAAAAAAAAAAAA  <color=red>" + " LOGIN FAIL " + "</color>" + obj);
+			Debug.LogWarning("AAAAAAAAAAAAAAAAAAA  <color=red>" + " LOGIN FAIL " + "</color>" + obj);
 			_auth.OnFail -= Auth_OnFail;
 			var msg = obj;
 			if (obj.StartsWith("401")) {

@@ -162,9 +162,9 @@ namespace DrataVia
             _target = target;
             _minShootingDistance = minShootDistance;
             _maxShootingDistance = maxShootDistance;
-            // With _zoomAngle 10 the tangent is about -0.176, so zoom height falls as the shooting
+            // With _zoomAngle 10 the tangent is about 0.176, so zoom height grows as the shooting
             // distance grows beyond _zoomDist.
-            _zoomAngleTanCoeff = Mathf.Tan(-_zoomAngle * Mathf.Deg2Rad);
+            _zoomAngleTanCoeff = Mathf.Tan(_zoomAngle * Mathf.Deg2Rad);
             _zoomHeightMax = (_maxShootingDistance - _zoomDist) * _zoomAngleTanCoeff;
 
             _mode = Mode.Far;

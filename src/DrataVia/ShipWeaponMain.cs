@@ -120,13 +120,13 @@ namespace DrataVia
             {
                 newSector = Sector;
             }
-            // Switching side starts a prepare period from now, and no shot happens on the switch
-            // frame.
+            // Switching side starts the new sector's prepare period, and no shot happens on the
+            // switch frame.
             if (newSector != Sector)
             {
                 Sector = newSector;
                 CurrentSector = sectors.Find(s => s.Type == Sector);
-                prepareTime = Time.time;
+                prepareTime = Time.time + CurrentSector.Prepare;
             }
             else if (prepareTime > Time.time)
             {

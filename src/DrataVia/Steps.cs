@@ -321,13 +321,11 @@ namespace DrataVia
 
         private void OnClickShip(object sender, EventArgsGeneric<object[]> e)
         {
-            // Unsubscribed on the first click, whichever ship is clicked. A click on another ship
-            // leaves the step unfinished and the scroll locked.
-            App.EventsManager.UnSubscribe(EventLogic.ClickShip, OnClickShip);
-
-            // The first element of the event arguments is the ship id. Only id 10 counts.
+            // The first element of the event arguments is the ship id. Only id 10 counts; a click
+            // on another ship keeps the step waiting.
             if ((int)e.Object1[0] == 10)
             {
+                App.EventsManager.UnSubscribe(EventLogic.ClickShip, OnClickShip);
                 App.UI.ShipYard.UnLockScroll();
 
                 this.Done();

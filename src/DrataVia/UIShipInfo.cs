@@ -489,6 +489,7 @@ namespace DrataVia {
                  // they were.
                  dmgOfCurrentCannons = (float)App.Backend.Ships[id].Main.Ft36.Damage[0].Value;
                  reloadOfCurrentCannons = (float)App.Backend.Ships[id].Main.Ft36.Reload[0].Value;
+                 distanceOfCurrentCannons = App.Backend.Ships[id].Main.Ft36.Range[0].Maximum;
                  maxSpeed = (float)App.Backend.Ships[id].Sail.Levels[0].MaxSpeed;
                  handWheel = (float)Math.Round(App.Backend.Ships[id].Handweel.Levels[0].TurnTime / 1000f, 1);
             }

@@ -36,12 +36,17 @@ namespace Game.Tests.Battle
             get { return App.PlayersHolder.AllShips.Single(s => s.Player.IsBot); }
         }
 
-        /// <summary>The bot (held) at the centre, the own ship 80 north of it, so the bot is on the own ship's right broadside.</summary>
+        /// <summary>
+        /// The bot (held) at the centre, the own ship 80 north of it, so the bot is on the own ship's right broadside; the
+        /// guns turned to that side wait out its prepare time (a second).
+        /// </summary>
         static void FaceBotAcross(TestGame game)
         {
             TestGame.Place(Bot, 0, 0);
             TestGame.Place(App.PlayersHolder.SelfShip, 0, 80);
             game.RunSeconds(0.1f);
+            Assert.Equal(WeaponState.Prepare, App.PlayersHolder.SelfShip.Weapon.State);
+            game.RunSeconds(1);
         }
 
         /// <summary>The bot stopped and across, the right broadside fired: seven hits of 100.</summary>
@@ -71,6 +76,11 @@ namespace Game.Tests.Battle
                 Assert.Equal(100, Bot.PlayerId);
                 Assert.Equal("1", TestGame.Field<Text>(game.Panel<UIMatch>(), "textEnemyTeam").text);
                 Assert.Equal(7, self.Weapon.Sectors.Single(s => s.Type == Broadside.Right).Squads.Sum(s => s.GunCount));
+
+                // Zoomed in, the camera's height lies within its limits.
+                App.EventsManager.Raise(EventLogic.ZoomBtn);
+                Assert.True(App.ShipCamera.IsZoom, "zoomed in");
+                Assert.InRange(TestGame.Field<float>(App.ShipCamera, "_zoomHeightCurrent"), TestGame.Field<float>(App.ShipCamera, "_zoomHeightMin"), TestGame.Field<float>(App.ShipCamera, "_zoomHeightMax"));
                 game.NoExceptions();
             }
         }

@@ -156,6 +156,17 @@ namespace Game.Tests.Core
         }
 
         [Fact]
+        public void And_price_and_reward_take_a_free_part_and_an_empty_list()
+        {
+            var player = new TestPlayer(JObject.Parse("{'money': {'gold': 10}}"));
+            var price = new AndPrice { Prices = new List<Price> { new DefaultPrice(), new MoneyPrice { Kind = "gold", Value = 5 } } };
+            Assert.True(price.Pay(player).Success);
+            Assert.Equal(5, player.Read<int>("money/gold"));
+            Assert.True(new AndPrice { Prices = new List<Price>() }.Pay(player).Success);
+            Assert.True(new AndReward { Rewards = new List<Reward>() }.Award(player).Success);
+        }
+
+        [Fact]
         public void Roulette_never_draws_a_zero_weight_variant()
         {
             var player = new TestPlayer(JObject.Parse("{'randoms': {'root': 7}, 'money': {'gold': 0, 'silver': 0}}"));

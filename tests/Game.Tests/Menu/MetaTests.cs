@@ -149,7 +149,10 @@ namespace Game.Tests.Menu
         [Fact]
         public void ProfileSignsOutAndLinksAGoogleAccount() => Isolated.Run<MetaTests>(nameof(ProfileSignsOutAndLinksAGoogleAccountBody));
 
-        /// <summary>The player signs out of Google, then links another Google account that has no player yet.</summary>
+        /// <summary>
+        /// The player signs out of Google, then links another Google account that has no player yet; a link whose Google
+        /// sign-in fails is not tried again.
+        /// </summary>
         public static void ProfileSignsOutAndLinksAGoogleAccountBody()
         {
             using (var game = TestGame.MainMenu(p =>
@@ -182,6 +185,16 @@ namespace Game.Tests.Menu
                 Assert.Contains(game.Log, line => line.Contains("[AppMetrica] social_connect") && line.Contains("\"action\":\"connect\""));
                 var accounts = JArray.Parse(File.ReadAllText(Path.Combine(game.Start.DataFolder, GameStart.ServerFolder, "accounts.json")));
                 Assert.Equal("id-token:second", (string)accounts.Single()["Google"]);
+
+                // Signed out again, a link whose Google sign-in fails ends after that one attempt.
+                game.RunSeconds(0.6f);
+                game.Click(UIEnums.UIPlayerStats_Account);
+                PlayGamesPlatform.FailSignIn = true;
+                linked = false;
+                game.RunSeconds(0.6f);
+                game.Click(UIEnums.UIPlayerStats_Account);
+                game.RunUntil(() => linked, "link attempt ended", 5);
+                Assert.Single(game.Log, line => line.Contains("Google Auth Failed"));
                 game.NoExceptions();
             }
         }

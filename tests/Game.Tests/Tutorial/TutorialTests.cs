@@ -56,7 +56,7 @@ namespace Game.Tests.Tutorial
 				var bot = Enemies().Single();
 				TestGame.Place(bot, 0, 0);
 				TestGame.Place(App.PlayersHolder.SelfShip, 0, 80);
-				game.RunSeconds(0.1f);
+				game.RunSeconds(1.1f);
 				TestGame.Fire();
 				Shown(game, TutorialEnums.step_6);
 				TestGame.Place(bot, 0, 0);
@@ -119,6 +119,8 @@ namespace Game.Tests.Tutorial
 				Next(game, TutorialEnums.step_24, UIEnums.UIReward_collectNormal);
 				Next(game, TutorialEnums.step_25, UIEnums.UIMainMenu_ShipYard);
 				Tap(game, UIEnums.UIShipYard_Britain);
+				Tap(game, UIEnums.UIShipYardItem_clickOnShip, 8);
+				Assert.Equal(TutorialEnums.step_25, Current.TypeStep);
 				Tap(game, UIEnums.UIShipYardItem_clickOnShip, 10);
 				Shown(game, TutorialEnums.step_26);
 				var silver = App.Backend.PlayerData.Read<int>("money/silver");
@@ -259,7 +261,8 @@ namespace Game.Tests.Tutorial
 
 		/// <summary>
 		/// Stops the enemy bots and sinks them one by one at the map's centre (the camera's aim point), 80 to the north of
-		/// it facing east (right broadside) or west (left broadside) in turn, at real-time pace.
+		/// it facing east (right broadside) or west (left broadside) in turn, two seconds a side (a broadside turned to waits
+		/// out its prepare second), at real-time pace.
 		/// </summary>
 		static void Sink(TestGame game)
 		{
@@ -271,7 +274,7 @@ namespace Game.Tests.Tutorial
 					Assert.True(i < 300, "target afloat, hull " + target.HullHealth);
 					foreach (var other in Enemies())
 						TestGame.Place(other, other == target ? 0 : 300, other == target ? 0 : 300);
-					TestGame.Place(App.PlayersHolder.SelfShip, 0, 80, i / 10 % 2 == 0 ? 90 : 270);
+					TestGame.Place(App.PlayersHolder.SelfShip, 0, 80, i / 20 % 2 == 0 ? 90 : 270);
 					game.RunSeconds(0.1f);
 					Thread.Sleep(100);
 					TestGame.Fire();

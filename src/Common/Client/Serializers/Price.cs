@@ -33,7 +33,7 @@ namespace Common.Client.Serializers
 
     /// <summary>
     /// Picks the price class from "type"; unknown types become a DefaultPrice, whose Check passes
-    /// and whose Pay returns null.
+    /// and whose Pay succeeds without charging.
     /// </summary>
     public class PriceSerializer : JsonCreationConverter<Price>
     {

@@ -25,7 +25,7 @@ namespace Common.Models.Price
 
         /// <summary>
         /// Every sub-price is checked before any is paid, then sub-prices are paid in order.
-        /// With an empty Prices list, result stays null and result.Result throws.
+        /// An empty Prices list charges nothing.
         /// </summary>
         public override ITransactionResult Pay(IPlayerData player, object[] options)
         {
@@ -45,7 +45,7 @@ namespace Common.Models.Price
              
             }
             
-            return new TransactionResult(true, result.Result, "Pay completed");
+            return new TransactionResult(true, result?.Result ?? new Dictionary<string, object>(), "Pay completed");
         }
     }
 }

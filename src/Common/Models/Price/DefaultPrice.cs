@@ -23,12 +23,12 @@ namespace Common.Models.Price
         }
 
         /// <summary>
-        /// Callers receive null rather than a result object.
+        /// Succeeds and changes nothing.
         /// </summary>
         public override ITransactionResult Pay(IPlayerData player, object[] options)
         {
             //do nothing
-            return null;
+            return new TransactionResult(true, new Dictionary<string, object>());
         }
     }
 }

@@ -24,7 +24,8 @@ namespace Common.Models.Reward
         
         /// <summary>
         /// Each sub-reward is granted even after another fails, and the returned result reports
-        /// success whatever the parts did. An empty list makes value null, so value.Result throws.
+        /// success whatever the parts did (a battle reward with no kills fails its part). An empty
+        /// list grants nothing.
         /// </summary>
         public override ITransactionResult Award(IPlayerData player, object[] options)
         {
@@ -35,7 +36,7 @@ namespace Common.Models.Reward
                 value += (TransactionResult)reward.Award(player, options);
             }
             
-            return new TransactionResult(true, value.Result, "Award completed");
+            return new TransactionResult(true, value?.Result ?? new Dictionary<string, object>(), "Award completed");
         }
     }
 }
